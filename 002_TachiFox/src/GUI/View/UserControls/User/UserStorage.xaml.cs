@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using TachiFox.GUI.ViewModel.UserControlViewModel.User;
+using TachiFox.Application;
+
+namespace TachiFox.GUI.View.UserControls.User
+{
+    /// <summary>
+    /// Interaktionslogik für UserStorageView.xaml
+    /// </summary>
+    public partial class UserStorage : UserControl
+    {
+        /// <summary>
+        /// Only loads the XAML; this view has no code-behind logic.
+        /// </summary>
+        public UserStorage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+
+
+namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
+{
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="VehicleUnit")]
+    public class SensorSerialNumber : ExtendedSerialNumber {
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Xml.Schema;
+using System.Xml.Serialization;
+
+namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
+{
+
+    [GeneratedCode("xsd", "2.0.50727.3038")]
+    [Serializable()]
+    [DesignerCategory("code")]
+    [XmlType(Namespace = "VehicleUnit")]
+    public class VehicleRegistrationNumber
+    {
+
+        private ushort codePageField;
+
+        private string vehicleRegNumberField;
+
+        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        public ushort codePage
+        {
+            get
+            {
+                return this.codePageField;
+            }
+            set
+            {
+                this.codePageField = value;
+            }
+        }
+
+        [XmlElement(Form = XmlSchemaForm.Unqualified)]
+        public string vehicleRegNumber
+        {
+            get
+            {
+                return this.vehicleRegNumberField;
+            }
+            set
+            {
+                this.vehicleRegNumberField = value;
+            }
+        }
+    }
+}

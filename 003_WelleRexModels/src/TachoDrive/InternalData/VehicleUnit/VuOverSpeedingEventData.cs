@@ -1,0 +1,24 @@
+using System.Xml.Serialization;
+
+
+namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
+    [System.SerializableAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="VehicleUnit")]
+    public class VuOverSpeedingEventData {
+        
+        private VuOverSpeedingEventRecord[] vuOverSpeedingEventRecordField;
+        
+        [System.Xml.Serialization.XmlElementAttribute("vuOverSpeedingEventRecord", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public VuOverSpeedingEventRecord[] vuOverSpeedingEventRecord {
+            get {
+                return this.vuOverSpeedingEventRecordField;
+            }
+            set {
+                this.vuOverSpeedingEventRecordField = value;
+            }
+        }
+    }
+}
