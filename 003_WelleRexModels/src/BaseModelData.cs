@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 
-using Subsembly.SmartCard;
 
 namespace WelleRex.Models
 {

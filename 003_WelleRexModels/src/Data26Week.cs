@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelleRex.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models;
 using System.Configuration;
 using System.Globalization;

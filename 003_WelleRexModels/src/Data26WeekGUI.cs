@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using WelleRex.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models;
 using WelleRex.Models.Report;
 using WelleRex.Models.ARV;

@@ -7,7 +7,6 @@ namespace WelleRex.Models
 {
 	using NLog;
 	using WelleRex.Models;
-	using OleDb;
 
 	/// <summary>
 	/// One readout of a driver card, stored as a row in Einlesung.

@@ -1,6 +1,4 @@
 using System;
-using AlriVio3.Common.Base;
-using AlriVio3.Common.Light;
 
 namespace WelleRex.Models.ARV
 {

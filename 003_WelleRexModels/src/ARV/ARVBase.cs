@@ -2,8 +2,6 @@ using System;
 using System.Data.SqlTypes;
 using NLog;
 using WelleRex.Models.SmartCard;
-using WelleRex.Models.TachoDrive.ProcessData;
-using WorkerSide.Framework.Db;
 
 namespace WelleRex.Models.ARV
 {

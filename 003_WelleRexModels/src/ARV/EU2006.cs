@@ -3,10 +3,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 using NLog;
 using WelleRex.Models.SmartCard;
-using WelleRex.Models.TachoDrive.ProcessData;
-using WorkerSide.Framework.Db;
 
-using AlriVio3.Validation;
 
 namespace WelleRex.Models.ARV
 {

@@ -24,7 +24,7 @@ namespace WelleRex.Models.Communication
         {
             if (_resm == null)
             {
-                _resm = new ResourceManager("WelleRex.Properties.RequestParametersValues", typeof(RequestParameterValues).Assembly);
+                _resm = new ResourceManager("WelleRex.Properties.RequestParameterValues", typeof(RequestParameterValues).Assembly);
             }
 
             if (_resxSet == null)

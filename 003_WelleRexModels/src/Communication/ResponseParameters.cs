@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Resources;
 using System.Text;
-using WelleRex.Helpers;
 using WelleRex.Properties;
 
 namespace WelleRex.Models.Communication

@@ -402,7 +402,7 @@ namespace WelleRex.Models.Directory
                      
             if (Path == null || Path.Length == 0)
                 throw new DirectoryNotFoundException("Directory not found: " + Path);
-            Tachofox.Common.Light.Paths.CreateDir(Path);
+            Paths.CreateDir(Path);
         }
 
         /// <summary>

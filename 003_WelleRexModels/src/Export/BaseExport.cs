@@ -1,5 +1,5 @@
 using WelleRex.Models.ARV;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Export.ExportModel;
 
 namespace WelleRex.Models.Export

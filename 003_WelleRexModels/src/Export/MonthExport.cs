@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Export.ExportModel;
 
 namespace WelleRex.Models.Export

@@ -4,7 +4,7 @@ using WelleRex.Models.Export.ExportModel;
 
 namespace WelleRex.Models.Export
 {
-  using Models.Base;
+  using static WelleRex.Models.Base;
   using WelleRex.Models;
 
   /// <summary>

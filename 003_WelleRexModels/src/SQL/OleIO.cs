@@ -7,7 +7,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using JRO;
-using ValLib;
 using NLog;
 
 #endregion
@@ -226,9 +225,9 @@ namespace WelleRex.Models.SQL
                 File.Move(mdbFilename.Substring(0, mdbFilename.LastIndexOf('\\') + 1) + "tempdb.mdb", mdbFilename);
                 // move backup in backupdir
                 string backupPath = mdbFilename.Substring(0, mdbFilename.LastIndexOf('\\') + 1) + @"Backup\" + DateTime.Now.ToString("yyyy.MM.dd_HH.mm.ss") + ".bak";
-                if (!Directory.Exists(backupPath.Substring(0, backupPath.LastIndexOf("\\"))))
+                if (!System.IO.Directory.Exists(backupPath.Substring(0, backupPath.LastIndexOf("\\"))))
                 {
-                    Directory.CreateDirectory(backupPath.Substring(0, backupPath.LastIndexOf("\\")));
+                    System.IO.Directory.CreateDirectory(backupPath.Substring(0, backupPath.LastIndexOf("\\")));
                 }
 
                 // The timestamp in the name keeps backups from overwriting each other unless two
@@ -324,7 +323,7 @@ namespace WelleRex.Models.SQL
             TalriTro.Win.Lib.SHA1_MD5Hash oHash = new TalriTro.Win.Lib.SHA1_MD5Hash();
             // Rows are looked up by the upper-case MD5 hash of the value, and the stored version
             // must then equal the plain value exactly.
-            string hash = oHash.HashString(sValue, TalriTro.Win.Lib.Enm.HashAlgType.MD5);
+            string hash = oHash.HashString(sValue, 1);
             hash = hash.Trim().ToUpper();
 
             try

@@ -5,9 +5,6 @@ using System.Linq;
 using System.IO;
 using NLog;
 using WelleRex.Properties;
-using Subsembly.SmartCard;
-using ValLib;
-using ValLib.SmartCard;
 using WelleRex.Models.SQL;
 
 #endregion
@@ -204,7 +201,7 @@ namespace WelleRex.Models.SmartCard
         /// <returns>DB Karte - Struktur</returns>
         public DBCard ReadCompanyCard(string fileName = "")
         {
-            ValLib.SmartCard.CompanyCard oCard = new ValLib.SmartCard.CompanyCard(FromCardPath, false);
+            CompanyCard oCard = new CompanyCard(FromCardPath, false);
             oCard.IsDDDRequest = this.IsDDDRequest;
             oCard.DDDArchivPath = this.DDDArchivPath;
             string sDest = string.Empty;
@@ -274,7 +271,7 @@ namespace WelleRex.Models.SmartCard
         /// </summary>
         private CardRespType ValidateCompanyCard()
         {
-            ValLib.SmartCard.CompanyCard oCard = new ValLib.SmartCard.CompanyCard(string.Empty, false);
+            CompanyCard oCard = new CompanyCard(string.Empty, false);
             CardRespType response = CardRespType.undefined;
 
             string path = string.Empty;
@@ -345,25 +342,25 @@ namespace WelleRex.Models.SmartCard
             logger.Trace("Moving file from {0} to {1}", fromCardPath, cardArchivPath);
             try
             {
-                string[] fileEntries = Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATACID.BIN");
+                string[] fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATACID.BIN");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATADID.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATADID.BIN");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAACT.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAACT.BIN");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAVEC.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAVEC.BIN");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
@@ -383,13 +380,13 @@ namespace WelleRex.Models.SmartCard
         /// </summary>
         /// <param name="driverCardData"></param>
         /// <returns></returns>
-        public WelleRex.Models.SmartCard.Base.SaveResult SaveCardData(DriverCardDataType driverCardData)
+        public WelleRex.Models.Base.SaveResult SaveCardData(DriverCardDataType driverCardData)
         {
             Import import = null;
             WorkingDay workDay = new WorkingDay();
             Activity tat = new Activity();
             User user = new User();
-            WelleRex.Models.SmartCard.Base.SaveResult result = new WelleRex.Models.SmartCard.Base.SaveResult();
+            WelleRex.Models.Base.SaveResult result = new WelleRex.Models.Base.SaveResult();
             
             int userID;
             int recs;
@@ -458,16 +455,16 @@ namespace WelleRex.Models.SmartCard
                     }
 
                     #region Get activities from database
-                    ActivityCollection currentActivityList = Activity.LoadActivities(user.ID, WelleRex.Models.SmartCard.Base.ReportTime.UTC);
+                    ActivityCollection currentActivityList = Activity.LoadActivities(user.ID, WelleRex.Models.Base.ReportTime.UTC);
                     #endregion
 
                     for (int dayRecordIndex = 1; dayRecordIndex <= driverCardData.driverActivity.usedDailyRecords; dayRecordIndex++)
                     {
                         for (int chgNum = 1; chgNum <= driverCardData.driverActivity.dailyRecord[dayRecordIndex].usedChangeInfo; chgNum++)
                         {
-                            tat.Datum = Convert.ToDateTime(driverCardData.driverActivity.dailyRecord[dayRecordIndex].recordDate.ToString(WelleRex.Models.SmartCard.Base.ShortDatePattern));
+                            tat.Datum = Convert.ToDateTime(driverCardData.driverActivity.dailyRecord[dayRecordIndex].recordDate.ToString(WelleRex.Models.Base.ShortDatePattern));
                             tat.Zeit = Convert.ToDateTime(driverCardData.driverActivity.dailyRecord[dayRecordIndex].events[chgNum].zeit);
-                            tat.TatArt = (WelleRex.Models.SmartCard.Base.ActivityStatus)Convert.ToInt16(driverCardData.driverActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
+                            tat.TatArt = (WelleRex.Models.Base.ActivityStatus)Convert.ToInt16(driverCardData.driverActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
                             tat.TatArtID = Convert.ToInt16(driverCardData.driverActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
                             tat.TatArtOrgin = tat.TatArt;                           //Kopie vom Originalstaus für die Abfrage
                             tat.TatArtOrginID = tat.TatArtID;
@@ -477,9 +474,9 @@ namespace WelleRex.Models.SmartCard
                             /********************************************* Wichtig ###################################################
                             #### Fehler im Programm reset wird nun auf nO gesetzt e.g. ein Zeitwecker welcher einen fehler enthält.
                             #####*/
-                            if (tat.TatArtOrgin == WelleRex.Models.SmartCard.Base.ActivityStatus.Lenken && tat.KStat == 0)
+                            if (tat.TatArtOrgin == WelleRex.Models.Base.ActivityStatus.Lenken && tat.KStat == 0)
                             {
-                                tat.TatArt = WelleRex.Models.SmartCard.Base.ActivityStatus.Ruhe;
+                                tat.TatArt = WelleRex.Models.Base.ActivityStatus.Ruhe;
                                 tat.TatArtID = 0;
                             }
 
@@ -559,13 +556,13 @@ namespace WelleRex.Models.SmartCard
         /// <summary>
         /// Speichert die Unternehmenskarten Daten in die Datenbank.
         /// </summary>
-        public WelleRex.Models.SmartCard.Base.SaveResult SaveCardData(CompanyCardDataType companyCardData)
+        public WelleRex.Models.Base.SaveResult SaveCardData(CompanyCardDataType companyCardData)
         {
             Import import = null;
             WorkingDay workDay = new WorkingDay();
             Activity tat = new Activity();
             User user = new User();
-            WelleRex.Models.SmartCard.Base.SaveResult result = new WelleRex.Models.SmartCard.Base.SaveResult();
+            WelleRex.Models.Base.SaveResult result = new WelleRex.Models.Base.SaveResult();
 
             int userID;
             int recs;
@@ -573,9 +570,9 @@ namespace WelleRex.Models.SmartCard
 
             try
             {
-                import = Import.CreateImport(companyCardData.cardReadingDate.ToString(WelleRex.Models.SmartCard.Base.ShortDatePattern) + " " + companyCardData.cardReadingDate.ToString("HH:mm:ss"),
-                                           companyCardData.companyActivity.dtFirstEvent.ToString(WelleRex.Models.SmartCard.Base.ShortDatePattern) + " " + companyCardData.companyActivity.dtFirstEvent.ToString("HH:mm"),
-                                           companyCardData.companyActivity.dtLastEvent.ToString(WelleRex.Models.SmartCard.Base.ShortDatePattern) + " " + companyCardData.companyActivity.dtLastEvent.ToString("HH:mm"));
+                import = Import.CreateImport(companyCardData.cardReadingDate.ToString(WelleRex.Models.Base.ShortDatePattern) + " " + companyCardData.cardReadingDate.ToString("HH:mm:ss"),
+                                           companyCardData.companyActivity.dtFirstEvent.ToString(WelleRex.Models.Base.ShortDatePattern) + " " + companyCardData.companyActivity.dtFirstEvent.ToString("HH:mm"),
+                                           companyCardData.companyActivity.dtLastEvent.ToString(WelleRex.Models.Base.ShortDatePattern) + " " + companyCardData.companyActivity.dtLastEvent.ToString("HH:mm"));
 
                 user = companyCardData.companyInfo;
                 if (user != null && user.IsValid == true)
@@ -635,16 +632,16 @@ namespace WelleRex.Models.SmartCard
 
 
                     #region Get activities from database
-                    ActivityCollection currentActivityList = Activity.LoadActivities(user.ID, WelleRex.Models.SmartCard.Base.ReportTime.UTC);
+                    ActivityCollection currentActivityList = Activity.LoadActivities(user.ID, WelleRex.Models.Base.ReportTime.UTC);
                     #endregion
 
                     for (int dayRecordIndex = 1; dayRecordIndex <= companyCardData.companyActivity.usedDailyRecords; dayRecordIndex++)
                     {
                         for (int chgNum = 1; chgNum <= companyCardData.companyActivity.dailyRecord[dayRecordIndex].usedChangeInfo; chgNum++)
                         {
-                            tat.Datum = Convert.ToDateTime(companyCardData.companyActivity.dailyRecord[dayRecordIndex].recordDate.ToString(WelleRex.Models.SmartCard.Base.ShortDatePattern));
+                            tat.Datum = Convert.ToDateTime(companyCardData.companyActivity.dailyRecord[dayRecordIndex].recordDate.ToString(WelleRex.Models.Base.ShortDatePattern));
                             tat.Zeit = Convert.ToDateTime(companyCardData.companyActivity.dailyRecord[dayRecordIndex].events[chgNum].zeit);
-                            tat.TatArt = (WelleRex.Models.SmartCard.Base.ActivityStatus)Convert.ToInt16(companyCardData.companyActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
+                            tat.TatArt = (WelleRex.Models.Base.ActivityStatus)Convert.ToInt16(companyCardData.companyActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
                             tat.TatArtID = Convert.ToInt16(companyCardData.companyActivity.dailyRecord[dayRecordIndex].events[chgNum].taetigkeit.ToString());
                             tat.TatArtOrgin = tat.TatArt;                           //Kopie vom Originalstaus für die Abfrage
                             tat.TatArtOrginID = tat.TatArtID;
@@ -654,9 +651,9 @@ namespace WelleRex.Models.SmartCard
                             /********************************************* Wichtig ###################################################
                             #### Fehler im Programm reset wird nun auf nO gesetzt e.g. ein Zeitwecker welcher einen fehler enthält.
                             #####*/
-                            if (tat.TatArtOrgin == WelleRex.Models.SmartCard.Base.ActivityStatus.Lenken && tat.KStat == 0)
+                            if (tat.TatArtOrgin == WelleRex.Models.Base.ActivityStatus.Lenken && tat.KStat == 0)
                             {
-                                tat.TatArt = WelleRex.Models.SmartCard.Base.ActivityStatus.Ruhe;
+                                tat.TatArt = WelleRex.Models.Base.ActivityStatus.Ruhe;
                                 tat.TatArtID = 0;
                             }
 

@@ -6,8 +6,6 @@ using System.IO;
 using NLog;
 using WelleRex.Properties;
 using Subsembly.SmartCard;
-using ValLib;
-using ValLib.SmartCard;
 using WelleRex.Models.SQL;
 
 #endregion

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using NLog;
 using Subsembly.SmartCard;
-using WelleRex.Helper;
 using WelleRex.Models.SQL;
 using WelleRex.Models.TachoDrive.InternalData;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
 
 using TachiFox_Library.Models.TachoDrive.RemoteCard;
-using TachiFox_Library.Models.TachoDrive;
 
 #pragma warning disable 1591
 

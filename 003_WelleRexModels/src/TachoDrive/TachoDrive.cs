@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using WelleRex.Models.TachoDrive.InternalData.VehicleUnit;
-using WelleRex.OS;
 using WelleRex.OS.IO;
 using VIN = WelleRex.Models.TachoDrive.InternalData.VehicleUnit.VIN;
 
@@ -178,10 +177,10 @@ namespace WelleRex.Models.TachoDrive
             var downloadPathTacho = Path.Combine(downloadPath, "TACHO");
             // When a TACHO subfolder exists, only that folder is searched and files directly in
             // DOWNLOAD are ignored.
-            if (Directory.Exists(downloadPathTacho)) downloadPath = downloadPathTacho;
+            if (System.IO.Directory.Exists(downloadPathTacho)) downloadPath = downloadPathTacho;
             // An empty prefix gives the pattern "*.DDD", which lists every download file in the
             // chosen folder.
-            downloadFiles.AddRange(Directory.GetFiles(downloadPath, startsWith + "*" + DownloadFileExtension));
+            downloadFiles.AddRange(System.IO.Directory.GetFiles(downloadPath, startsWith + "*" + DownloadFileExtension));
 
             return downloadFiles;
         }
@@ -240,7 +239,7 @@ namespace WelleRex.Models.TachoDrive
 
             // Searches DownloadPath only, not the TACHO subfolder, so driver files stored there
             // are not listed here even though HasDownloadFiles counts them.
-            string[] driverFileList = Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Driver).ToString()}*{DownloadFileExtension}");
+            string[] driverFileList = System.IO.Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Driver).ToString()}*{DownloadFileExtension}");
             foreach (string driverFileFileName in driverFileList)
             {
                 if (string.IsNullOrEmpty(driverFileFileName))
@@ -287,10 +286,10 @@ namespace WelleRex.Models.TachoDrive
 
             string downloadPath = DownloadPath;
             var downloadPathTacho = Path.Combine(downloadPath, "TACHO");
-            if (Directory.Exists(downloadPathTacho)) downloadPath = downloadPathTacho;
+            if (System.IO.Directory.Exists(downloadPathTacho)) downloadPath = downloadPathTacho;
             // Same folder choice as GetDownloadFiles: the TACHO subfolder replaces DOWNLOAD when
             // it exists.
-            driverFileList.AddRange(Directory.GetFiles(downloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{DownloadFileExtension}"));
+            driverFileList.AddRange(System.IO.Directory.GetFiles(downloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{DownloadFileExtension}"));
             if (driverFileList != null && driverFileList.Count>0) {
                 // Sorting by full path makes the first file for each vehicle the one that decides
                 // which VIN object is kept.
@@ -301,16 +300,16 @@ namespace WelleRex.Models.TachoDrive
                 List<string> driverFileVINList = new List<string>();
                 // Collects every download file with the same registration and VIN, so one vehicle
                 // entry carries all of its files.
-                driverFileVINList.AddRange(Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
+                driverFileVINList.AddRange(System.IO.Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
                 // DownloadPathTacho uses "Tacho" while the earlier search used "TACHO"; both
                 // resolve to the same folder on a case-insensitive file system.
-                if (Directory.Exists(DownloadPathTacho))
+                if (System.IO.Directory.Exists(DownloadPathTacho))
                 {
-                    driverFileVINList.AddRange(Directory.GetFiles(DownloadPathTacho, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
+                    driverFileVINList.AddRange(System.IO.Directory.GetFiles(DownloadPathTacho, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
                 }
                 else
                 {
-                    driverFileVINList.AddRange(Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
+                    driverFileVINList.AddRange(System.IO.Directory.GetFiles(DownloadPath, $"{((char)DDDFileNameBegin.Vehicle).ToString()}*{vehicle.VehicleRegistrationNumber.vehicleRegNumber}*{vehicle.VehicleIdentificationNumber.VehicleIdentificationNumberValue}*{DownloadFileExtension}"));
                 }
 
                 if (driverFileVINList != null && driverFileVINList.Count>0) {
@@ -331,13 +330,13 @@ namespace WelleRex.Models.TachoDrive
 
         public bool SetConfigFile(string downloadKeyConfigFilesPath, int idx)
         {
-            if (string.IsNullOrEmpty(downloadKeyConfigFilesPath) || !Directory.Exists(downloadKeyConfigFilesPath))
+            if (string.IsNullOrEmpty(downloadKeyConfigFilesPath) || !System.IO.Directory.Exists(downloadKeyConfigFilesPath))
             {
                 throw new DirectoryNotFoundException($"Path '{downloadKeyConfigFilesPath}' not exist");
             }
             // Takes the first file named "<idx>_*.cng" in the top folder; when several match, the
             // pick follows the file system's enumeration order.
-            string srcFile = Directory.GetFiles(downloadKeyConfigFilesPath, $"{idx}_*.cng", SearchOption.TopDirectoryOnly).FirstOrDefault();
+            string srcFile = System.IO.Directory.GetFiles(downloadKeyConfigFilesPath, $"{idx}_*.cng", SearchOption.TopDirectoryOnly).FirstOrDefault();
 
             if (string.IsNullOrEmpty(srcFile))
             {
@@ -357,7 +356,7 @@ namespace WelleRex.Models.TachoDrive
 
         public bool SetConfigFile(string downloadKeyConfigFilesPath, ConfigFile configuration)
         {
-            if (string.IsNullOrEmpty(downloadKeyConfigFilesPath) || !Directory.Exists(downloadKeyConfigFilesPath))
+            if (string.IsNullOrEmpty(downloadKeyConfigFilesPath) || !System.IO.Directory.Exists(downloadKeyConfigFilesPath))
             {
                 throw new DirectoryNotFoundException($"Path '{downloadKeyConfigFilesPath}' not exist");
             }
@@ -461,11 +460,11 @@ namespace WelleRex.Models.TachoDrive
         public bool CleanUpForFirstUse()
         {
             // Remove folder 'Configurator'
-            if (!string.IsNullOrEmpty(ConfiguratorPath) && Directory.Exists(ConfiguratorPath))
+            if (!string.IsNullOrEmpty(ConfiguratorPath) && System.IO.Directory.Exists(ConfiguratorPath))
             {
                 try
                 {
-                    Directory.Delete(ConfiguratorPath, recursive: true);
+                    System.IO.Directory.Delete(ConfiguratorPath, recursive: true);
                 }
                 catch (Exception)
                 {

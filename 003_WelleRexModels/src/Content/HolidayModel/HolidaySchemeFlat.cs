@@ -8,7 +8,6 @@ using System.Data.OleDb;
 using System.Globalization;
 using System.Linq;
 using System.ComponentModel;
-using WelleRex.Helpers;
 
 namespace WelleRex.Models.Content.HolidayModel
 {

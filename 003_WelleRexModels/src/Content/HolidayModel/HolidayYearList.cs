@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.Data.OleDb;
 
 using NLog;	
-using WelleRex.Helpers;
 
 namespace WelleRex.Models.Content.HolidayModel
 {

@@ -12,7 +12,6 @@ using System.Text.RegularExpressions;
 using WelleRex.Properties;
 using System.Diagnostics;
 using WelleRex.Models;
-using WelleRex.Helpers;
 
 #endregion Using Directives
 

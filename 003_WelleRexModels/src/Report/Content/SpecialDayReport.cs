@@ -3,7 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Content.SpecialDayModel;
 using WelleRex.Models.Report.ReportModel;
 using WelleRex.Properties;

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelleRex.Models.Activities;
 using WelleRex.Models.ARV;
 using WelleRex.Models.Report.ReportModel;
 
@@ -216,7 +215,7 @@ namespace WelleRex.Models.Report.Month
             return tables;
         }
 
-        private List<Graphic> BuildGraphicTables(ARV.ARVBase.tatType[] activities, int maxNbr)
+        private List<Graphic> BuildGraphicTables(WelleRex.Models.ARV.ARVBase.tatType[] activities, int maxNbr)
         {
             string startTime;
             string endTime;

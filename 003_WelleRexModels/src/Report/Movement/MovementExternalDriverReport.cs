@@ -8,8 +8,6 @@ using WelleRex.Models.Report.ReportModel;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
 using WelleRex.Models.TachoDrive.InternalData.VehicleUnit;
 using WelleRex.Properties;
-using AlriVio3.Common.Light;
-using Vehicle = WelleRex.Models.TachoDrive.InternalData.VehicleUnit.Vehicle;
 
 namespace WelleRex.Models.Report.Movement
 {

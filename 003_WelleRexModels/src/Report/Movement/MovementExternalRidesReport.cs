@@ -7,13 +7,12 @@ using System.Data;
 using System.Data.OleDb;
 using System.Linq;
 
-using WelleRex.Models.Collections;
 using WelleRex.Models.Report.ReportModel;
 using WelleRex.Models.TachoDrive.InternalData.VehicleUnit;
 
-using ActivityStatus = WelleRex.Base.ActivityStatus;
+using ActivityStatus = WelleRex.Models.Base.ActivityStatus;
 using AppRes = WelleRex.Properties.Resources;
-using ReportTime = WelleRex.Base.ReportTime;
+using ReportTime = WelleRex.Models.Base.ReportTime;
 
 namespace WelleRex.Models.Report.Movement
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using WelleRex.CustomControl;
 using WelleRex.Models.Report.ReportModel;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
 

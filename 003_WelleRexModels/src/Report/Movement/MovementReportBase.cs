@@ -4,9 +4,8 @@ using System.Linq;
 using WelleRex.Models.ARV;
 using WelleRex.Models.Report.ReportModel;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
-using WelleRex.Models.TachoDrive.InternalData.RepSpecData;
 using WelleRex.Models.TachoDrive.InternalData.VehicleUnit;
-using Base = WelleRex.Models.TachoDrive.TachoCtl.Base;
+using Base = WelleRex.Models.Base;
 
 namespace WelleRex.Models.Report.Movement
 {
@@ -794,6 +793,10 @@ namespace WelleRex.Models.Report.Movement
         public List<string> HeaderItems = new List<string>();
 
         public MovementTypeCollection MovementTypeItems;
+    }
+
+    public class MovementTypeCollection : List<MovementType>
+    {
     }
 
     public class MovementType

@@ -85,7 +85,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             string intQuery = string.Empty;
             int inserted_id = -1;
 
-            OleDatabase OleDB = WelleRex.Models.TachoDrive.InternalData.DataTypes.BaseModelData.Database;
+            OleDatabase OleDB = WelleRex.Models.BaseModelData.Database;
 
             // Only logged: a null database still reaches OleDB.Connection below and throws there.
             if (OleDB == null)

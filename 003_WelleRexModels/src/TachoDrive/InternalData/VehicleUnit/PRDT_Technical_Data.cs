@@ -2,8 +2,6 @@ using System;
 using System.Data.OleDb;
 using NLog;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
-using static WelleRex.Database.Settings;
-using static WelleRex.Models.DriverCard;
 using static WelleRex.Models.TachoDrive.InternalData.DataClass;
 
 namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
