@@ -102,8 +102,8 @@ namespace WelleRex.Models.Report.Movement
                     HolderName name = new HolderName();
                     // The names are empty on purpose. CreateMovementDriverRepData only builds a
                     // display name when both parts are non-empty, so these records show no driver.
-                    name.setHolderFirstNames(new Name { name = "" });
-                    name.setHolderSurname(new Name { name = "" });
+                    name.setHolderFirstNames(new global::WelleRex.Models.TachoDrive.InternalData.DataTypes.Name { name = "" });
+                    name.setHolderSurname(new global::WelleRex.Models.TachoDrive.InternalData.DataTypes.Name { name = "" });
                     cardRecord.setHolderName(name);
                     cardRecord.setCardInsertionTime(new TimeReal(tatType.time));
                     cardRecord.setCardWithdrawalTime(new TimeReal(tatType.time.Add(tatType.delta24)));
@@ -716,7 +716,7 @@ namespace WelleRex.Models.Report.Movement
         {
             int currentKm = 0;
             List<VuCardIWRecord> cardRecords = null;
-            List<VuPlaceDailyWorkPeriodRecord> placeRecords = null;
+            List<global::WelleRex.Models.TachoDrive.InternalData.DataTypes.VuPlaceDailyWorkPeriodRecord> placeRecords = null;
             Activity prevActivity;
 
             Activity current = PRDT_Activities.GetActivityByID(_vinID, currentActivity.iId, false);

@@ -1,4 +1,5 @@
 namespace WelleRex.Models.FenveNix.InternalData.VehicleUnit {
+    using WelleRex.Models.TachoDrive.InternalData.VehicleUnit;
 
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "2.0.50727.3038")]
     [System.SerializableAttribute()]

@@ -18,7 +18,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
         private VuCardIWData _vuCardIWData;
         private VuActivityDailyData _vuActivityDailyData;
         private VuPlaceDailyWorkPeriodData _vuPlaceDailyWorkPeriodData;
-        private VuSpecificConditionData _vuSpecificConditionData;
+        private DataTypes.VuSpecificConditionData _vuSpecificConditionData;
         private DebugLogger _debugLogger;
 
         /// <summary>
@@ -81,7 +81,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
             // Unlike the other blocks, the places block has a 1-byte count, so its size is 1 plus
             // count times VuPlaceDailyWorkPeriodRecord.size.
-            int naioSize = 1 + (ConvertIntoUnsigned1ByteInt(value[offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize]) * VuPlaceDailyWorkPeriodRecord.size);
+            int naioSize = 1 + (ConvertIntoUnsigned1ByteInt(value[offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize]) * DataTypes.VuPlaceDailyWorkPeriodRecord.size);
             // The extra 2 bytes cover the 2-byte count of the specific conditions block that
             // follows.
             CheckRange(value, offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize, naioSize + 2);
@@ -94,7 +94,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
             // The last block has no lookahead, so only its own length is checked.
             CheckRange(value, offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize + naioSize, vuSpecificConditionCounterSize);
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Specific conditions data:");
-            _vuSpecificConditionData = new VuSpecificConditionData(ArrayCopy(value, offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize + naioSize, vuSpecificConditionCounterSize));
+            _vuSpecificConditionData = new DataTypes.VuSpecificConditionData(ArrayCopy(value, offsetTo2ByteInt + vuCardIWDataSize + activitiyChangeInfoSize + naioSize, vuSpecificConditionCounterSize));
 
             // Total number of bytes this record used: the 7-byte header plus the four counted
             // blocks. A caller reading several records in a row can move on by this amount.

@@ -9,7 +9,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
     public class PRDT_Detailed_Speed : DataClass
     {
         private int          _size;
-        private VuDetailedSpeedData   _vuDetailedSpeedData;
+        private DataTypes.VuDetailedSpeedData   _vuDetailedSpeedData;
         
         //Konstruktoren
         public PRDT_Detailed_Speed()
@@ -19,7 +19,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
         public PRDT_Detailed_Speed(byte[] value)
         {
             int size = ConvertIntoUnsigned2ByteInt(ArrayCopy(value, 0, 2)) * 64;
-            _vuDetailedSpeedData = new VuDetailedSpeedData(value);
+            _vuDetailedSpeedData = new DataTypes.VuDetailedSpeedData(value);
             _size = size;
         }
 
@@ -40,7 +40,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
         //Eigenschaften
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuDetailedSpeedData vuDetailedSpeedData
+        public DataTypes.VuDetailedSpeedData vuDetailedSpeedData
         {
             get { return _vuDetailedSpeedData; }
             set { _vuDetailedSpeedData = value; }

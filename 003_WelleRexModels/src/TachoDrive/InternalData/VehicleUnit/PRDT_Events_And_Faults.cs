@@ -14,11 +14,11 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
         #endregion
 
         private int                                     _size;
-        private VuFaultData                             _vuFaultData;
-        private VuEventData                             _vuEventData;
-        private VuOverSpeedingControlData               _vuOverSpeedingControlData;
-        private VuOverSpeedingEventData                 _vuOverSpeedingEventData;
-        private VuTimeAdjustmentData                    _vuTimeAdjustmentData;
+        private DataTypes.VuFaultData                   _vuFaultData;
+        private DataTypes.VuEventData                   _vuEventData;
+        private DataTypes.VuOverSpeedingControlData     _vuOverSpeedingControlData;
+        private DataTypes.VuOverSpeedingEventData       _vuOverSpeedingEventData;
+        private DataTypes.VuTimeAdjustmentData          _vuTimeAdjustmentData;
         
         private DebugLogger _debugLogger = null;
 
@@ -33,23 +33,23 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
             
             int vuFaultDataSize = 1 + ConvertIntoUnsigned1ByteInt(value[0]) * 82;
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Fault data:");
-            _vuFaultData = new VuFaultData(ArrayCopy(value, 0, vuFaultDataSize));
+            _vuFaultData = new DataTypes.VuFaultData(ArrayCopy(value, 0, vuFaultDataSize));
 
             int vuEventDataSize = 1 + ConvertIntoUnsigned1ByteInt(value[vuFaultDataSize]) * 83;
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Event data:");
-            _vuEventData = new VuEventData(ArrayCopy(value, vuFaultDataSize, vuEventDataSize));
+            _vuEventData = new DataTypes.VuEventData(ArrayCopy(value, vuFaultDataSize, vuEventDataSize));
 
             int vuOverSpeedingControlDataSize = 9;
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Overspeeding control data:");
-            _vuOverSpeedingControlData = new VuOverSpeedingControlData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize, vuOverSpeedingControlDataSize));
+            _vuOverSpeedingControlData = new DataTypes.VuOverSpeedingControlData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize, vuOverSpeedingControlDataSize));
 
             int vuOverSpeedingEventDataSize = 1 + ConvertIntoUnsigned1ByteInt(value[vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize]) * 31;
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Overspeeding event data:");
-            _vuOverSpeedingEventData = new VuOverSpeedingEventData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize, vuOverSpeedingEventDataSize));
+            _vuOverSpeedingEventData = new DataTypes.VuOverSpeedingEventData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize, vuOverSpeedingEventDataSize));
 
             int vuTimeAdjustmentDataSize = 1 + ConvertIntoUnsigned1ByteInt(value[vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize + vuOverSpeedingEventDataSize]) * 98;
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * VU time adjustment data:");
-            _vuTimeAdjustmentData = new VuTimeAdjustmentData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize + vuOverSpeedingEventDataSize, vuTimeAdjustmentDataSize));
+            _vuTimeAdjustmentData = new DataTypes.VuTimeAdjustmentData(ArrayCopy(value, vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize + vuOverSpeedingEventDataSize, vuTimeAdjustmentDataSize));
             
             _size = vuFaultDataSize + vuEventDataSize + vuOverSpeedingControlDataSize + vuOverSpeedingEventDataSize + vuTimeAdjustmentDataSize;
         }
@@ -160,35 +160,35 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
         //Eigenschaften
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuFaultData VuFaultData
+        public DataTypes.VuFaultData VuFaultData
         {
             get { return _vuFaultData; }
             set { _vuFaultData = value; }
         }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuEventData VuEventData
+        public DataTypes.VuEventData VuEventData
         {
             get { return _vuEventData; }
             set { _vuEventData = value; }
         }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuOverSpeedingControlData VuOverSpeedingControlData
+        public DataTypes.VuOverSpeedingControlData VuOverSpeedingControlData
         {
             get { return _vuOverSpeedingControlData; }
             set { _vuOverSpeedingControlData = value; }
         }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuOverSpeedingEventData VuOverSpeedingEventData
+        public DataTypes.VuOverSpeedingEventData VuOverSpeedingEventData
         {
             get { return _vuOverSpeedingEventData; }
             set { _vuOverSpeedingEventData = value; }
         }
 
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
-        public VuTimeAdjustmentData VuTimeAdjustmentData
+        public DataTypes.VuTimeAdjustmentData VuTimeAdjustmentData
         {
             get { return _vuTimeAdjustmentData; }
             set { _vuTimeAdjustmentData = value; }

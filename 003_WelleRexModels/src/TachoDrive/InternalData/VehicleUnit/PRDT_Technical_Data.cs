@@ -11,9 +11,9 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
         private static Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
         private int _size;
-        private VuIdentification _vuIdentification;
-        private SensorPaired _sensorPaired;
-        private VuCalibrationData _vuCalibrationData;
+        private DataTypes.VuIdentification _vuIdentification;
+        private DataTypes.SensorPaired _sensorPaired;
+        private DataTypes.VuCalibrationData _vuCalibrationData;
         DebugLogger _debugLogger;
 
         public PRDT_Technical_Data()
@@ -34,15 +34,15 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Vehicle unit identification:");
             // Bytes 0..115 are the vehicle unit identification. Offsets are absolute within the
             // section, so value must hold at least 137 bytes before the count byte can be read.
-            _vuIdentification = new VuIdentification(ArrayCopy(value, 0, 116));
+            _vuIdentification = new DataTypes.VuIdentification(ArrayCopy(value, 0, 116));
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Sensor paired:");
-            _sensorPaired = new SensorPaired(ArrayCopy(value, 116, 20));
+            _sensorPaired = new DataTypes.SensorPaired(ArrayCopy(value, 116, 20));
             // vu de type VU_CALIBRATION_DATA_FIRST_GENERATION_LENGTH(69) + VU_CALIBRATION_DATA_SECOND_GENERATION_LENGTH(98) + (1)
             int calibration_record_length = 1 + (ConvertIntoUnsigned1ByteInt(value[136]) * 167);
             _debugLogger.PrintLn(DebugLogger.DEBUG_LOGLEVEL_INFO_EXTENDED, " [INFO_EXT] * Vehicle unit calibration data:");
             // The calibration slice starts at the count byte, so VuCalibrationData receives the
             // count followed by the records.
-            _vuCalibrationData = new VuCalibrationData(ArrayCopy(value, 136, calibration_record_length));
+            _vuCalibrationData = new DataTypes.VuCalibrationData(ArrayCopy(value, 136, calibration_record_length));
             // The final size is the fixed 136-byte prefix plus the calibration block, so 2 records
             // give 136 + 335 = 471.
             _size = _size + calibration_record_length;

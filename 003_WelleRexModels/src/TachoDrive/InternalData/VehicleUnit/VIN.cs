@@ -70,7 +70,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
         /// Gets or sets the registration number.
         /// </summary>
         /// <value>The registration number.</value>
-        public VehicleRegistrationNumber VehicleRegistrationNumber { get; set; }
+        public DataTypes.VehicleRegistrationNumber VehicleRegistrationNumber { get; set; }
         /// <summary>
         /// Gets or sets the alias.
         /// </summary>
@@ -158,7 +158,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
             {
                 return new VIN
                 {
-                    VehicleRegistrationNumber = new VehicleRegistrationNumber
+                    VehicleRegistrationNumber = new DataTypes.VehicleRegistrationNumber
                     {
                         vehicleRegNumber = parseFilename[3].ToString().Trim()
                     },
@@ -553,7 +553,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                                 {
                                     ID = Convert.ToInt64(row["ID_VIN"]),
                                     VehicleIdentificationNumber = new VehicleIdentificationNumber { VehicleIdentificationNumberValue = row["VehicleIdentificationNumber"].ToString().Trim() },
-                                    VehicleRegistrationNumber = new VehicleRegistrationNumber { vehicleRegNumber = row["VehicleRegNumber"].ToString().Trim() },
+                                    VehicleRegistrationNumber = new DataTypes.VehicleRegistrationNumber { vehicleRegNumber = row["VehicleRegNumber"].ToString().Trim() },
                                     Alias = row["Alias"].ToString().Trim(),
                                     Description = row["Description"].ToString().Trim(),
                                     IsActive = (row["Active"] != null ? Convert.ToBoolean(row["Active"].ToString().Trim()) : false),

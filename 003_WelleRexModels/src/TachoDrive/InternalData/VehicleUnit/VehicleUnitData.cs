@@ -9,6 +9,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using WelleRex.Models.TachoDrive.InternalData.DataTypes;
 using static WelleRex.Models.TachoDrive.InternalData.DataClass;
+using TachiFox_Library.Models.TachoDrive.RemoteCard;
 
 namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 {
