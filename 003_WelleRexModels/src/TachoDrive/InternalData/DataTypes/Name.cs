@@ -40,6 +40,14 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             return name;
         }
 
+        /// <summary>
+        /// The debug output prints a Name object with %s, so it reads as the name itself.
+        /// </summary>
+        public override string ToString()
+        {
+            return name;
+        }
+
         [XmlElement(Form = XmlSchemaForm.Unqualified)]
         public ushort codePage { get; set; }
 
