@@ -1,3 +1,5 @@
+namespace TachiFox_Library.Models.TachoDrive.RemoteCard
+{
 /// <remarks/>
 [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]
 [System.SerializableAttribute()]
@@ -586,4 +588,5 @@ public class TachodataTransferDataTechnicalDataCalibrationRecordsCalibrationReco
             this.vehicleRegistrationIdentificationField = value;
         }
     }
+}
 }

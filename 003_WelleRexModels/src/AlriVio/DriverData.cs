@@ -2,7 +2,7 @@ using System;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace AlriVio
+namespace TachiFox_Library.Models.TachoDrive.RemoteCard
 {
     [Serializable()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.6.1055.0")]

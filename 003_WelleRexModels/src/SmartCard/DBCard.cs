@@ -1,4 +1,5 @@
 using System;
+using TachiFox_Library.Models.TachoDrive.RemoteCard;
 
 namespace WelleRex.Models.SmartCard
 {

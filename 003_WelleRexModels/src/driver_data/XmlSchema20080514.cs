@@ -1,6 +1,6 @@
 #pragma warning disable 1591
 
-namespace driver_data {
+namespace TachiFox_Library.Models.TachoDrive.RemoteCard {
     using System.Xml.Serialization;
 
     /// <remarks/>

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 
-namespace TachiFox3.Library
+namespace TachiFox_Library.Models.TachoDrive.RemoteCard
 {
     /// <remarks/>
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]

@@ -1,4 +1,4 @@
-namespace AlriVio_Library.Datamanager.AlriVio3 {
+namespace TachiFox_Library.Models.TachoDrive.RemoteCard {
     using System.Xml.Serialization;
 
 
