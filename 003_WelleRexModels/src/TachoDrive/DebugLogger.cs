@@ -74,7 +74,7 @@ namespace WelleRex.Models.TachoDrive
         /// Turns a printf format into text: "%02x" of 10 gives "0a", "%5d" of 42 gives "   42",
         /// "%-4s|" of "ab" gives "ab  |".
         /// </summary>
-        public static string Format(string format, params object[] args)
+        private static string Format(string format, params object[] args)
         {
             StringBuilder result = new StringBuilder();
             int argIndex = 0;
