@@ -31,6 +31,10 @@ namespace WelleRex.Models
             Bereitschaft = 1,
             Arbeit = 2,
             Lenken = 3,
+            // Beginn einer Lenkzeit, vom 26-Wochen-Schnitt (Data26Week) als Kartenarbeit gezählt;
+            // die Werte kommen in den Kartendaten (0..3) nicht vor.
+            Lenkzeit_08 = 4,
+            Lenkzeit_15 = 5,
             None = 9,
             Ferien = 11,
             Unfall = 12,

@@ -360,9 +360,9 @@ namespace WelleRex.Models.ARV
                 {
 
                     // Adds a zero-duration placeholder so every day of the week shows a value.
-                    // Start and end are both list[i]'s date. The i++ in the index also skips the
-                    // next day's check; no more are added once the list reaches 7 entries.
-                    dailyIdlePeriods.Add(new DailyIdlePeriod { StartDateUTC = list[i].Date, EndDateUTC = list[i++].Date, Duration = new TimeSpan() });
+                    // Start and end are both list[i]'s date; no more are added once the list
+                    // reaches 7 entries.
+                    dailyIdlePeriods.Add(new DailyIdlePeriod { StartDateUTC = list[i].Date, EndDateUTC = list[i].Date, Duration = new TimeSpan() });
                 }
             }
 
@@ -455,7 +455,7 @@ namespace WelleRex.Models.ARV
 
                 var fdf = new ValidatableActivity
                 {
-                    Type = item.wTat,
+                    Type = (ActivityType)item.wTat,
                     StartDateUTC = startDate1,
                     EndDateUTC = endDate,
                     Duration = endDate - startDate1

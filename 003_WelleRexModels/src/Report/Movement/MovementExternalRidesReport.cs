@@ -351,7 +351,7 @@ namespace WelleRex.Models.Report.Movement
 
         public XmlStore BuildXmlStore()
         {
-            UserCollection users = User.LoadCollection(includeDescriptionFields: true);
+            UserCollection users = User.LoadCollection();
             List<MovementExternalRidesReportItem> items = CreateMovementCarsRepData(this.StartDate, this.EndDate);
             List<SectionInfoField> fields = new List<SectionInfoField>();
 
@@ -580,7 +580,7 @@ namespace WelleRex.Models.Report.Movement
         /// <param name="reportTime">Zeitbezug der Auswertung</param>
         /// <param name="nbrOfDrivingActivities">Zahl der ermittelten Aktivitäten</param>
         /// <returns>Liste mit PKW-Fahrzeugzeit</returns>
-        protected static MovementTypeCollection CreateMovementCollection(ActivityCollection activities, VehicleCollection vehicles, ReportTime reportTime, Int32 nbrOfDrivingActivities)
+        protected internal static MovementTypeCollection CreateMovementCollection(ActivityCollection activities, VehicleCollection vehicles, ReportTime reportTime, Int32 nbrOfDrivingActivities)
         {
             DateTime noTachDataInVuTime = new DateTime();
 

@@ -41,6 +41,14 @@ namespace WelleRex.Models.Report.Movement
         }
 
         /// <summary>
+        /// Fahrerkarte: dieselbe Tabelle für die Fahrten eines Benutzers, je Fahrzeug.
+        /// </summary>
+        protected MovementAllDriverReport(User user, DateTime startDate, DateTime endDate, int timeModelID, Base.ReportTime reportTime, string plate) :
+            base(user, startDate, endDate, timeModelID, reportTime, plate)
+        {
+        }
+
+        /// <summary>
         /// The finalizer only drops the reference held in _arv.
         /// </summary>
         ~MovementAllDriverReport()
@@ -494,6 +502,14 @@ namespace WelleRex.Models.Report.Movement
             HeadTableValue = Properties.Resources.Report_OrderBy_Date;
         }
         
+        /// <summary>
+        /// Fahrerkarte: dieselbe Tabelle für die Fahrten eines Benutzers, nach Tag.
+        /// </summary>
+        protected MovementDriverDayReport(User user, DateTime startDate, DateTime endDate, int timeModelID, Base.ReportTime reportTime) :
+            base(user, startDate, endDate, timeModelID, reportTime, null)
+        {
+        }
+
         ~MovementDriverDayReport()
         {
             _arv = null;

@@ -123,6 +123,27 @@ namespace WelleRex.Models.Report.Movement
 
             ProgramName = Properties.Resources.ProgramName;
         }
+
+        /// <summary>
+        /// Konstruktor für die Fahrerkarte: die Fahrten des Benutzers aus seinen Lenkzeiten und den
+        /// Fahrzeugen seiner Karte (plate null = alle Fahrzeuge), je Fahrzeug und Tag eine Fahrt.
+        /// </summary>
+        protected MovementReportBase(User user, DateTime startDate, DateTime endDate, int timeModelID, Base.ReportTime reportTime, string plate)
+        {
+            this.StartDate = startDate;
+            this.EndDate = endDate;
+            this.TimeModelID = timeModelID;
+            this.ReportTime = reportTime;
+            _currentUser = user ?? new User();
+
+            int nbrOfDrivingActivities = 0;
+            ActivityCollection activities = Activity.LoadActivities(_currentUser.ID, reportTime, startDate, endDate, true, false);
+            ActivityCollection drivingActivities = MovementExternalRidesReport.GetDrivingActivitiesAndThereFollowers(activities, ref nbrOfDrivingActivities);
+            VehicleCollection vehicles = Vehicle.LoadVehicles(_currentUser.ID, startDate, endDate, reportTime, plate);
+            this._movements = MovementExternalRidesReport.CreateMovementCollection(drivingActivities, vehicles, reportTime, nbrOfDrivingActivities);
+
+            ProgramName = Properties.Resources.ProgramName;
+        }
         #endregion
 
         #region Properties
@@ -424,7 +445,7 @@ namespace WelleRex.Models.Report.Movement
                 new TableField { Name = "Col03", Title = Properties.Resources.To, Width = 13 },
                 new TableField { Name = "Col04", Title = Properties.Resources.Duration, Width = 13 },
                 new TableField { Name = "Col05", Title = Properties.Resources.Distance, Width = 13 },
-                new TableField { Name = "Col06", Title = Properties.Resources.Driver, Width = 35 },
+                new TableField { Name = "Col06", Title = _currentUser != null ? Properties.Resources.Vehicle : Properties.Resources.Driver, Width = 35 },
             };
 
             return Table.CreateInstance("1", tableIdent, fields);
@@ -438,6 +459,12 @@ namespace WelleRex.Models.Report.Movement
         protected MovementTypeCollection CreateMovementDriverRepData(HolderName driverName)
         {
             MovementTypeCollection movementList = new MovementTypeCollection();
+
+            // Fahrerkarte: die Fahrten sind schon je Fahrzeug und Tag gebildet.
+            if (_currentUser != null)
+            {
+                return _movements;
+            }
 
             if (_movements == null || _movements.IsNullOrEmpty())
             {

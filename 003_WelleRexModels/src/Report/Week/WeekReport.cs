@@ -482,7 +482,7 @@ namespace WelleRex.Models.Report.Week
         }
 
         /// <summary>
-        /// Each row is a label, the weekly sum, and seven day values at IDs 2..8. Rows are numbered
+        /// Each row is a label, the weekly sum, and seven day values at IDs 3..9. Rows are numbered
         /// in the order added.
         /// </summary>
         private List<ActionTable> BuildWeekTimeTables(string tableIdent)
@@ -490,6 +490,14 @@ namespace WelleRex.Models.Report.Week
             int actionCounter = 1;
             List<ActionField> actionList = new List<ActionField>();
             List<ActionTable> actionTables = new List<ActionTable>();
+
+            // Die Wochenzeiten rechnet ARV2008 (statisch); bei EU2006/ARV1995 über dieselben Tätigkeiten.
+            if (!(_arv is ARV2008))
+            {
+                ARV2008 weekTimes = new ARV2008();
+                Array.Copy(_arv.tatTab, weekTimes.tatTab, _arv.nbrOfItems);
+                weekTimes.TestARVTimes(_arv.nbrOfItems);
+            }
 
             #region Drivetime
             // All rows share one actionList that is cleared and refilled. This relies on
@@ -499,7 +507,7 @@ namespace WelleRex.Models.Report.Week
             actionList.Add(ActionField.CreateInstance("2", ARV2008.timeDriveSum));
             for (int i = 0; i <= 6; i++)
             {
-                actionList.Add(ActionField.CreateInstance((i + 2).ToString(), ARV2008.timeDrive[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.timeDrive[i]));
             }
             actionTables.Add(ActionTable.CreateInstance(actionCounter.ToString(), tableIdent, actionList));
             actionCounter++;
@@ -511,7 +519,7 @@ namespace WelleRex.Models.Report.Week
             actionList.Add(ActionField.CreateInstance("2", ARV2008.timeWorkSum));
             for (int i = 0; i <= 6; i++)
             {
-                actionList.Add(ActionField.CreateInstance((i + 2).ToString(), ARV2008.timeWork[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.timeWork[i]));
             }
             actionTables.Add(ActionTable.CreateInstance(actionCounter.ToString(), tableIdent, actionList));
             actionCounter++;
@@ -523,7 +531,7 @@ namespace WelleRex.Models.Report.Week
             actionList.Add(ActionField.CreateInstance("2", ARV2008.timeReadySum));
             for (int i = 0; i <= 6; i++)
             {
-                actionList.Add(ActionField.CreateInstance((i + 2).ToString(), ARV2008.timeReady[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.timeReady[i]));
             }
             actionTables.Add(ActionTable.CreateInstance(actionCounter.ToString(), tableIdent, actionList));
             actionCounter++;
@@ -535,7 +543,7 @@ namespace WelleRex.Models.Report.Week
             actionList.Add(ActionField.CreateInstance("2", ARV2008.timeIdleSum));
             for (int i = 0; i <= 6; i++)
             {
-                actionList.Add(ActionField.CreateInstance((i + 2).ToString(), ARV2008.timeIdle[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.timeIdle[i]));
             }
             actionTables.Add(ActionTable.CreateInstance(actionCounter.ToString(), tableIdent, actionList));
             actionList.Clear();
@@ -545,13 +553,10 @@ namespace WelleRex.Models.Report.Week
             #region Restday
             actionList.Add(ActionField.CreateInstance("1", WelleRex.Properties.Resources.DailyRestingTime));
             actionList.Add(ActionField.CreateInstance("2", ARV2008.DailyRestingTimeSum));
-            // taCounter is never advanced in this loop, so all seven daily values go out with ID
-            // "2", the same ID as the weekly sum.
-            int taCounter = 0;
             for (int i = 0; i <= 6; i++)
             {
 
-                actionList.Add(ActionField.CreateInstance((taCounter + 2).ToString(), ARV2008.DailyRestingTime[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.DailyRestingTime[i]));
 
             }
 
@@ -576,10 +581,9 @@ namespace WelleRex.Models.Report.Week
             #region Workday
             actionList.Add(ActionField.CreateInstance("1", WelleRex.Properties.Resources.WeeklyWorkingTime));
             actionList.Add(ActionField.CreateInstance("2", ARV2008.WeeklyWorkingTime))    ;
-            taCounter = 0;
             for (int i = 0; i <= 6; i++)
             {
-                actionList.Add(ActionField.CreateInstance((taCounter + 2).ToString(), ARV2008.DailyWorkingTime[i]));
+                actionList.Add(ActionField.CreateInstance((i + 3).ToString(), ARV2008.DailyWorkingTime[i]));
             }
             actionTables.Add(ActionTable.CreateInstance(actionCounter.ToString(), tableIdent, actionList));
             #endregion
@@ -605,12 +609,18 @@ namespace WelleRex.Models.Report.Week
         }
 
         /// <summary>
-        /// TestARVTimes fills _arv.result before the model-specific builders read it. A TimeModelID
-        /// other than 1, 2 or 3 returns an empty list.
+        /// The day totals are computed first, then TestARVTimes fills _arv.result before the
+        /// model-specific builders read it. A TimeModelID other than 1, 2 or 3 returns an empty list.
         /// </summary>
         private List<ActionTable> BuildArvResultTables(String tableName)
         {
             List<ActionTable> actionTables = new List<ActionTable>();
+            _arv.CalcDeltaTime(_arv.nbrOfItems);
+            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeLenk, 7, Base.ActivityStatus.Lenken);
+            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeArbeit, 7, Base.ActivityStatus.Arbeit);
+            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeBereit, 7, Base.ActivityStatus.Bereitschaft);
+            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeRuhe, 7, Base.ActivityStatus.Ruhe);
+            _arv.CalcDayTimes(1, 7);
             _arv.TestARVTimes(_arv.nbrOfItems);
             switch (this.TimeModelID)
             {
@@ -689,8 +699,8 @@ namespace WelleRex.Models.Report.Week
         }
 
         /// <summary>
-        /// This builder and CreateEU2006Data number the result rows from "1", the same number as
-        /// the blank row. Their field IDs are 2..5, while the header has Col01..Col04.
+        /// As in CreateARV1995Data, result rows use IDs 1..4 and are numbered from "2", after the
+        /// blank row.
         /// </summary>
         private List<ActionTable> CreateARV2008Data()
         {
@@ -739,16 +749,16 @@ namespace WelleRex.Models.Report.Week
                         testName = "?";
                         break;
                 }
-                actionList.Add(new ActionField() { ID = "2", Value = testName });
-                actionList.Add(new ActionField() { ID = "3", Value = GetTestResultText(_arv.result[i].result) });
+                actionList.Add(new ActionField() { ID = "1", Value = testName });
+                actionList.Add(new ActionField() { ID = "2", Value = GetTestResultText(_arv.result[i].result) });
                 string dateOut = null;
                 if (_arv.result[i].datum != default(DateTime))
                 {
                     dateOut = _arv.result[i].datum.ToShortDateString();
                 }
-                actionList.Add(new ActionField() { ID = "4", Value = dateOut });
-                actionList.Add(new ActionField() { ID = "5", Value = _arv.result[i].wert });
-                actionTables.Add(ActionTable.CreateInstance((i + 1).ToString(), "result", actionList));
+                actionList.Add(new ActionField() { ID = "3", Value = dateOut });
+                actionList.Add(new ActionField() { ID = "4", Value = _arv.result[i].wert });
+                actionTables.Add(ActionTable.CreateInstance((i + 2).ToString(), "result", actionList));
                 actionList.Clear();
             }
 
@@ -798,16 +808,16 @@ namespace WelleRex.Models.Report.Week
                         testName = WelleRex.Properties.Resources.EU2006_DriveTimeWeek;
                         break;
                 }
-                actionList.Add(new ActionField() { ID = "2", Value = testName });
-                actionList.Add(new ActionField() { ID = "3", Value = GetTestResultText(_arv.result[i].result) });
+                actionList.Add(new ActionField() { ID = "1", Value = testName });
+                actionList.Add(new ActionField() { ID = "2", Value = GetTestResultText(_arv.result[i].result) });
                 string dateOut = null;
                 if (_arv.result[i].datum != default(DateTime))
                 {
                     dateOut = _arv.result[i].datum.ToShortDateString();
                 }
-                actionList.Add(new ActionField() { ID = "4", Value = dateOut });
-                actionList.Add(new ActionField() { ID = "5", Value = _arv.result[i].wert });
-                actionTables.Add(ActionTable.CreateInstance((i + 1).ToString(), "result", actionList));
+                actionList.Add(new ActionField() { ID = "3", Value = dateOut });
+                actionList.Add(new ActionField() { ID = "4", Value = _arv.result[i].wert });
+                actionTables.Add(ActionTable.CreateInstance((i + 2).ToString(), "result", actionList));
                 actionList.Clear();
             }
 
