@@ -54,7 +54,7 @@ namespace TachiFox
 				this.ShutdownMode =
 					ShutdownMode.OnExplicitShutdown;
 
-				if (TachiFox.Commons.Settings.Language == (int) Language.FRENCH)
+				if (WelleRex.Settings.Language == (int) WelleRex.Models.Base.Language.FR)
 				{
 					System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("fr");
 					System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
@@ -295,10 +295,10 @@ namespace TachiFox
 				IniSignature installerIniSignature = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature",
 					"1727AD3F7AC910FB47D6BD82A0F7091CEB47628BD8FA7746BCDE084BA7F638AB172D6A83B40CB4F18C8845DF7EBA730824B74DD437F");
 
-				IniSignature.CreatorOfSignature signatureCreator = IniSignature.CreatorOfSignature.Undefined;
+				IniSignature.CreatorOfSignature signatureCreator = IniSignature.CreatorOfSignature.None;
 				if (installerIniSignature != null)
 				{
-					signatureCreator = installerIniSignature.Info.Creator;
+					signatureCreator = (IniSignature.CreatorOfSignature)installerIniSignature.Info.Creator;
 				}
 
 				List<RequestParameter> requestParams = IniHelper.GetReqParamsByIniSituation(

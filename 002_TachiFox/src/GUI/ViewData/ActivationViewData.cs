@@ -6,8 +6,6 @@ using NLog;
 using TachiFox.Commons;
 using WelleRex.Models;
 using WelleRex.Properties;
-using TachiFox.Utilities;
-using TachiFox.ViewModel;
 using WPFControls;
 using Properties = TachiFox.Properties;
 using Resources = TachiFox.Properties.Resources;

@@ -1,5 +1,4 @@
 using WelleRex.Models;
-using TachiFox.GUI.View.UserControls.Init;
 
 namespace TachiFox.GUI.ViewData
 {

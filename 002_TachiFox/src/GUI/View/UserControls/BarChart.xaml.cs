@@ -9,7 +9,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using TachiFox.Properties;
 using WelleRex;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using TachiFox.GUI.ViewData.UserControlData.Activites;
 
 

@@ -222,7 +222,7 @@ namespace TachiFox.GUI.ViewData.SmartCard
             {
                 // A worker thread does not take the UI culture. Setting it here makes the status
                 // texts come from the French resources when language setting 2 is chosen.
-                if (TachiFox.Commons.Settings.Language == 2)
+                if (WelleRex.Settings.Language == 2)
                 {
                     Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("fr");
                 }
@@ -494,7 +494,7 @@ namespace TachiFox.GUI.ViewData.SmartCard
             BackgroundWorker worker = sender as BackgroundWorker;
             if (worker != null)
             {
-                if (TachiFox.Commons.Settings.Language == 2)
+                if (WelleRex.Settings.Language == 2)
                 {
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
                 }

@@ -1,4 +1,4 @@
-namespace AlriVio.GUI.ViewData.SmartCard
+namespace TachiFox.GUI.ViewData.SmartCard
 {
     using System;
     using System.Collections.Generic;
@@ -8,7 +8,6 @@ namespace AlriVio.GUI.ViewData.SmartCard
     using System.Threading;
     using System.Windows;
     using Commons;
-    using Common;
     using GUI.View;
     using GUI.View.UserControls;
     using GUI.ViewData.UserControlData;
@@ -130,7 +129,7 @@ namespace AlriVio.GUI.ViewData.SmartCard
 
             // Only the UI culture is switched, so resource strings come out in French while number
             // and date formatting stay on the thread default.
-            if (Settings.Language == (int)LanguageKey.FR)
+            if (WelleRex.Settings.Language == (int)WelleRex.Models.Base.Language.FR)
             {
                 // All threads need to set the UI language
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");

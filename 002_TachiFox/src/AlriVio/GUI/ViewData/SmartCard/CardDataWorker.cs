@@ -1,4 +1,4 @@
-namespace AlriVio.GUI.ViewData.SmartCard
+namespace TachiFox.GUI.ViewData.SmartCard
 {
     using System;
     using System.Collections.Generic;
@@ -9,7 +9,6 @@ namespace AlriVio.GUI.ViewData.SmartCard
     using System.Threading;
     using System.Windows;
     using Commons;
-    using Common;
     using GUI.View;
     using GUI.View.UserControls;
     using GUI.ViewData.UserControlData;
@@ -122,7 +121,7 @@ namespace AlriVio.GUI.ViewData.SmartCard
             var bw = sender as BackgroundWorker;
             if (bw == null) return;
 
-            if (Settings.Language == (int)LanguageKey.FR)
+            if (WelleRex.Settings.Language == (int)WelleRex.Models.Base.Language.FR)
             {
                 // All threads need to set the UI language
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");

@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using TachiFox.GUI.ViewModel.UserControlViewModel.User;
-using TachiFox.Application;
 
 namespace TachiFox.GUI.View.UserControls.User
 {

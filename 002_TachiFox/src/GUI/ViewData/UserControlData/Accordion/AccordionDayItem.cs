@@ -5,7 +5,7 @@ using TachiFox.GUI.ViewData.UserControlData.Activites;
 using TachiFox.Properties;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Accordion
 {
@@ -42,7 +42,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Accordion
         /// </summary>
         public void SetDetailViewData(DateTime day)
         {
-            var settings = new TachiFox.Commons.Settings();
+            var settings = new WelleRex.Settings();
             var user = User.LoadUserById(settings.SelectedUserID);
             var reportTime = (ReportTime)settings.RapportTime;
             DetailViewData = new ActivityDetailViewData(user, reportTime)

@@ -3,9 +3,10 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
+using TachiFox.GUI.ViewData.UserControlData.Activites;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Accordion
 {
@@ -77,10 +78,10 @@ namespace TachiFox.GUI.ViewData.UserControlData.Accordion
                     Day = dayTime,
                     Header = day.ToString(),
                     DayOfWeek = Resources.ResourceManager.GetString("DayOfWeek" + DoW).Substring(0, 3),
-                    DurationDrive = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Drive),
-                    DurationWork = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Work),
-                    DurationStandBy = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.StandBy),
-                    DurationRest = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Rest)
+                    DurationDrive = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Lenken),
+                    DurationWork = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Arbeit),
+                    DurationStandBy = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Bereitschaft),
+                    DurationRest = ActivityViewData.CalculateDurationOfActivities(ac, ActivityStatus.Ruhe)
                 });
             }
             return retData;

@@ -4,9 +4,10 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using TachiFox.Commons;
+using TachiFox.GUI.ViewData.UserControlData.Activites;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Accordion
 {

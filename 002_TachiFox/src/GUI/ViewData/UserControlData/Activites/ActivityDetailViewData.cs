@@ -6,7 +6,7 @@ using TachiFox.GUI.ViewData.UserControlData.Accordion;
 using TachiFox.GUI.ViewData.UserControlData.Report;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Activites
 {
@@ -83,7 +83,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
             // gives the end-of-day shown for the last run.
             TimeSpan dayminus1sec = new TimeSpan(1, 0, 0, 0);
 
-            if (reportTime == ReportTime.Local)
+            if (reportTime == ReportTime.Lokal)
             {
                 _daycorrecter = _daycorrecter + (startDate.ToLocalTime().Hour - startDate.Hour);
                 // With an offset of 26 hours the span becomes 1 day 26 hours, and the same-day
@@ -96,7 +96,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                 Activity StartActivity = coll.ElementAt(start);
 
                 _found = false;
-                if (reportTime == ReportTime.Local)
+                if (reportTime == ReportTime.Lokal)
                 {
                     // Offset of this activity from UTC in hours, e.g. 2 at UTC+2; passed on to
                     // each row as ReportTimeValue.
@@ -183,16 +183,16 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
             string result = string.Empty;
             switch (status)
             {
-                case ActivityStatus.Work:
+                case ActivityStatus.Arbeit:
                     result = Properties.Resources.CaptionWork;
                     break;
-                case ActivityStatus.Drive:
+                case ActivityStatus.Lenken:
                     result = Properties.Resources.CaptionDrive;
                     break;
-                case ActivityStatus.Rest:
+                case ActivityStatus.Ruhe:
                     result = Properties.Resources.CaptionRest;
                     break;
-                case ActivityStatus.StandBy:
+                case ActivityStatus.Bereitschaft:
                     result = Properties.Resources.CaptionStandBy;
                     break;
                 default:
@@ -236,7 +236,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
         {
             get
             {
-                Commons.Settings settings = new Commons.Settings();
+                WelleRex.Settings settings = new WelleRex.Settings();
                 return new ReportMainViewData(_user, (ReportTime)settings.RapportTime, SelectedActivityDateTime);
             }
         }

@@ -7,7 +7,7 @@ using Microsoft.VisualBasic;
 using TachiFox.GUI.ViewData.UserControlData.Accordion;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Activites
 {
@@ -232,7 +232,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                             }
                         }
                         var endDateTime = oederedColl.ElementAt(count - 1).Zeit;
-                        if (_reportTime == ReportTime.Local)
+                        if (_reportTime == ReportTime.Lokal)
                         {
                             _equalHourofdailyCard = _equalHourofdailyCard + (endDateTime.ToLocalTime().Hour - endDateTime.Hour);
                             if (_equalHourofdailyCard < endDateTime.Hour)
@@ -248,7 +248,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                         {
                             // In local mode, activities earlier in the day than the computed end
                             // time are left out of the result.
-                            if (_reportTime == ReportTime.Local && oederedColl.ElementAt(i).Zeit.TimeOfDay < endDateTime.TimeOfDay)
+                            if (_reportTime == ReportTime.Lokal && oederedColl.ElementAt(i).Zeit.TimeOfDay < endDateTime.TimeOfDay)
                                 continue;
 
                             if (i + 1 < count)

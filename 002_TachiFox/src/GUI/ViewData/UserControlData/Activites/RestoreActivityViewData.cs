@@ -15,7 +15,7 @@ using TachiFox.GUI.ViewData.UserControlData.UserVD;
 using TachiFox.Properties;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Directory;
 using WelleRex.Models.SmartCard;
 using WelleRex.Models.SQL;

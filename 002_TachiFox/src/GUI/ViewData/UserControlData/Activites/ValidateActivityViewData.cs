@@ -6,7 +6,7 @@ using NLog;
 using TachiFox.Properties;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using vhCalendar;
 using WPFControls;
 

@@ -6,7 +6,6 @@ using WelleRex;
 using TachiFox.Properties;
 using WelleRex.Models;
 using WPFControls;
-using WelleRex.Interfaces;
 using WelleRex.Models.SmartCard;
 using WelleRex.Models.INI;
 using TachiFox.Commons;

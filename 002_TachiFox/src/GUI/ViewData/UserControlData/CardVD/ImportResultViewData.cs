@@ -6,7 +6,6 @@ using TachiFox.Properties;
 using WelleRex.Models;
 using WPFControls;
 using WelleRex.Models.SmartCard;
-using WelleRex.Interfaces;
 
 namespace TachiFox.GUI.ViewData.UserControlData.CardVD
 {

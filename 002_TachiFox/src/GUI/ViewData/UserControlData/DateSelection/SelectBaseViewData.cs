@@ -8,7 +8,7 @@ using NLog;
 using TachiFox.GUI.ViewData.UserControlData.UserVD;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using vhCalendar;
 using WPFControls;
 

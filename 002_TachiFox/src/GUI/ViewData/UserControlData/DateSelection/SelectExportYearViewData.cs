@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 
 namespace TachiFox.GUI.ViewData.UserControlData.DateSelection
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using NLog;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WPFControls;
 
 namespace TachiFox.GUI.ViewData.UserControlData.DateSelection

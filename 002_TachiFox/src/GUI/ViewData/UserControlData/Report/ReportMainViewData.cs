@@ -15,7 +15,7 @@ using TachiFox.GUI.ViewData.UserControlData.UserVD;
 using TachiFox.Properties;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Report.Month;
 using WelleRex.Models.Report.Movement;
 using WelleRex.Models.Report.Week;
@@ -46,7 +46,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
 
         private ICommand _reportCommand;
 
-        private ReportTime _reportTime = ReportTime.ActivitiesCurrentData;
+        private ReportTime _reportTime = ReportTime.UTC;
         /// <summary>
         /// The storage root is read from the machine-wide registry key when the instance is built,
         /// so every report path comes from that one value.

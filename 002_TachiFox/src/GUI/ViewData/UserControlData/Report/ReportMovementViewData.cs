@@ -10,7 +10,7 @@ using System.Windows.Input;
 using TachiFox.GUI.ViewData.UserControlData.UserVD;
 using TachiFox.Properties;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using vhCalendar;
 using WPFControls;
 
@@ -45,7 +45,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
         /// <summary>
         /// Aktuelle oder letzte 28 Tage?
         /// </summary>
-        private ReportTime _reportTime = ReportTime.ActivitiesCurrentData;
+        private ReportTime _reportTime = ReportTime.UTC;
 
         /// <summary>
         /// Kollektion der Radiobuttons: Fahrzeug unabhängig, Fahrzeug abhängig, Bestimmtes Fahrzeug

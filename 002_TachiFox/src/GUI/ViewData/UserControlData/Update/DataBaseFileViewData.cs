@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using NLog;
 using WelleRex.Models.Program;
 using TachiFox.GUI.ViewData.UserControlData.CardVD;
-using TachiFox.GUI.ViewData.Commands;
 using WPFControls;
 
 namespace TachiFox.GUI.ViewData.UserControlData.Update {

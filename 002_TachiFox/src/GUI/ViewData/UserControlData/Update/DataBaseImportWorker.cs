@@ -7,7 +7,7 @@ using System.Threading;
 using System.Windows;
 using NLog;
 using WelleRex.Models;
-using WelleRex.Models.Base;
+using static WelleRex.Models.Base;
 using WelleRex.Models.Program;
 using WelleRex.Models.SQL;
 using TachiFox.Builders.Update;

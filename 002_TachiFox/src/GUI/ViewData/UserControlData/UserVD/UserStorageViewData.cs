@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using NLog;
 using TachiFox.GUI.ViewData.UserControlData.CardVD;
-using TachiFox.GUI.ViewData.UserControlViewData;
 using WelleRex;
 using TachiFox.Properties;
 using WelleRex.Models;
