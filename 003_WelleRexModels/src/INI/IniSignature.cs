@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using TalriTro.All.Lib;
+using TalriTro.Win.Lib;
 using System.Xml.Serialization;
 using System.IO;
 using Microsoft.Win32;
@@ -20,9 +21,10 @@ namespace WelleRex.Models.INI
         #region ENUM
         public enum CreatorOfSignature
         {
-            None,
-            Program,
+            Undefined,
+            Dashboard,
             Portal,
+            Installation,
         }
         #endregion
         #region CONST
@@ -235,9 +237,9 @@ namespace WelleRex.Models.INI
                 }
 
                 //SHA1-Hash-Klasse erzeugen
-                SHA1Hash hasher = new SHA1Hash();
-                //SHA1-Hashcode der Daten als byte-Array erzeugen
-                hashBytes = hasher.BytesToHashBytes(bytes);
+                SHA1_MD5Hash hasher = new SHA1_MD5Hash();
+                //SHA1-Hashcode der Daten als byte-Array erzeugen (0: SHA-1)
+                hashBytes = hasher.BytesToHashBytes(bytes, 0);
                 //Hashbyte-Array verschlüsseln
                 enStr = hasher.CryptHash(hashBytes, Aes.KeySize.Bits256, key, Crypto.EncodingType.Ascii);
                 

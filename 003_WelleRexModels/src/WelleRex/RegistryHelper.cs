@@ -59,6 +59,7 @@ namespace WelleRex
                 settings.Add(REG_HKLM_SUBKEY_VALUE_NAME_PROGPATH, string.Empty);
                 settings.Add(REG_HKLM_SUBKEY_VALUE_NAME_USERPATH, string.Empty);
                 settings.Add(REG_HKLM_SUBKEY_VALUE_NAME_VERSION, string.Empty);
+                settings.Add("sigCode", string.Empty);
                 settings.Add("sigCreator", string.Empty);
                 settings.Add("sigCryptDateTime", string.Empty);
                 settings.Add("sigFileDateTime", string.Empty);

@@ -57,6 +57,14 @@ namespace WelleRex
             {
                 return Convert.ToInt16(ConfigurationManager.AppSettings[LANGUAGE_KEY_NAME]);
             }
+            set
+            {
+                // Written at once into the exe config, like Save() does for the other keys.
+                System.Configuration.Configuration ConfigFile = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                ConfigFile.AppSettings.Settings[LANGUAGE_KEY_NAME].Value = value.ToString();
+                ConfigFile.Save(ConfigurationSaveMode.Modified);
+                ConfigurationManager.RefreshSection("appSettings");
+            }
         }
         #endregion
 

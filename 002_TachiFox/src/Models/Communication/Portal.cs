@@ -386,7 +386,7 @@ namespace TachiFox.Models.Communication
                     
                     // The returned state is not inspected; any answer without an exception counts
                     // as available.
-                    commOk = _tFPortalInstance.GetCommState();
+                    commOk = (byte)_tFPortalInstance.GetCommState();
                     
                 }
                 catch (Exception ex)
@@ -477,7 +477,7 @@ namespace TachiFox.Models.Communication
 
                 try
                 {
-                    byte commState = _tFPortalInstance.GetCommState();
+                    byte commState = (byte)_tFPortalInstance.GetCommState();
                     // The byte is cast without a range check, so a value outside 1..3 gives an
                     // unnamed enum value.
                     return (PortalCommStates)commState;

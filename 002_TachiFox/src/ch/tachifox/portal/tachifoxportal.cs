@@ -20,6 +20,12 @@ namespace TachiFox.ch.tachifox.portal
 
 		private string passwordField;
 
+		private string installationNbrField;
+
+		private string emailField;
+
+		private string authenticatedTokenField;
+
 		/// <remarks/>
 		public string Username
 		{
@@ -43,6 +49,45 @@ namespace TachiFox.ch.tachifox.portal
 			set
 			{
 				this.passwordField = value;
+			}
+		}
+
+		/// <remarks/>
+		public string InstallationNbr
+		{
+			get
+			{
+				return this.installationNbrField;
+			}
+			set
+			{
+				this.installationNbrField = value;
+			}
+		}
+
+		/// <remarks/>
+		public string Email
+		{
+			get
+			{
+				return this.emailField;
+			}
+			set
+			{
+				this.emailField = value;
+			}
+		}
+
+		/// <remarks/>
+		public string AuthenticatedToken
+		{
+			get
+			{
+				return this.authenticatedTokenField;
+			}
+			set
+			{
+				this.authenticatedTokenField = value;
 			}
 		}
 	}
@@ -508,6 +553,250 @@ namespace TachiFox.ch.tachifox.portal
 				return true;
 			}
 			return false;
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void GetCommStateCompletedEventHandler(object sender, GetCommStateCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class GetCommStateCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal GetCommStateCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public int Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((int)(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void GetInstallationNextCommDateCompletedEventHandler(object sender, GetInstallationNextCommDateCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class GetInstallationNextCommDateCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal GetInstallationNextCommDateCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public string Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((string)(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void GetInstallationExpireDateCompletedEventHandler(object sender, GetInstallationExpireDateCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class GetInstallationExpireDateCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal GetInstallationExpireDateCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public string Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((string)(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void SetInstallationNbrCompletedEventHandler(object sender, System.ComponentModel.AsyncCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void GetIniResponseCompletedEventHandler(object sender, GetIniResponseCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class GetIniResponseCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal GetIniResponseCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public string[] Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((string[])(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void UpdateIniCompletedEventHandler(object sender, UpdateIniCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class UpdateIniCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal UpdateIniCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public byte[] Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((byte[])(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void CreateXmlContentCompletedEventHandler(object sender, CreateXmlContentCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class CreateXmlContentCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal CreateXmlContentCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public byte[] Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((byte[])(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void GetIniSignCompletedEventHandler(object sender, GetIniSignCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class GetIniSignCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal GetIniSignCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public byte[] Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((byte[])(this.results[0]));
+			}
+		}
+	}
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	public delegate void AuthenticateInstClientCompletedEventHandler(object sender, AuthenticateInstClientCompletedEventArgs e);
+
+	/// <remarks/>
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.34209")]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	public partial class AuthenticateInstClientCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs
+	{
+
+		private object[] results;
+
+		internal AuthenticateInstClientCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) :
+				base(exception, cancelled, userState)
+		{
+			this.results = results;
+		}
+
+		/// <remarks/>
+		public string Result
+		{
+			get
+			{
+				this.RaiseExceptionIfNecessary();
+				return ((string)(this.results[0]));
+			}
 		}
 	}
 }
