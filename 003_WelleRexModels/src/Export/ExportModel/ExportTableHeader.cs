@@ -7,6 +7,15 @@ namespace WelleRex.Models.Export.ExportModel
 {
     public class ExportTableHeader
     {
+        /// <summary>
+        /// Values for ExportTableRowCell.Type and .StyleID: the SpreadsheetML Data ss:Type and the
+        /// ss:StyleID of a cell.
+        /// </summary>
+        public const string ColType_String = "String";
+        public const string ColType_DateTime = "DateTime";
+        public const string StyleID_ShortDate = "ShortDate";
+        public const string StyleID_ShortTime = "ShortTime";
+
         private List<string> _headers = null;
 
         /// <summary>
