@@ -102,8 +102,8 @@ namespace WelleRex.Models.Report.Movement
                     HolderName name = new HolderName();
                     // The names are empty on purpose. CreateMovementDriverRepData only builds a
                     // display name when both parts are non-empty, so these records show no driver.
-                    name.setHolderFirstNames(new Name { name = "" });
-                    name.setHolderSurname(new Name { name = "" });
+                    name.setHolderFirstNames(new global::WelleRex.Models.TachoDrive.InternalData.DataTypes.Name { name = "" });
+                    name.setHolderSurname(new global::WelleRex.Models.TachoDrive.InternalData.DataTypes.Name { name = "" });
                     cardRecord.setHolderName(name);
                     cardRecord.setCardInsertionTime(new TimeReal(tatType.time));
                     cardRecord.setCardWithdrawalTime(new TimeReal(tatType.time.Add(tatType.delta24)));
@@ -120,6 +120,27 @@ namespace WelleRex.Models.Report.Movement
             // Needs the completed card list. A movement is only formed where a card record covers
             // the driving time.
             this._movements = CreateContent(_arv.tatTab, nbrOfItems, this._cardDataList); 
+
+            ProgramName = Properties.Resources.ProgramName;
+        }
+
+        /// <summary>
+        /// Konstruktor für die Fahrerkarte: die Fahrten des Benutzers aus seinen Lenkzeiten und den
+        /// Fahrzeugen seiner Karte (plate null = alle Fahrzeuge), je Fahrzeug und Tag eine Fahrt.
+        /// </summary>
+        protected MovementReportBase(User user, DateTime startDate, DateTime endDate, int timeModelID, Base.ReportTime reportTime, string plate)
+        {
+            this.StartDate = startDate;
+            this.EndDate = endDate;
+            this.TimeModelID = timeModelID;
+            this.ReportTime = reportTime;
+            _currentUser = user ?? new User();
+
+            int nbrOfDrivingActivities = 0;
+            ActivityCollection activities = Activity.LoadActivities(_currentUser.ID, reportTime, startDate, endDate, true, false);
+            ActivityCollection drivingActivities = MovementExternalRidesReport.GetDrivingActivitiesAndThereFollowers(activities, ref nbrOfDrivingActivities);
+            VehicleCollection vehicles = Vehicle.LoadVehicles(_currentUser.ID, startDate, endDate, reportTime, plate);
+            this._movements = MovementExternalRidesReport.CreateMovementCollection(drivingActivities, vehicles, reportTime, nbrOfDrivingActivities);
 
             ProgramName = Properties.Resources.ProgramName;
         }
@@ -424,7 +445,7 @@ namespace WelleRex.Models.Report.Movement
                 new TableField { Name = "Col03", Title = Properties.Resources.To, Width = 13 },
                 new TableField { Name = "Col04", Title = Properties.Resources.Duration, Width = 13 },
                 new TableField { Name = "Col05", Title = Properties.Resources.Distance, Width = 13 },
-                new TableField { Name = "Col06", Title = Properties.Resources.Driver, Width = 35 },
+                new TableField { Name = "Col06", Title = _currentUser != null ? Properties.Resources.Vehicle : Properties.Resources.Driver, Width = 35 },
             };
 
             return Table.CreateInstance("1", tableIdent, fields);
@@ -438,6 +459,12 @@ namespace WelleRex.Models.Report.Movement
         protected MovementTypeCollection CreateMovementDriverRepData(HolderName driverName)
         {
             MovementTypeCollection movementList = new MovementTypeCollection();
+
+            // Fahrerkarte: die Fahrten sind schon je Fahrzeug und Tag gebildet.
+            if (_currentUser != null)
+            {
+                return _movements;
+            }
 
             if (_movements == null || _movements.IsNullOrEmpty())
             {
@@ -716,7 +743,7 @@ namespace WelleRex.Models.Report.Movement
         {
             int currentKm = 0;
             List<VuCardIWRecord> cardRecords = null;
-            List<VuPlaceDailyWorkPeriodRecord> placeRecords = null;
+            List<global::WelleRex.Models.TachoDrive.InternalData.DataTypes.VuPlaceDailyWorkPeriodRecord> placeRecords = null;
             Activity prevActivity;
 
             Activity current = PRDT_Activities.GetActivityByID(_vinID, currentActivity.iId, false);
