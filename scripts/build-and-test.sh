@@ -4,7 +4,7 @@
 set -eu
 cd "$(dirname "$0")/.."
 
-if ! command -v mono >/dev/null 2>&1 || [ ! -f /usr/lib/mono/4.5/Mono.Data.Sqlite.dll ]; then
+if ! command -v mono >/dev/null 2>&1 || ! command -v sqlite3 >/dev/null 2>&1 || [ ! -f /usr/lib/mono/4.5/Mono.Data.Sqlite.dll ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete sqlite3 >/dev/null
 fi
