@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using iTextSharp.text.pdf;
+using TachiFox.Builders.Report;
+using WelleRex.Models;
+using WelleRex.Models.Report.Month;
+using WelleRex.Models.Report.Movement;
+using WelleRex.Models.Report.ReportModel;
+using WelleRex.Models.Report.Week;
+using Xunit;
+using Res = WelleRex.Properties.Resources;
+
+namespace TachiFox.Tests
+{
+    /// <summary>
+    /// Week, month and movement reports as the program makes them: activities and vehicles stored
+    /// through the models' own Save methods in a database made from the shipped schema, the report's
+    /// XmlStore written by ReportBuilder and rendered by iTextSharpExpt.Form1; the PDF's text is read
+    /// back.
+    /// </summary>
+    [Collection("Database")]
+    public class ReportTests : IDisposable
+    {
+        private static readonly DateTime BreachWeek = new DateTime(2024, 3, 4);
+        private static readonly DateTime GoodWeek = new DateTime(2024, 3, 11);
+        private static readonly DateTime EmptyWeek = new DateTime(2024, 3, 18);
+
+        private readonly string _dir;
+        private readonly User _user;
+
+        public ReportTests()
+        {
+            _dir = Path.Combine(Path.GetTempPath(), "rpt" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(_dir, "SRC"));
+            string mdb = Path.Combine(_dir, "DriverCard_V201.mdb");
+            string mdw = Path.Combine(_dir, "DriverCard_V201.mdw");
+            Sqlite3(mdb, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql"));
+            File.WriteAllText(mdw, string.Empty);
+            BaseModelData.Database = OleDatabase.CreateOleDatabase(mdb, mdw, BaseModelData.DbUser, BaseModelData.DbUserPassword);
+
+            // stored in the order Card.SaveCardData stores a read card
+            _user = User.CreateUser("1000000012345601", "Muster", "Hans", "01.01.1970", "DE");
+            _user.Save();
+            Import import = Import.CreateImport("18.03.2024 08:00:00", "04.03.2024 00:00:00", "17.03.2024 00:00:00");
+            Assert.True(import.Save(_user.ID));
+            int importId = (int)import.ImportID;
+
+            List<Activity> activities = RuleTests.Week(BreachWeek, 11).Concat(RuleTests.Week(GoodWeek, 7)).ToList();
+            foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct())
+            {
+                WorkingDay workingDay = WorkingDay.CreateWorkingDay(day, 1, day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday ? 0 : 300);
+                workingDay.FK_UserID = _user.ID;
+                workingDay.Save(importId);
+            }
+            foreach (Activity activity in activities)
+            {
+                activity.Datum = activity.Zeit.Date;
+                activity.TatArtID = activity.TatArtOrginID = (int)activity.TatArt;
+                activity.FStat = "0";
+                activity.Platz = "0";
+                activity.FK_UserID = _user.ID;
+                activity.Save(importId);
+            }
+            long odometer = 10000;
+            foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct().Where(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday))
+            {
+                Vehicle vehicle = new Vehicle
+                {
+                    VuIsUsed = true,
+                    VuFirstUse = day.AddHours(5).AddMinutes(50),
+                    VuLastUse = day.AddHours(21),
+                    VuOdometerBegin = odometer,
+                    VuOdometerEnd = odometer += 300,
+                    VuRegistrationNationCode = 41,
+                    VuRegistrationNationShort = "CH",
+                    VuRegistrationNumber = day >= BreachWeek.AddDays(3) && day < GoodWeek ? "BE999" : "ZH12345",
+                    FK_UserID = _user.ID
+                };
+                vehicle.Save(importId);
+            }
+        }
+
+        public void Dispose()
+        {
+            BaseModelData.Database.Connection.Close();
+            BaseModelData.Database = null;
+            Directory.Delete(_dir, true);
+        }
+
+        [Theory]
+        [InlineData(1)]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void WeekReportShowsTheDailyDrivingBreachUnderEachRuleSet(int timeModel)
+        {
+            string rule = timeModel == 1 ? Res.ARV2011_DriveTimeDay10 : timeModel == 2 ? Res.EU2006_DriveTimeDay10 : Res.ARV1995_DriveTimeDay10;
+
+            List<string> breach = Pdf(new WeekReport(_user, BreachWeek, BreachWeek.AddDays(6), timeModel, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            int row = breach.IndexOf(rule);
+            Assert.True(row >= 0, rule);
+            Assert.Equal(new[] { rule, Res.ARV_TestResult_NotOK, "06.03.2024", "11:00" }, breach.Skip(row).Take(4));
+            Assert.Single(breach, Res.ARV_TestResult_NotOK);
+            // week table: total, then Monday..Sunday
+            int drive = breach.IndexOf(Res.CaptionDrive);
+            Assert.Equal(new[] { "39:00", "07:00", "07:00", "11:00", "07:00", "07:00", "00:00", "00:00" }, breach.Skip(drive + 1).Take(8));
+
+            List<string> good = Pdf(new WeekReport(_user, GoodWeek, GoodWeek.AddDays(6), timeModel, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            Assert.Contains(rule, good);
+            Assert.DoesNotContain(Res.ARV_TestResult_NotOK, good);
+        }
+
+        [Fact]
+        public void MonthReportShowsTheMonthAndWeekTotals()
+        {
+            List<string> text = Pdf(new MonthReport(_user, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 1, Base.ReportTime.UTC).XmlStore, "MonatsRapport");
+
+            // month table first: 39 h + 35 h driving; then the weeks, of which the second is 4.-10.3.
+            int month = text.IndexOf(Res.CaptionDrive);
+            Assert.Equal("74:00", text[month + 1]);
+            Assert.Contains("06.03.2024", text);
+            Assert.Contains("11:00", text);
+        }
+
+        [Fact]
+        public void MovementReportsListTheVehiclesAndDaysPutIn()
+        {
+            DateTime end = BreachWeek.AddDays(6);
+
+            List<string> byDay = Pdf(new MovementDayReport(_user, BreachWeek, end, 1, Base.ReportTime.UTC).XmlStore, "FahrtenRapport");
+            List<string> byVehicle = Pdf(new MovementAllVehicleReport(_user, BreachWeek, end, 1, Base.ReportTime.UTC).XmlStore, "FahrtenRapport");
+            foreach (List<string> text in new[] { byDay, byVehicle })
+            {
+                Assert.Equal(3, text.Count(t => t == "ZH12345"));
+                Assert.Equal(2, text.Count(t => t == "BE999"));
+                Assert.All(Enumerable.Range(0, 5), d => Assert.Contains(BreachWeek.AddDays(d).ToString("dd.MM.yyyy"), text));
+            }
+            Assert.Contains(Res.Total + " ZH12345", byVehicle);
+
+            List<string> oneVehicle = Pdf(new MovementVehicleReport(_user, BreachWeek, end, 1, Base.ReportTime.UTC, "BE999").XmlStore, "FahrtenRapport");
+            Assert.DoesNotContain("ZH12345", oneVehicle);
+            Assert.Equal(new[] { "07.03.2024", "08.03.2024" }, oneVehicle.Where(t => Regex.IsMatch(t, @"^\d\d\.03\.2024$")).Distinct());
+        }
+
+        [Fact]
+        public void EmptyPeriodIsReportedWithoutMovementsOrBreaches()
+        {
+            List<string> movements = Pdf(new MovementDayReport(_user, EmptyWeek, EmptyWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "FahrtenRapport");
+            Assert.DoesNotContain("ZH12345", movements);
+            int total = movements.IndexOf(Res.TotalComplete);
+            Assert.Equal(new[] { "00:00", "0" }, movements.Skip(total - 2).Take(2));
+
+            List<string> week = Pdf(new WeekReport(_user, EmptyWeek, EmptyWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            Assert.DoesNotContain(Res.ARV_TestResult_NotOK, week);
+            int drive = week.IndexOf(Res.CaptionDrive);
+            Assert.Equal("00:00", week[drive + 1]);
+        }
+
+        /// <summary>
+        /// Writes the store as ReportMainViewData does (ReportBuilder to SRC\name.xml, Form1 to
+        /// name.pdf with the shipped PDF\PIC pictures) and returns the PDF's text pieces in order.
+        /// </summary>
+        private List<string> Pdf(XmlStore store, string name)
+        {
+            ReportBuilder builder = new ReportBuilder { FilePath = Path.Combine(_dir, "SRC", name + ".xml") };
+            builder.Write(store);
+            string pdf = Path.Combine(_dir, name + ".pdf");
+            new iTextSharpExpt.Form1().CreatePDF(builder.FilePath, string.Empty, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "PDF", "PIC"), pdf);
+
+            List<string> text = new List<string>();
+            PdfReader reader = new PdfReader(pdf);
+            for (int page = 1; page <= reader.NumberOfPages; page++)
+            {
+                string content = Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page));
+                foreach (Match match in Regex.Matches(content, @"\(((?:\\.|[^\\)])*)\)\s*Tj"))
+                {
+                    text.Add(Regex.Replace(match.Groups[1].Value, @"\\([0-7]{1,3}|.)", e => char.IsDigit(e.Groups[1].Value[0]) ? ((char)Convert.ToInt32(e.Groups[1].Value, 8)).ToString() : e.Groups[1].Value).Trim());
+                }
+            }
+            reader.Close();
+            return text;
+        }
+
+        private static void Sqlite3(string database, string script)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("sqlite3", "\"" + database + "\"") { RedirectStandardInput = true, UseShellExecute = false };
+            using (Process process = Process.Start(start))
+            {
+                process.StandardInput.Write(File.ReadAllText(script));
+                process.StandardInput.Close();
+                process.WaitForExit();
+                Assert.Equal(0, process.ExitCode);
+            }
+        }
+    }
+}
