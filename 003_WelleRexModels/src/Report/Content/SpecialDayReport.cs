@@ -282,9 +282,9 @@ namespace WelleRex.Models.Report.Content
 
       List<GraphicField> fields = new List<GraphicField>();
       // One entry per month from StartDate through EndDate's month, each keeping StartDate's day.
-      // For example, 15.03 to 20.05 gives 5 - 3 + 1 = 3 entries: 15.03, 15.04 and 15.05. Only the
-      // month numbers are compared, not the years.
-      List<DateTime> months = Enumerable.Range(0, this.EndDate.Month - this.StartDate.Month + 1)
+      // For example, 15.03 to 20.05 gives 5 - 3 + 1 = 3 entries: 15.03, 15.04 and 15.05; the
+      // months of a year change are counted too.
+      List<DateTime> months = Enumerable.Range(0, (this.EndDate.Year - this.StartDate.Year) * 12 + this.EndDate.Month - this.StartDate.Month + 1)
         .Select(value => this.StartDate.AddMonths(value))
         .ToList();
 
@@ -300,9 +300,8 @@ namespace WelleRex.Models.Report.Content
             continue;
           }
 
-          // Matches on month and day only. Entries with the same month and day in another year
-          // land on the same chart cell.
-          foreach (var sd in specialDays.Where(s => s.StartDate.Month == month.Month && s.StartDate.Day == day))
+          // Matches on year, month and day.
+          foreach (var sd in specialDays.Where(s => s.StartDate.Year == month.Year && s.StartDate.Month == month.Month && s.StartDate.Day == day))
           {
             startTime = sd.StartTime.ToString24TimeFormat();
 
