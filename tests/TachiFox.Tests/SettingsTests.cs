@@ -25,6 +25,7 @@ namespace TachiFox.Tests
     /// the reglist file under CommonApplicationData (Mono: /usr/share), whose folder the installer
     /// lays down; each test here starts with no reglist and puts back what was there.
     /// </summary>
+    [Collection("Database")]
     public class SettingsTests : IDisposable
     {
         // the key App.ValidateIniAndIniSignature reads the registry signature with
@@ -55,7 +56,11 @@ namespace TachiFox.Tests
                 System.IO.Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(_regDir)), true);
             else
                 File.Delete(_regList);
-            BaseModelData.Database = null;
+            if (BaseModelData.Database != null)
+            {
+                BaseModelData.Database.Connection.Close();
+                BaseModelData.Database = null;
+            }
             System.IO.Directory.Delete(_tempDir, true);
         }
 
