@@ -27,7 +27,7 @@ namespace WelleRex.Models.SmartCard
             // from a known directory.
             _cardHandle.Reset();
 
-            CardResponseAPDU cmdResp = _SelectByID( FileID.EF_ICC );
+            CardResponseAPDU cmdResp = _SelectByID( (int)FileID.EF_ICC );
             // The result is true whenever a handle exists, whatever the select response was.
             return true;
         }
