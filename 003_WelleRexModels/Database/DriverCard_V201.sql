@@ -120,6 +120,8 @@ CREATE TABLE Fahrzeug (
   Kennzeichen      VARCHAR(20) COLLATE NOCASE,
   FK_IDBenutzer    INT
 );
+-- Vehicle.Save treats 0x80004005 as a vehicle use already read (key columns are a guess):
+CREATE UNIQUE INDEX UX_Fahrzeug_Benutzer_Beginn ON Fahrzeug (FK_IDBenutzer, DatumUTCBeginn);
 
 -- Saved Access queries used like tables (Vehicle.LoadVehicles, MovementExternalRidesReport).
 -- Real definitions live in the .mdb and are unknown; this is a guess: one row per Fahrzeug row,

@@ -342,25 +342,25 @@ namespace WelleRex.Models.SmartCard
             logger.Trace("Moving file from {0} to {1}", fromCardPath, cardArchivPath);
             try
             {
-                string[] fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATACID.BIN");
+                string[] fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DriverCardDataCid.bin");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATADID.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DriverCardDataDid.bin");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAACT.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DriverCardDataAct.bin");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);
                 }
 
-                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DRIVERCARDDATAVEC.BIN");
+                fileEntries = System.IO.Directory.GetFiles(fromCardPath, "??????????????DriverCardDataVec.bin");
                 foreach (string filename in fileEntries)
                 {
                     CardDataHelper.MoveFile(filename, cardArchivPath);

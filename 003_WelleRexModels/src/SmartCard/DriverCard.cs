@@ -174,6 +174,7 @@ namespace WelleRex.Models.SmartCard
 
                         appAppFilename = this.filenameBin.Substring(0, this.filenameBin.LastIndexOf("."));
                         appAppFilename += "Cid.bin";
+                        WriteBinFile(appAppFilename, ref resualt);
                     }
 
                     if (success == false)
@@ -233,6 +234,7 @@ namespace WelleRex.Models.SmartCard
 
                         appAppFilename = this.filenameBin.Substring(0, this.filenameBin.LastIndexOf("."));
                         appAppFilename += "Did.bin";
+                        WriteBinFile(appAppFilename, ref cmnd);
                     }
                     if (success == false)
                     {
@@ -324,6 +326,7 @@ namespace WelleRex.Models.SmartCard
 
                         appAppFilename = this.filenameBin.Substring(0, this.filenameBin.LastIndexOf("."));
                         appAppFilename += "Act.bin";
+                        WriteBinFile(appAppFilename, ref efDriverActivity);
                     }
                     if (success == false)
                         return;
@@ -363,6 +366,7 @@ namespace WelleRex.Models.SmartCard
 
                         appAppFilename = this.filenameBin.Substring(0, this.filenameBin.LastIndexOf("."));
                         appAppFilename += "Vec.bin";
+                        WriteBinFile(appAppFilename, ref efVehicleUsed);
                     }
 
                     if (this.InterpretVehiclesUsed(ref efVehicleUsed, ref vehiclesUsed) == false)
@@ -492,7 +496,7 @@ namespace WelleRex.Models.SmartCard
             String cidFilename = string.Empty;
             String fi2Filename;
             String efCardIdentFilename;
-            string[] sFilenameSuffix = { "CID.BIN", "DID.BIN", "ACT.BIN", "VEC.BIN" };
+            string[] sFilenameSuffix = { "Cid.bin", "Did.bin", "Act.bin", "Vec.bin" };
 
             int efDriverActivityLength;
             int efVehicleUsedLength;
