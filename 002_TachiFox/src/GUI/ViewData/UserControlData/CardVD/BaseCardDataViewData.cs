@@ -125,12 +125,11 @@ namespace TachiFox.GUI.ViewData.UserControlData.CardVD
 
         #region Methods
         /// <summary>
-        /// Yes sets DialogResult to OK, not Yes. Callers comparing against Yes get false for
-        /// dialogs that keep this version.
+        /// Yes sets DialogResult to Yes, which is what the callers compare against.
         /// </summary>
         protected virtual void Store()
         {
-            DialogResult = WPFMessageBoxResult.OK;
+            DialogResult = WPFMessageBoxResult.Yes;
             Close();
         }
 
