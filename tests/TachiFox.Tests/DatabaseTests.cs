@@ -13,6 +13,7 @@ namespace TachiFox.Tests
     /// The database steps of Prolog_Startup and the compaction (J20), through the model code, on a
     /// DriverCard_V201.mdb made from the shipped schema as the README says.
     /// </summary>
+    [Collection("Database")]
     public class DatabaseTests : IDisposable
     {
         private readonly string _storage = Path.Combine(Path.GetTempPath(), "tachifox-db-" + Guid.NewGuid().ToString("N"));
