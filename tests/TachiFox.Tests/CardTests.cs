@@ -35,11 +35,7 @@ namespace TachiFox.Tests
                 Directory.CreateDirectory(_root + "Data/" + folder);
             }
             _mdb = _root + "DriverCard_V201.mdb";
-            string mdw = _root + "DriverCard_V201.mdw";
-            Sqlite3(_mdb, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql"))
-                + "UPDATE Inhaber SET Installation = '1234-51234-012', UserName = 'TachiFox', Parameter = '20', SerialNumber = 'test' WHERE IDInhaber = 1;");
-            File.WriteAllText(mdw, string.Empty);
-            BaseModelData.Database = OleDatabase.CreateOleDatabase(_mdb, mdw, BaseModelData.DbUser, BaseModelData.DbUserPassword);
+            TestDatabase.Open(_root, "UPDATE Inhaber SET Installation = '1234-51234-012', UserName = 'TachiFox', Parameter = '20', SerialNumber = 'test' WHERE IDInhaber = 1;");
             DddMaker.Write(_root + "card.ddd");
             Environment.SetEnvironmentVariable(CardTerminalManager.ImageVariable, _root + "card.ddd");
         }
@@ -144,21 +140,7 @@ namespace TachiFox.Tests
 
         private string[] Query(string sql)
         {
-            return Sqlite3(_mdb, sql).Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
-        }
-
-        private static string Sqlite3(string database, string script)
-        {
-            ProcessStartInfo start = new ProcessStartInfo("sqlite3", "\"" + database + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-            using (Process process = Process.Start(start))
-            {
-                process.StandardInput.Write(script);
-                process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-                return output;
-            }
+            return TestDatabase.Query(_mdb, sql);
         }
     }
 

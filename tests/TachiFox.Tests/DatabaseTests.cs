@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Mono.Data.Sqlite;
 using WelleRex.Models;
 using WelleRex.Models.Program;
 using WelleRex.Models.SmartCard;
@@ -36,24 +35,14 @@ namespace TachiFox.Tests
             return Path.Combine(_directory, name);
         }
 
-        // sqlite3 DriverCard_V201.mdb < DriverCard_V201.sql, then the given statements; and an empty .mdw.
         private void MakeDatabase(string sql = "")
         {
-            string schema = System.IO.File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql"));
-            Execute(schema + sql);
-            System.IO.File.WriteAllText(File("DriverCard_V201.mdw"), string.Empty);
+            TestDatabase.Create(_directory, sql);
         }
 
-        private object Execute(string sql)
+        private string Execute(string sql)
         {
-            using (SqliteConnection connection = new SqliteConnection("Data Source=" + File("DriverCard_V201.mdb")))
-            {
-                connection.Open();
-                using (SqliteCommand command = new SqliteCommand(sql, connection))
-                {
-                    return command.ExecuteScalar();
-                }
-            }
+            return string.Join("\n", TestDatabase.Query(File("DriverCard_V201.mdb"), sql));
         }
 
         // As App.xaml.cs: "<UserStoragePath>Data\Database\" + "\{0}", Windows separators.

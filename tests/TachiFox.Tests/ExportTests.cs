@@ -35,13 +35,7 @@ namespace TachiFox.Tests
         {
             _dir = Path.Combine(Path.GetTempPath(), "tachifox-export-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(_dir);
-            string mdb = Path.Combine(_dir, "DriverCard_V201.mdb");
-            string mdw = Path.Combine(_dir, "DriverCard_V201.mdw");
-            string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql");
-            Process sqlite = Process.Start(new ProcessStartInfo("sqlite3", "\"" + mdb + "\" \".read '" + schema + "'\"") { UseShellExecute = false });
-            sqlite.WaitForExit();
-            File.WriteAllText(mdw, string.Empty);
-            BaseModelData.Database = OleDatabase.CreateOleDatabase(mdb, mdw, BaseModelData.DbUser, BaseModelData.DbUserPassword);
+            TestDatabase.Open(_dir);
 
             User.CreateUser("1000000001234567", "Muster", "Hans", "01.01.1970", "de").Save();
             _user = User.LoadCollection().Single();

@@ -37,11 +37,7 @@ namespace TachiFox.Tests
         {
             _dir = Path.Combine(Path.GetTempPath(), "rpt" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(_dir, "SRC"));
-            string mdb = Path.Combine(_dir, "DriverCard_V201.mdb");
-            string mdw = Path.Combine(_dir, "DriverCard_V201.mdw");
-            Sqlite3(mdb, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql"));
-            File.WriteAllText(mdw, string.Empty);
-            BaseModelData.Database = OleDatabase.CreateOleDatabase(mdb, mdw, BaseModelData.DbUser, BaseModelData.DbUserPassword);
+            TestDatabase.Open(_dir);
 
             // stored in the order Card.SaveCardData stores a read card
             _user = User.CreateUser("1000000012345601", "Muster", "Hans", "01.01.1970", "DE");
@@ -183,18 +179,6 @@ namespace TachiFox.Tests
             }
             reader.Close();
             return text;
-        }
-
-        private static void Sqlite3(string database, string script)
-        {
-            ProcessStartInfo start = new ProcessStartInfo("sqlite3", "\"" + database + "\"") { RedirectStandardInput = true, UseShellExecute = false };
-            using (Process process = Process.Start(start))
-            {
-                process.StandardInput.Write(File.ReadAllText(script));
-                process.StandardInput.Close();
-                process.WaitForExit();
-                Assert.Equal(0, process.ExitCode);
-            }
         }
     }
 }
