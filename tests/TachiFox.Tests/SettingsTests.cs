@@ -1,6 +1,5 @@
 using System;
 using System.Configuration;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -126,17 +125,7 @@ namespace TachiFox.Tests
         /// </summary>
         private void CreateActivatedDatabase()
         {
-            string mdb = Path.Combine(_tempDir, "DriverCard_V201.mdb");
-            string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "DriverCard_V201.sql");
-            using (Process sqlite = Process.Start(new ProcessStartInfo("sqlite3", mdb) { RedirectStandardInput = true, UseShellExecute = false }))
-            {
-                sqlite.StandardInput.Write(File.ReadAllText(schema));
-                sqlite.StandardInput.Close();
-                sqlite.WaitForExit();
-            }
-            File.WriteAllText(Path.Combine(_tempDir, "DriverCard_V201.mdw"), "");
-            BaseModelData.Database = OleDatabase.CreateOleDatabase(mdb, Path.Combine(_tempDir, "DriverCard_V201.mdw"),
-                BaseModelData.DbUser, BaseModelData.DbUserPassword);
+            TestDatabase.Open(_tempDir);
 
             var command = BaseModelData.Database.Connection.CreateCommand();
             command.CommandText = "UPDATE Inhaber SET InstOk = 1, Name = ?, Vorname = ?, Installation = ?, Postleitzahl = ?, Ort = ?, Email = ?, UserName = ?, Parameter = ?, SerialNumber = ? WHERE IDInhaber = 1";
