@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -137,12 +138,27 @@ namespace TachiFox.Tests
             Installation.SaveEntry(DateTime.Now, "2.5.0", 53);
         }
 
+        /// <summary>
+        /// The actions App.ValidateIniAndIniSignature hands to ResponseController when the portal
+        /// cannot be reached: the creator from the registry, the request codes, their RS actions.
+        /// </summary>
+        private string[] OfflineActions(string iniFile)
+        {
+            var creator = (IniSignature.CreatorOfSignature)IniSignature.ReadFromRegistry(IniSignature.INI_SIGN_REG_SUBKEY, RegistrySignatureKey).Info.Creator;
+            return IniHelper.GetReqParamsByIniSituation(creator, new Ini(iniFile), new IniSignature(Path.Combine(_tempDir, IniSignature.FileName)))
+                .SelectMany(p => ResponseParameters.GetActionById(p.Id.Replace("RP", "RS")))
+                .Select(p => p.Action).ToArray();
+        }
+
         [Fact]
         public void DefaultIni_IsReadBackAndSigned_AndAChangedIniFailsTheCheck()
         {
             CreateActivatedDatabase();
             string iniFile = Path.Combine(_tempDir, Ini.FileName);
             string portalUrl = "http://127.0.0.1/TachiFoxPortal";
+
+            // no INI yet: with the portal out of reach the start-up builds the default one
+            Assert.Equal(new[] { "buildDefaultIni" }, OfflineActions(iniFile));
 
             Assert.True(IniBuilder.WriteDefaultIni(iniFile, Portal.NextCommMonthInterval, Portal.ExpireDateMonthInterval, portalUrl));
 
@@ -166,6 +182,7 @@ namespace TachiFox.Tests
             var requests = IniHelper.GetReqParamsByIniSituation(creator, new Ini(iniFile), signatureFile);
             Assert.Contains(requests, p => p.Id == RequestParameterValues.RP_2045);
             Assert.DoesNotContain(requests, p => p.Id == RequestParameterValues.RP_2015);
+            Assert.Equal(new[] { "validateIniSignReg" }, OfflineActions(iniFile));
         }
 
         private static Activation ActivationOf(string installation, string serialNumber)
