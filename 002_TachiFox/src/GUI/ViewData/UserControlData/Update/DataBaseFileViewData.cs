@@ -53,7 +53,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
     /// <summary>
     /// true - _prevInstallation.IsValid
     /// </summary>
-    public bool CanStore {
+    protected override bool CanStore {
       // Follows the validity of the previous installation directly, so it changes whenever either
       // path is changed.
       get {
