@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using TachiFox.GUI.ViewData.UserControlData.UserVD;
 using WelleRex.Models;
 using Program = WelleRex.Models.Program;

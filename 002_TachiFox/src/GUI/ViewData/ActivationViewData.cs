@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Input;
 using NLog;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using WelleRex.Models;
 using WelleRex.Properties;
 using WPFControls;

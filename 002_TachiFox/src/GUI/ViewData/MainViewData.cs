@@ -17,6 +17,8 @@ using Microsoft.Win32;
 using WPFControls;
 
 using TachiFox.Commons;
+
+using Settings = WelleRex.Settings;
 using TachiFox.Models.Communication;
 using WelleRex;
 using WelleRex.Models;

@@ -5,6 +5,7 @@ using System.Threading;
 using System.Windows;
 using NLog;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using TachiFox.GUI.View;
 using TachiFox.GUI.View.UserControls;
 using TachiFox.GUI.ViewData.UserControlData;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using TachiFox.Builders.Report;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using TachiFox.GUI.View;
 using TachiFox.GUI.View.UserControls.DateSelection;
 using TachiFox.GUI.View.UserControls.Report;

@@ -12,6 +12,7 @@ using WelleRex.Models.Program;
 using WelleRex.Models.SQL;
 using TachiFox.Builders.Update;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using TachiFox.GUI.View;
 using TachiFox.GUI.View.UserControls;
 using TachiFox.GUI.View.UserControls.Card;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using NLog;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 using TachiFox.GUI.ViewData.UserControlData.CardVD;
 using WPFControls;
 

@@ -8,6 +8,7 @@ using WelleRex.Models;
 using WelleRex.Models.INI;
 using WPFControls;
 using TachiFox.Commons;
+using Settings = WelleRex.Settings;
 
 namespace TachiFox.GUI.ViewData.UserControlData.UserVD
 {
