@@ -295,7 +295,7 @@ namespace TachiFox
 				IniSignature installerIniSignature = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature",
 					"1727AD3F7AC910FB47D6BD82A0F7091CEB47628BD8FA7746BCDE084BA7F638AB172D6A83B40CB4F18C8845DF7EBA730824B74DD437F");
 
-				IniSignature.CreatorOfSignature signatureCreator = IniSignature.CreatorOfSignature.None;
+				IniSignature.CreatorOfSignature signatureCreator = IniSignature.CreatorOfSignature.Undefined;
 				if (installerIniSignature != null)
 				{
 					signatureCreator = (IniSignature.CreatorOfSignature)installerIniSignature.Info.Creator;

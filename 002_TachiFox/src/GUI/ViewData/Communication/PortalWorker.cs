@@ -11,19 +11,13 @@ using System.Windows.Controls;
 using TachiFox.Builders.INI;
 using TachiFox.Commons;
 using TachiFox.GUI.View;
-using TachiFox.GUI.View.UserControls.Input;
-using TachiFox.GUI.View.UserControls.Validation;
 using TachiFox.GUI.ViewData.UserControlData;
 using TachiFox.Models.Communication;
-using TachiFox.Models.Validation;
 using TachiFox.Properties;
-using TachiFox.Validations;
 using WelleRex;
 using WelleRex.Models;
-using WelleRex.Models.Card;
 using WelleRex.Models.Communication;
 using WelleRex.Models.INI;
-using WelleRex.Models.VDO;
 using WPFControls;
 using View=TachiFox.GUI.View.UserControls.ProgressBar;
 using Microsoft.Win32;
@@ -290,7 +284,7 @@ namespace TachiFox.GUI.ViewData.Communication
             url += ".asmx";
 
             // Sprache setzen
-            if (TachiFox.Commons.Settings.Language == 2)
+            if (WelleRex.Settings.Language == 2)
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
 
             // Portal initialisieren

@@ -152,13 +152,13 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                 case 0:
                     activity.CopyState = (byte)1;
                     activity.TatArtID = 0;
-                    activity.TatArt = ActivityStatus.Pause;
+                    activity.TatArt = ActivityStatus.Ruhe;
                     _changedActivities.Add(activity);
                     break;
                 case 2:
                     activity.CopyState = (byte)0;
                     activity.TatArtID = 2;
-                    activity.TatArt = ActivityStatus.RuheZeit;
+                    activity.TatArt = ActivityStatus.Arbeit;
                     _changedActivities.Add(activity);
                     break;
             }
@@ -234,13 +234,13 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                     // Only rest entries with a real time start a group; the next rest entry and
                     // then the following non-rest entry are kept as well, so each rest period has
                     // an end point.
-                    if (activity.TatArtOrgin != ActivityStatus.RuheZeit || activity.Zeit == DateTime.MinValue)
+                    if (activity.TatArtOrgin != ActivityStatus.Arbeit || activity.Zeit == DateTime.MinValue)
                         continue;
                     usableActivities.Add(activity);
                     if (index + 1 < activities.Count())
                     {
                         var nextActivity = activities.ElementAt(index + 1);
-                        if (nextActivity.TatArt == ActivityStatus.RuheZeit && nextActivity.Zeit != DateTime.MinValue)
+                        if (nextActivity.TatArt == ActivityStatus.Arbeit && nextActivity.Zeit != DateTime.MinValue)
                         {
                             usableActivities.Add(nextActivity);
                             // The extra index++ on top of the loop's own step means a rest entry
@@ -250,7 +250,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                         if (index + 1 < activities.Count())
                         {
                             nextActivity = activities.ElementAt(index + 1);
-                            if (nextActivity.TatArtOrgin != ActivityStatus.RuheZeit &&
+                            if (nextActivity.TatArtOrgin != ActivityStatus.Arbeit &&
                                 nextActivity.Zeit != DateTime.MinValue && (index + 1 < activities.Count()))
                                 usableActivities.Add(nextActivity);
                         }
@@ -259,7 +259,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                 for (var i = 0; i < usableActivities.Count(); i++)
                 {
                     var activityX = usableActivities.ElementAt(i);
-                    if (activityX.TatArtOrgin != ActivityStatus.RuheZeit ||
+                    if (activityX.TatArtOrgin != ActivityStatus.Arbeit ||
                         activityX.Zeit == DateTime.MinValue)
                         continue;
                     var newActivity = new Activity
@@ -279,7 +279,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                         var endDate = activityX.Zeit.Date.AddDays(1).Subtract(activityX.Zeit.TimeOfDay);
                         newActivity.Delta = endDate.TimeOfDay;
                     }
-                    newActivity.TatArtOrgin = ActivityStatus.RuheZeit;
+                    newActivity.TatArtOrgin = ActivityStatus.Arbeit;
                     newActivity.TatArt = activityX.TatArt;
                     // KStat is flipped: 0 becomes 1, and any other value becomes 0.
                     if (activityX.KStat == 0)
