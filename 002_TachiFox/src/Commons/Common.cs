@@ -109,7 +109,10 @@ namespace TachiFox.Commons
         {
             if (!File.Exists(fileName))
             {
-                picture.Save(fileName, ImageFormat.Png);
+                using (FileStream stream = File.Create(fileName))
+                {
+                    picture.Save(stream, ImageFormat.Png);
+                }
             }
         }
 
