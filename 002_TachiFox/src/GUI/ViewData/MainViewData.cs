@@ -17,7 +17,6 @@ using Microsoft.Win32;
 using WPFControls;
 
 using TachiFox.Commons;
-
 using Settings = WelleRex.Settings;
 using TachiFox.Models.Communication;
 using WelleRex;
