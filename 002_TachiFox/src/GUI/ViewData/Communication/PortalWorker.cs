@@ -284,7 +284,7 @@ namespace TachiFox.GUI.ViewData.Communication
             url += ".asmx";
 
             // Sprache setzen
-            if (TachiFox.Commons.Settings.Language == 2)
+            if (WelleRex.Settings.Language == 2)
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
 
             // Portal initialisieren
