@@ -133,8 +133,8 @@ namespace TachiFox.GUI.ViewData
 
 		/// <summary>
 		/// Returns true at once when the path is already in the registry, without showing the
-		/// dialog. Otherwise the result depends on whether the Paths model is valid after the modal
-		/// window closes; any exception is logged and counts as no path.
+		/// dialog. Otherwise the result tells whether the dialog wrote the path to the registry,
+		/// where the caller reads it; any exception is logged and counts as no path.
 		/// </summary>
 		public static bool ShowSaveUserStoragePath()
 		{
@@ -156,11 +156,11 @@ namespace TachiFox.GUI.ViewData
 				view.MainGrid.Children.Clear();
 				view.MainGrid.Children.Add(content);
 
-				// Blocks until the dialog closes, so models.IsValid is read only after the user
+				// Blocks until the dialog closes, so the registry is read only after the user
 				// has finished.
 				view.ShowDialog();
 
-				hasPath = models.IsValid;
+				hasPath = RegistryProvider.HasHKLMSubKeyEntryValue("SOFTWARE\\Solmenia\\TachiFox\\Driver", "UserStoragePath");
 			}
 			catch (Exception ex)
 			{

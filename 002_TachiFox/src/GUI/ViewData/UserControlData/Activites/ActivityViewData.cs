@@ -19,7 +19,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
         #region Fields
 
         /// <summary>
-        /// Static and never set here, so CalculateDelta always runs in UTC mode for every instance.
+        /// Static, so the static CalculateDelta runs in the report time of the last view built.
         /// </summary>
         private static ReportTime _reportTime = ReportTime.UTC;
 
@@ -31,6 +31,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
 
         public ActivityViewData(int userID, ReportTime reportTime)
         {
+            _reportTime = reportTime;
             // The full collection is loaded once; years and months are later cut from it in
             // memory.
             _activityCollection = CreateActivityCollection(userID, reportTime);

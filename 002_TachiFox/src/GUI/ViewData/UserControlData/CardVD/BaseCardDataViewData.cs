@@ -135,7 +135,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.CardVD
 
         protected override void Cancel()
         {
-            DialogResult = WPFMessageBoxResult.Cancel;
+            DialogResult = WPFMessageBoxResult.No;
             Close();
         }
 

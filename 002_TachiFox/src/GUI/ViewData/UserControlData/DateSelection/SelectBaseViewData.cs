@@ -158,9 +158,9 @@ namespace TachiFox.GUI.ViewData.UserControlData.DateSelection
 
         private bool HasCollectionActivities(DateTime startDate, DateTime endDate)
         {
-            // A day counts if it lies fully inside StartDate to EndDate, so the time part of these
-            // bounds matters.
-            return HighlightedDates.Count(date => date.Start >= startDate && date.End <= endDate) > 0;
+            // A day counts if it lies fully inside StartDate to EndDate; the start counts as a
+            // whole day, whatever its time of day.
+            return HighlightedDates.Count(date => date.Start >= startDate.Date && date.End <= endDate) > 0;
         }
     }
 }

@@ -6,8 +6,8 @@ using static WelleRex.Models.Base;
 namespace TachiFox.GUI.ViewData.UserControlData.DateSelection
 {
     /// <summary>
-    /// Picks a month range that runs from the selected date itself, not from the 1st, to the
-    /// month's last day.
+    /// Picks a month range from the 1st to the last day of the selected date's month, the month
+    /// the export writes.
     /// </summary>
     public class SelectExportMonthViewData : SelectBaseViewData
     {
@@ -16,8 +16,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.DateSelection
             Usr = user;
             RprtTime = reportTime;
             PropertyChanged += SelectMonthViewData_PropertyChanged;
-            // Keeps the time of day of SelectedDate, which at start-up is the current time.
-            StartDate   = SelectedDate;
+            StartDate   = new DateTime(SelectedDate.Year, SelectedDate.Month, 1);
             EndDate     = new DateTime(SelectedDate.Year, SelectedDate.Month, DateTime.DaysInMonth(SelectedDate.Year, SelectedDate.Month));
             Title       = string.Format(Resources.Window_Title_Program, Resources.ExportMonth);
             InfoTextTop = Resources.ExportMonth_SelectMonth;
@@ -30,7 +29,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.DateSelection
         {
             if (e.PropertyName != "SelectedDate") return;
             IsDateSelected = true;
-            StartDate   = SelectedDate;
+            StartDate   = new DateTime(SelectedDate.Year, SelectedDate.Month, 1);
             EndDate     = new DateTime(SelectedDate.Year, SelectedDate.Month, DateTime.DaysInMonth(SelectedDate.Year, SelectedDate.Month));
         }
     }

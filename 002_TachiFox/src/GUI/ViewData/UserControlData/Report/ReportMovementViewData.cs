@@ -215,6 +215,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
                 if (_selectedVehiclePlateItemIdx == value) return;
 
                 _selectedVehiclePlateItemIdx = value;
+                SelectedVehiclePlateItemValue = value < 0 ? null : VehiclePlateItems[value];
                 OnPropertyChanged("SelectedVehiclePlateItemIdx");
             }
         }
@@ -389,9 +390,9 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
 
         private Boolean HasCollectionActivities(DateTime startDate, DateTime endDate)
         {
-            // A highlighted day counts when its Start and End lie inside the range. End is
-            // compared with the selected end date including its time of day.
-            return HighlightedDates.Where(date => date.Start >= startDate && date.End <= endDate).Count() > 0;
+            // A highlighted day counts when its Start and End lie inside the range. The start is
+            // compared as a whole day, End with the selected end date including its time of day.
+            return HighlightedDates.Where(date => date.Start >= startDate.Date && date.End <= endDate).Count() > 0;
         }
 
         public void Show()
