@@ -76,8 +76,8 @@ namespace WelleRex
         }
 
         /// <summary>
-        /// Reads a yyyyMMdd date from the first eight characters after the last backslash, e.g.
-        /// "C:\\data\\20230415_x.ddd" gives 15 April 2023.
+        /// Reads a yyyyMMdd date from the first eight characters after the last backslash (or slash,
+        /// as Mono lists a folder), e.g. "C:\\data\\20230415_x.ddd" gives 15 April 2023.
         /// </summary>
         public static DateTime ToDateTime(this string dateTimestring)
         {
@@ -93,7 +93,7 @@ namespace WelleRex
             {
                 if (dateTimestring != null)
                 {
-                    int pos = dateTimestring.LastIndexOf('\\')+1;
+                    int pos = dateTimestring.LastIndexOfAny(new[] { '\\', '/' })+1;
 
                     if (pos + 8 <= dateTimestring.Length)
                     {
@@ -129,7 +129,7 @@ namespace WelleRex
             {
                 if (dateTimestring != null)
                 {
-                    int pos = dateTimestring.LastIndexOf('\\')+1;
+                    int pos = dateTimestring.LastIndexOfAny(new[] { '\\', '/' })+1;
 
                     // The length check uses the position before the prefix skip, so a short name
                     // after a prefix can still overrun and fall into the catch.
