@@ -276,9 +276,9 @@ namespace TachiFox.Tests
         public void J15_SupportPackageTakesTheFilesOfTheChosenPeriodAndTheDatabase()
         {
             DateTime start = new DateTime(2024, 3, 4), end = new DateTime(2024, 3, 6);
-            string before = Touch(_paths.CardArchivPath, "20240303235959DriverCardData.bin");
+            string before = Touch(_paths.FromCardPath, "20240303235959DriverCardData.bin");
             string first = Touch(_paths.CardArchivPath, "20240304000000DriverCardDataAct.bin");
-            string last = Touch(_paths.FromCardPath, "20240306120000DriverCardData.bin");
+            string last = Touch(_paths.CardArchivPath, "20240306120000DriverCardData.bin");
             string after = Touch(_paths.CardUnUsedPath, "20240307000000DriverCardData.bin");
             string trace = Touch(_paths.TracePath, "20240305TachiFox-DriverTrace.txt");
             string otherTrace = Touch(_paths.TracePath, "20240301TachiFox-DriverTrace.txt");
