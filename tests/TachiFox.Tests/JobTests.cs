@@ -21,9 +21,9 @@ namespace TachiFox.Tests
 {
     /// <summary>
     /// J5 home, J6 activities, J11 rule set and time type, J12 delete old data, J14 rest / break
-    /// correction, J15 support package: the view data where it runs without WPF, else the model
-    /// calls it makes, on a data folder laid out as Paths names it and a database made from the
-    /// shipped schema.
+    /// correction, J15 support package, and the export period's first day (J10): the view data
+    /// where it runs without WPF, else the model calls it makes, on a data folder laid out as Paths
+    /// names it and a database made from the shipped schema.
     /// </summary>
     [Collection("Database")]
     public class JobTests : IDisposable
@@ -55,7 +55,7 @@ namespace TachiFox.Tests
             Directory.Delete(_root, true);
         }
 
-        /// <summary>A driver with one card reading holding the given days (each as Day, one vehicle).</summary>
+        /// <summary>A driver with one card reading per given day, each day as Day with one vehicle.</summary>
         private static User StoreDriver(string cardNumber, string lastName, params DateTime[] days)
         {
             User.CreateUser(cardNumber, lastName, "Hans", "01.01.1970", "de").Save();
@@ -164,7 +164,7 @@ namespace TachiFox.Tests
                 NextStart(Click, TachiFoxResources.TimeModel_Type_ARV2011);
                 NextStart(Click, TachiFoxResources.TimeType_UTC);
                 Assert.Equal("1|1|1|1", NextStart(ReadMenu, null));
-                // the rule set the reports take for the time model EU 2006 saves
+                // the time model the EU 2006 item saves gives the reports the EU 2006 rule set
                 Assert.IsType<EU2006>(BaseReport.CreateARVInstance(2, new ActivityCollection()));
             }
             finally
