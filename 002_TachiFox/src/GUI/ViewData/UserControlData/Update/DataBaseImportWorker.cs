@@ -27,7 +27,9 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
 
     private static Logger logger = LogManager.GetCurrentClassLogger();
 
-    private ProgressBar _progressBar;
+    // Held as object, so the worker's type also loads where WPF is missing (Mono: the tests run
+    // DbTableImportWorker_DoWork).
+    private object _progressBar;
     private ProgressBarViewData _progressBarViewData;
     private BackgroundWorker _dbTableImportWorker;
     private ImportDatabaseBuilder _importDbBuilder;
@@ -72,9 +74,9 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
         _progressBarViewData.CurrentProgress = 0;
         // Lets the progress view data close the modal window when the import finishes.
         _progressBarViewData.RequestClose += new Action(standWin.Close);
-        _progressBar.DataContext = _progressBarViewData;
+        ((ProgressBar)_progressBar).DataContext = _progressBarViewData;
         standWin.MainGrid.Children.Clear();
-        standWin.MainGrid.Children.Add(_progressBar);
+        standWin.MainGrid.Children.Add((ProgressBar)_progressBar);
         standWin.MainGrid.VerticalAlignment = VerticalAlignment.Center;
         standWin.Height = 150;
         standWin.Width = 450;
@@ -203,9 +205,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
 
       itemCounter++;
 
-      // The imported data is attached to the user with the highest ID. Last() throws if there are
-      // no users.
-      var user = User.LoadCollection().OrderBy(x => x.ID).Last();
+      // The imported data is attached to the driver ImportUser took from the same list.
+      var user = (User)data.First(d => d.GetType() == typeof(User));
       long lastImportID = 0;
       int sleepTimeout = 0;
       int sleepCutOff = 50;
