@@ -19,7 +19,6 @@ namespace System.Data.OleDb
         TinyInt = 16,
         UnsignedTinyInt = 17,
         BigInt = 20,
-        DBDate = 133,
         DBTime = 134,
         DBTimeStamp = 135,
         VarChar = 200
@@ -84,7 +83,6 @@ namespace System.Data.OleDb
             switch (_oleDbType.Value)
             {
                 case OleDbType.Date:
-                case OleDbType.DBDate:
                 case OleDbType.DBTimeStamp:
                 case OleDbType.DBTime:
                     string text = value as string;
