@@ -126,7 +126,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update
             Close();
             List<WelleRex.Models.BaseModelData> dbContent = _importDbBuilder.BuildDatabaseImportContent();
             _dbImportWorker.RunWorker(dbContent);
-            DialogResult = WPFMessageBoxResult.OK;
+            DialogResult = WPFMessageBoxResult.Yes;
         }
 
         protected override void Cancel()
