@@ -84,7 +84,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
       return result;
     }
     /// <summary>
-    /// Only an explicit Yes closes the dialog with Cancel. No leaves it open.
+    /// Only an explicit Yes closes the dialog with No, on which ValidateMain stops the import. No
+    /// leaves it open.
     /// </summary>
     protected override void Cancel() {
       WPFMessageBoxResult qResult = WPFMessageBox.Show(
@@ -97,7 +98,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
         return;
       }
       logger.Warn("Abbruch von {0} durch Benutzer.", this.Title);
-      this.DialogResult = WPFMessageBoxResult.Cancel;
+      this.DialogResult = WPFMessageBoxResult.No;
       this.Close();
     }
     #endregion Methods
