@@ -84,7 +84,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
       return result;
     }
     /// <summary>
-    /// Only an explicit Yes closes the dialog with No. No leaves it open.
+    /// Only an explicit Yes closes the dialog with No, on which ValidateMain stops the import. No
+    /// leaves it open.
     /// </summary>
     protected override void Cancel() {
       WPFMessageBoxResult qResult = WPFMessageBox.Show(
