@@ -215,7 +215,6 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
                 if (_selectedVehiclePlateItemIdx == value) return;
 
                 _selectedVehiclePlateItemIdx = value;
-                SelectedVehiclePlateItemValue = value < 0 ? null : VehiclePlateItems[value];
                 OnPropertyChanged("SelectedVehiclePlateItemIdx");
             }
         }
