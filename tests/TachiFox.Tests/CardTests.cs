@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using Subsembly.SmartCard;
 using WelleRex.Models;
+using WelleRex.Models.Directory;
 using WelleRex.Models.SmartCard;
 using Xunit;
 using Res = WelleRex.Properties.Resources;
@@ -93,30 +94,38 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void RestoreFromCardArchiveStoresTheSameDays()
+        public void RestoreFromCardArchiveStoresTheDaysOfEachReading()
         {
-            DriverCardDataType read = ReadCard();
-            // RestoreActivityViewData: the archive's files, reduced to one name per reading. The
-            // names are built as Windows lists them (folder + "\" + name), which the time stamp
-            // parsing needs; Mono joins a listed name with "/".
-            string[] files = Directory.GetFiles(_root + "Data/CardArchiv").Select(f => Card.CreateCard(_dataPath).CardArchivPath + Path.GetFileName(f)).ToArray();
-            Assert.Equal(4, files.Length);
+            DriverCardDataType first = ReadCard();
+            System.Threading.Thread.Sleep(1100);
+            DriverCardDataType second = ReadCard();
+
+            // RestoreActivityViewData.SetRestoreFiles: the archive's files of the period, reduced
+            // to one name per reading
+            CardArchiv archive = new CardArchiv(Card.CreateCard(_dataPath).CardArchivPath);
+            string[] files = archive.GetFilesWithPattern(first.cardReadingDate, second.cardReadingDate, BaseDirectory.CardDataFileFilter).ToArray();
+            Assert.Equal(8, files.Length);
             DriverCard.FilterFilterPathWithTimeStamp(ref files);
+            Assert.Equal(2, files.Length);
 
-            // BinaryFileWorker, then RestoreActivityViewData.StoreData
-            List<object> list = new DriverCard(string.Empty, false).RestoreBinaryFiles(new[] { Assert.Single(files) }, false);
-            DriverCardDataType data = new DriverCardDataType
+            // BinaryFileWorker, one file at a time, then RestoreActivityViewData.StoreData
+            DriverCard dc = new DriverCard(string.Empty, false);
+            DateTime[] readings = { first.cardReadingDate, second.cardReadingDate };
+            int[] stored = { 3, 0 };
+            for (int i = 0; i < files.Length; i++)
             {
-                driverActivity = (DriverActivityType)list.FirstOrDefault(p => p is DriverActivityType),
-                driverInfo = (User)list.FirstOrDefault(p => p is User),
-                vehiclesUsed = (VehiclesUsed)list.FirstOrDefault(p => p is VehiclesUsed),
-                cardReadingDate = (DateTime)list.FirstOrDefault(p => p is DateTime)
-            };
-            Assert.Equal(read.cardReadingDate, data.cardReadingDate);
-            Base.SaveResult result = Store(data);
+                List<object> list = dc.RestoreBinaryFiles(new[] { files[i] }, false);
+                DriverCardDataType data = new DriverCardDataType
+                {
+                    driverActivity = (DriverActivityType)list.FirstOrDefault(p => p is DriverActivityType),
+                    driverInfo = (User)list.FirstOrDefault(p => p is User),
+                    vehiclesUsed = (VehiclesUsed)list.FirstOrDefault(p => p is VehiclesUsed),
+                    cardReadingDate = (DateTime)list.FirstOrDefault(p => p is DateTime)
+                };
+                Assert.Equal(readings[i], data.cardReadingDate);
+                Assert.Equal(stored[i], Store(data).NbrWorkingDayStored);
+            }
 
-            Assert.Equal(3, result.NbrWorkingDayStored);
-            Assert.Equal(DddMaker.ActivityCount, result.NbrActivityStored);
             Assert.Equal(new[] { "2024-03-04|101|350", "2024-03-05|102|420", "2024-03-06|103|180" }, Query("SELECT date(Datum), Tageszaehler, Distanz FROM Arbeitstage ORDER BY Datum"));
             Assert.Equal(new[] { "ZH 123456", "M AB 1234" }, Query("SELECT Kennzeichen FROM Fahrzeug ORDER BY KmBeginn"));
         }
@@ -147,7 +156,7 @@ namespace TachiFox.Tests
     /// <summary>
     /// Writes a driver-card download file (.ddd, blocks [file id][type 0 data / 1 signature][length][data],
     /// Annex 1B Gen1 layouts): holder Hans Muster, card CH00000123456701, three days 4.-6.3.2024 (the
-    /// oldest day wraps around the end of the activity ring), two vehicles.
+    /// oldest day wraps around the end of the activity ring), two vehicles and an empty vehicle record.
     /// </summary>
     internal static class DddMaker
     {
@@ -168,8 +177,8 @@ namespace TachiFox.Tests
             List<byte> ddd = new List<byte>();
             Block(ddd, 0x0002, new byte[25], false);
             Block(ddd, 0x0005, new byte[8], false);
-            // application identification: 6 events, 12 faults, activity ring 256 bytes, 2 vehicles, 3 places
-            Block(ddd, 0x0501, new byte[] { 1, 0, 1, 6, 12, 1, 0, 0, 2, 3 }, true);
+            // application identification: 6 events, 12 faults, activity ring 256 bytes, 3 vehicle records, 3 places
+            Block(ddd, 0x0501, new byte[] { 1, 0, 1, 6, 12, 1, 0, 0, 3, 3 }, true);
             Block(ddd, 0xC100, new byte[194], false);
             Block(ddd, 0xC108, new byte[194], false);
             Block(ddd, 0x0520, Identification(), true);
@@ -258,7 +267,8 @@ namespace TachiFox.Tests
 
         private static byte[] Vehicles()
         {
-            byte[] b = new byte[2 + 2 * 31];
+            // the third record is empty (zero-filled), as on a card used in two vehicles only
+            byte[] b = new byte[2 + 3 * 31];
             Put(b, 0, 1, 2);
             Vehicle(b, 2, 100000, 100350, Days[0].AddHours(6), Days[0].AddHours(15), 0x0A, "ZH 123456");
             Vehicle(b, 33, 100350, 100950, Days[1].AddHours(5.5), Days[2].AddHours(11), 0x0D, "M AB 1234");

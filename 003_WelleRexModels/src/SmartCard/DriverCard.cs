@@ -546,7 +546,7 @@ namespace WelleRex.Models.SmartCard
                         }
 
                         culture = new CultureInfo(CultureInfo.CurrentCulture.Name);
-                        back.Add(DateTime.ParseExact(sFilename.Substring(sFilename.LastIndexOf('\\') + 1, 14), "yyyyMMddHHmmss", culture));
+                        back.Add(DateTime.ParseExact(sFilename.Substring(sFilename.LastIndexOfAny(new[] { '\\', '/' }) + 1, 14), "yyyyMMddHHmmss", culture));
 
                         if (sFilename.Length > 0)
                         {
@@ -859,7 +859,7 @@ namespace WelleRex.Models.SmartCard
                     vehicle.VuOdometerEnd = (efCardVehiclesUsed[k] * 65536) + (efCardVehiclesUsed[k + 1] * 256) + efCardVehiclesUsed[k + 2];
                     k = k + 3;
 
-                    if ((vehicle.VuOdometerBegin >= 0) || (vehicle.VuOdometerEnd >= 0))
+                    if ((vehicle.VuOdometerBegin > 0) || (vehicle.VuOdometerEnd > 0))
                     {
                         vehiclesUsed.usedRecords++;
                         vehicle.VuIsUsed = true;
@@ -1164,7 +1164,7 @@ namespace WelleRex.Models.SmartCard
                 sFilenames = null;
                 for (int i = 0; i < arrayList2.Count; i++)
                 {
-                    strTimeStamp = arrayList2[i].ToString().Trim().Substring(arrayList2[i].ToString().Trim().LastIndexOf('\\') + 1, 14);
+                    strTimeStamp = arrayList2[i].ToString().Trim().Substring(arrayList2[i].ToString().Trim().LastIndexOfAny(new[] { '\\', '/' }) + 1, 14);
                     if (!strTimeStamp.Equals(strTimeStampTmp))
                     {
                         strTimeStampTmp = strTimeStamp;
