@@ -29,6 +29,8 @@ namespace TachiFox.Tests
         private static readonly DateTime BreachWeek = new DateTime(2024, 3, 4);
         private static readonly DateTime GoodWeek = new DateTime(2024, 3, 11);
         private static readonly DateTime EmptyWeek = new DateTime(2024, 3, 18);
+        // a day with a vehicle change: AG77120 06:00-14:45, then KN-RB512 15:30-19:00
+        private static readonly DateTime ChangeDay = new DateTime(2024, 4, 1);
 
         private readonly string _dir;
         private readonly User _user;
@@ -47,6 +49,11 @@ namespace TachiFox.Tests
             int importId = (int)import.ImportID;
 
             List<Activity> activities = RuleTests.Week(BreachWeek, 11).Concat(RuleTests.Week(GoodWeek, 7)).ToList();
+            foreach (string change in new[] { "0 00:00", "3 06:00", "0 10:00", "3 10:45", "0 14:45", "3 15:30", "0 19:00" })
+            {
+                Base.ActivityStatus status = change[0] == '3' ? Base.ActivityStatus.Lenken : Base.ActivityStatus.Ruhe;
+                activities.Add(new Activity { Zeit = ChangeDay.Add(TimeSpan.Parse(change.Substring(2))), TatArt = status, TatArtOrgin = status, KStat = 1 });
+            }
             foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct())
             {
                 WorkingDay workingDay = WorkingDay.CreateWorkingDay(day, 1, day.DayOfWeek == DayOfWeek.Saturday || day.DayOfWeek == DayOfWeek.Sunday ? 0 : 300);
@@ -62,23 +69,32 @@ namespace TachiFox.Tests
                 activity.FK_UserID = _user.ID;
                 activity.Save(importId);
             }
-            long odometer = 10000;
-            foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct().Where(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday))
+            foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct().Where(d => d.DayOfWeek != DayOfWeek.Saturday && d.DayOfWeek != DayOfWeek.Sunday && d < ChangeDay))
             {
-                Vehicle vehicle = new Vehicle
-                {
-                    VuIsUsed = true,
-                    VuFirstUse = day.AddHours(5).AddMinutes(50),
-                    VuLastUse = day.AddHours(21),
-                    VuOdometerBegin = odometer,
-                    VuOdometerEnd = odometer += 300,
-                    VuRegistrationNationCode = 41,
-                    VuRegistrationNationShort = "CH",
-                    VuRegistrationNumber = day >= BreachWeek.AddDays(3) && day < GoodWeek ? "BE999" : "ZH12345",
-                    FK_UserID = _user.ID
-                };
-                vehicle.Save(importId);
+                SaveVehicle(importId, day >= BreachWeek.AddDays(3) && day < GoodWeek ? "BE999" : "ZH12345", day.AddHours(5).AddMinutes(50), day.AddHours(21));
             }
+            // the later vehicle first
+            SaveVehicle(importId, "KN-RB512", ChangeDay.AddHours(15).AddMinutes(20), ChangeDay.AddHours(19).AddMinutes(5));
+            SaveVehicle(importId, "AG77120", ChangeDay.AddHours(5).AddMinutes(25), ChangeDay.AddHours(14).AddMinutes(50));
+        }
+
+        private long _odometer = 10000;
+
+        private void SaveVehicle(int importId, string plate, DateTime firstUse, DateTime lastUse)
+        {
+            Vehicle vehicle = new Vehicle
+            {
+                VuIsUsed = true,
+                VuFirstUse = firstUse,
+                VuLastUse = lastUse,
+                VuOdometerBegin = _odometer,
+                VuOdometerEnd = _odometer += 300,
+                VuRegistrationNationCode = 41,
+                VuRegistrationNationShort = "CH",
+                VuRegistrationNumber = plate,
+                FK_UserID = _user.ID
+            };
+            vehicle.Save(importId);
         }
 
         public void Dispose()
@@ -140,6 +156,14 @@ namespace TachiFox.Tests
             List<string> oneVehicle = Pdf(new MovementVehicleReport(_user, BreachWeek, end, 1, Base.ReportTime.UTC, "BE999").XmlStore, "FahrtenRapport");
             Assert.DoesNotContain("ZH12345", oneVehicle);
             Assert.Equal(new[] { "07.03.2024", "08.03.2024" }, oneVehicle.Where(t => Regex.IsMatch(t, @"^\d\d\.03\.2024$")).Distinct());
+
+            // each vehicle with its own times on the day of the change, whatever order the query gives
+            foreach (List<string> text in new[] { new MovementDayReport(_user, ChangeDay, ChangeDay, 1, Base.ReportTime.UTC).XmlStore, new MovementAllVehicleReport(_user, ChangeDay, ChangeDay, 1, Base.ReportTime.UTC).XmlStore }.Select(x => Pdf(x, "FahrtenRapport")))
+            {
+                Assert.Contains("01.04.2024|06:00|14:45|08:45", string.Join("|", text));
+                Assert.Contains("01.04.2024|15:30|19:00|03:30", string.Join("|", text));
+                Assert.Contains("12:15", text);
+            }
         }
 
         [Fact]

@@ -140,6 +140,17 @@ namespace WelleRex.Models.Report.Movement
             ActivityCollection activities = Activity.LoadActivities(_currentUser.ID, reportTime, startDate, endDate, true, false);
             ActivityCollection drivingActivities = MovementExternalRidesReport.GetDrivingActivitiesAndThereFollowers(activities, ref nbrOfDrivingActivities);
             VehicleCollection vehicles = Vehicle.LoadVehicles(_currentUser.ID, startDate, endDate, reportTime, plate);
+            if (vehicles != null)
+            {
+                // CreateMovementCollection läuft die Fahrzeuge in der Reihenfolge ihres Beginns ab
+                // (VuFirstUse im Zeitbezug der Auswertung); die Abfrage liefert sie ungeordnet.
+                VehicleCollection loaded = vehicles;
+                vehicles = new VehicleCollection();
+                foreach (Vehicle vehicle in loaded.OrderBy(v => v.VuFirstUse))
+                {
+                    vehicles.Add(vehicle);
+                }
+            }
             this._movements = MovementExternalRidesReport.CreateMovementCollection(drivingActivities, vehicles, reportTime, nbrOfDrivingActivities);
 
             ProgramName = Properties.Resources.ProgramName;
