@@ -204,11 +204,6 @@ namespace System.Windows.Interactivity
             EventName = "Loaded";
         }
 
-        public EventTrigger(string eventName)
-        {
-            EventName = eventName;
-        }
-
         public string EventName { get; set; }
 
         protected override void OnAttached()

@@ -56,7 +56,7 @@ namespace TachiFoxPortal
                     "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
                     "<soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body><soap:Fault>" +
                     "<faultcode>soap:Client</faultcode>" +
-                    "<faultstring>" + SecurityElementEscape(operation) + ": refused</faultstring>" +
+                    "<faultstring>" + System.Security.SecurityElement.Escape(operation) + ": refused</faultstring>" +
                     "<detail /></soap:Fault></soap:Body></soap:Envelope>";
                 byte[] body = Encoding.UTF8.GetBytes(fault);
 
@@ -67,11 +67,6 @@ namespace TachiFoxPortal
                 context.Response.OutputStream.Write(body, 0, body.Length);
                 context.Response.Close();
             }
-        }
-
-        private static string SecurityElementEscape(string text)
-        {
-            return System.Security.SecurityElement.Escape(text);
         }
 
         public void Dispose()

@@ -48,7 +48,7 @@ namespace TachiFox.Tests
             Assert.True(import.Save(_user.ID));
             int importId = (int)import.ImportID;
 
-            List<Activity> activities = RuleTests.Week(BreachWeek, 11).Concat(RuleTests.Week(GoodWeek, 7)).ToList();
+            List<Activity> activities = Week(BreachWeek, 11).Concat(Week(GoodWeek, 7)).ToList();
             foreach (string change in new[] { "0 00:00", "3 06:00", "0 10:00", "3 10:45", "0 14:45", "3 15:30", "0 19:00" })
             {
                 Base.ActivityStatus status = change[0] == '3' ? Base.ActivityStatus.Lenken : Base.ActivityStatus.Ruhe;
@@ -76,6 +76,43 @@ namespace TachiFox.Tests
             // the later vehicle first
             SaveVehicle(importId, "KN-RB512", ChangeDay.AddHours(15).AddMinutes(20), ChangeDay.AddHours(19).AddMinutes(5));
             SaveVehicle(importId, "AG77120", ChangeDay.AddHours(5).AddMinutes(25), ChangeDay.AddHours(14).AddMinutes(50));
+        }
+
+        /// <summary>
+        /// Monday to Friday 7 h driving (4 h, 45 min break, rest) and 1 h work; on Wednesday
+        /// wednesdayDrive hours (a second 45 min break after 8 h); the weekend at rest.
+        /// </summary>
+        private static ActivityCollection Week(DateTime monday, double wednesdayDrive)
+        {
+            ActivityCollection week = new ActivityCollection();
+            for (int day = 0; day < 7; day++)
+            {
+                DateTime date = monday.AddDays(day);
+                double drive = day == 2 ? wednesdayDrive : (day < 5 ? 7 : 0);
+                Add(week, date, Base.ActivityStatus.Ruhe);
+                if (drive == 0)
+                {
+                    continue;
+                }
+                DateTime time = date.AddHours(6);
+                time = Add(week, time, Base.ActivityStatus.Lenken).AddHours(Math.Min(drive, 4));
+                time = Add(week, time, Base.ActivityStatus.Ruhe).AddMinutes(45);
+                time = Add(week, time, Base.ActivityStatus.Lenken).AddHours(Math.Min(drive - 4, 4));
+                if (drive > 8)
+                {
+                    time = Add(week, time, Base.ActivityStatus.Ruhe).AddMinutes(45);
+                    time = Add(week, time, Base.ActivityStatus.Lenken).AddHours(drive - 8);
+                }
+                time = Add(week, time, Base.ActivityStatus.Arbeit).AddHours(1);
+                Add(week, time, Base.ActivityStatus.Ruhe);
+            }
+            return week;
+        }
+
+        private static DateTime Add(ActivityCollection week, DateTime time, Base.ActivityStatus status)
+        {
+            week.Add(new Activity { Zeit = time, TatArt = status, TatArtOrgin = status, KStat = 1 });
+            return time;
         }
 
         private long _odometer = 10000;

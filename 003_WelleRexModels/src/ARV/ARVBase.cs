@@ -129,5 +129,20 @@ namespace WelleRex.Models.ARV
         public virtual void TestARVTimes(int nbrOfTat)
         {
         }
+
+        /// <summary>
+        /// Wie für den Wochenrapport: die Dauer jeder Tätigkeit, die Tagessummen der Woche, dann
+        /// die Prüfungen.
+        /// </summary>
+        public void CalcWeekAndTestARVTimes(int nbrOfItems)
+        {
+            CalcDeltaTime(nbrOfItems);
+            CalcTatTime(nbrOfItems, ref timeLenk, 7, ActivityStatus.Lenken);
+            CalcTatTime(nbrOfItems, ref timeArbeit, 7, ActivityStatus.Arbeit);
+            CalcTatTime(nbrOfItems, ref timeBereit, 7, ActivityStatus.Bereitschaft);
+            CalcTatTime(nbrOfItems, ref timeRuhe, 7, ActivityStatus.Ruhe);
+            CalcDayTimes(1, 7);
+            TestARVTimes(nbrOfItems);
+        }
     }
 }

@@ -8,7 +8,7 @@ namespace WelleRex.Models.TachoDrive
     /// <summary>
     /// Trace output of the DDD parser. Print/Printf collect text until a line is complete; each
     /// complete line goes to NLog, errors at Error level, the extended information at Trace level.
-    /// Printf takes printf-style formats (%s %d %x with flags and width, %%).
+    /// Printf takes the printf-style formats its callers use (%s, %d, %x with zero padding and width).
     /// </summary>
     public class DebugLogger
     {
@@ -71,8 +71,7 @@ namespace WelleRex.Models.TachoDrive
         }
 
         /// <summary>
-        /// Turns a printf format into text: "%02x" of 10 gives "0a", "%5d" of 42 gives "   42",
-        /// "%-4s|" of "ab" gives "ab  |".
+        /// Turns a printf format into text: "%02x" of 10 gives "0a", "%05d" of 42 gives "00042".
         /// </summary>
         private static string Format(string format, params object[] args)
         {
@@ -89,19 +88,10 @@ namespace WelleRex.Models.TachoDrive
                     continue;
                 }
 
-                if (format[i] == '%')
-                {
-                    result.Append('%');
-                    i++;
-                    continue;
-                }
-
-                bool leftAlign = false;
                 bool zeroPad = false;
-                while (i < format.Length && (format[i] == '-' || format[i] == '0'))
+                while (i < format.Length && format[i] == '0')
                 {
-                    leftAlign |= format[i] == '-';
-                    zeroPad |= format[i] == '0';
+                    zeroPad = true;
                     i++;
                 }
 
@@ -129,19 +119,12 @@ namespace WelleRex.Models.TachoDrive
                     case 'x':
                         text = Convert.ToInt64(arg, CultureInfo.InvariantCulture).ToString("x", CultureInfo.InvariantCulture);
                         break;
-                    case 'X':
-                        text = Convert.ToInt64(arg, CultureInfo.InvariantCulture).ToString("X", CultureInfo.InvariantCulture);
-                        break;
                     default:
                         text = Convert.ToString(arg, CultureInfo.InvariantCulture);
                         break;
                 }
 
-                if (leftAlign)
-                {
-                    text = text.PadRight(width);
-                }
-                else if (zeroPad && conversion != 's')
+                if (zeroPad && conversion != 's')
                 {
                     bool negative = text.StartsWith("-");
                     text = negative ? "-" + text.Substring(1).PadLeft(width - 1, '0') : text.PadLeft(width, '0');

@@ -174,13 +174,7 @@ namespace AlriVio3.Validation.Services
             }
             arv.nbrOfItems = count;
 
-            arv.CalcDeltaTime(count);
-            arv.CalcTatTime(count, ref arv.timeLenk, 7, Base.ActivityStatus.Lenken);
-            arv.CalcTatTime(count, ref arv.timeArbeit, 7, Base.ActivityStatus.Arbeit);
-            arv.CalcTatTime(count, ref arv.timeBereit, 7, Base.ActivityStatus.Bereitschaft);
-            arv.CalcTatTime(count, ref arv.timeRuhe, 7, Base.ActivityStatus.Ruhe);
-            arv.CalcDayTimes(1, 7);
-            arv.TestARVTimes(count);
+            arv.CalcWeekAndTestARVTimes(count);
 
             return arv.result.Take(arv.nbrOfArvResult)
                 .Select(r => (IValidationResult)new ValidationResult { Rule = r.testArt, Date = r.datum, State = r.result, Remark = r.wert })

@@ -615,13 +615,7 @@ namespace WelleRex.Models.Report.Week
         private List<ActionTable> BuildArvResultTables(String tableName)
         {
             List<ActionTable> actionTables = new List<ActionTable>();
-            _arv.CalcDeltaTime(_arv.nbrOfItems);
-            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeLenk, 7, Base.ActivityStatus.Lenken);
-            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeArbeit, 7, Base.ActivityStatus.Arbeit);
-            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeBereit, 7, Base.ActivityStatus.Bereitschaft);
-            _arv.CalcTatTime(_arv.nbrOfItems, ref _arv.timeRuhe, 7, Base.ActivityStatus.Ruhe);
-            _arv.CalcDayTimes(1, 7);
-            _arv.TestARVTimes(_arv.nbrOfItems);
+            _arv.CalcWeekAndTestARVTimes(_arv.nbrOfItems);
             switch (this.TimeModelID)
             {
                 case 1:

@@ -43,7 +43,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
         private DateTime _selectedEndDate = DateTime.Now;
 
         /// <summary>
-        /// Aktuelle oder letzte 28 Tage?
+        /// Zeitbezug der Auswertung (UTC oder Lokal), Standard = UTC
         /// </summary>
         private ReportTime _reportTime = ReportTime.UTC;
 

@@ -28,8 +28,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
 
     private static Logger logger = LogManager.GetCurrentClassLogger();
 
-    // Held as object, so the worker's type also loads where WPF is missing (Mono: the tests run
-    // DbTableImportWorker_DoWork).
+    // Held as object: the worker's type then loads without WPF's ProgressBar type, which only the
+    // progress window needs.
     private object _progressBar;
     private ProgressBarViewData _progressBarViewData;
     private BackgroundWorker _dbTableImportWorker;
