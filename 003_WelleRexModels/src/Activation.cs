@@ -100,7 +100,7 @@ namespace WelleRex.Models
                     // message is produced in that case.
                     return ValidateActivation(Installation, User, Parameter, SerialNumber);
                 }
-                return Properties.Resources.MsgValidationActivationInvalid;
+                return string.Format(Properties.Resources.MsgValidationActivationInvalid, Installation);
             }
         }
 
@@ -322,7 +322,7 @@ namespace WelleRex.Models
                     if (Convert.ToInt16(parameter.Trim()) != (int)Program.VersionCode)
                     {
                         _isActivationValid = false;
-                        return Properties.Resources.MsgValidationActivationInvalid;
+                        return string.Format(Properties.Resources.MsgValidationActivationInvalid, installation);
                     }
                 }
 
@@ -333,7 +333,7 @@ namespace WelleRex.Models
                     if (user.Trim() != Program.Name)
                     {
                         _isActivationValid = false;
-                        return Properties.Resources.MsgValidationActivationInvalid;
+                        return string.Format(Properties.Resources.MsgValidationActivationInvalid, installation);
                     }
                 }
 
@@ -344,7 +344,7 @@ namespace WelleRex.Models
                     if (!installation.Trim().StartsWith(((int)Program.ProdID).ToString()))
                     {
                         _isActivationValid = false;
-                        return Properties.Resources.MsgValidationActivationInvalid;
+                        return string.Format(Properties.Resources.MsgValidationActivationInvalid, installation);
                     }
                 }
 
@@ -355,7 +355,7 @@ namespace WelleRex.Models
                 if (Base.IsStringMissing(activationCode))
                 {
                     _isActivationValid = false;
-                    return Properties.Resources.MsgValidationActivationInvalid;
+                    return string.Format(Properties.Resources.MsgValidationActivationInvalid, installation);
                 }
 
                 // Only the generated code is upper-cased. SerialNumber is compared as entered, so
@@ -363,7 +363,7 @@ namespace WelleRex.Models
                 if (serialNumber != activationCode.ToUpper())
                 {
                     _isActivationValid = false;
-                    return Properties.Resources.MsgValidationActivationInvalid;
+                    return string.Format(Properties.Resources.MsgValidationActivationInvalid, installation);
                 }
 
                 _isActivationValid = true;

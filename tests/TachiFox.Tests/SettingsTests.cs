@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using Microsoft.Win32;
 using TachiFox.Builders.INI;
+using TachiFox.GUI.ViewData;
+using TachiFox.GUI.ViewData.Communication;
 using TachiFox.Models.Communication;
 using TachiFoxPortal;
 using TalriTro.All.Lib;
@@ -142,12 +146,16 @@ namespace TachiFox.Tests
         /// The actions App.ValidateIniAndIniSignature hands to ResponseController when the portal
         /// cannot be reached: the creator from the registry, the request codes, their RS actions.
         /// </summary>
-        private string[] OfflineActions(string iniFile)
+        private List<ResponseParameter> OfflineResponses(string iniFile)
         {
             var creator = (IniSignature.CreatorOfSignature)IniSignature.ReadFromRegistry(IniSignature.INI_SIGN_REG_SUBKEY, RegistrySignatureKey).Info.Creator;
             return IniHelper.GetReqParamsByIniSituation(creator, new Ini(iniFile), new IniSignature(Path.Combine(_tempDir, IniSignature.FileName)))
-                .SelectMany(p => ResponseParameters.GetActionById(p.Id.Replace("RP", "RS")))
-                .Select(p => p.Action).ToArray();
+                .SelectMany(p => ResponseParameters.GetActionById(p.Id.Replace("RP", "RS"))).ToList();
+        }
+
+        private string[] OfflineActions(string iniFile)
+        {
+            return OfflineResponses(iniFile).Select(p => p.Action).ToArray();
         }
 
         [Fact]
@@ -156,6 +164,7 @@ namespace TachiFox.Tests
             CreateActivatedDatabase();
             string iniFile = Path.Combine(_tempDir, Ini.FileName);
             string portalUrl = "http://127.0.0.1/TachiFoxPortal";
+            RegistryProvider.SetValueToHKLMSubKeyEntry("SOFTWARE\\Solmenia\\TachiFox\\Driver", "UserStoragePath", _tempDir, RegistryValueKind.String);
 
             // no INI yet: with the portal out of reach the start-up builds the default one
             Assert.Equal(new[] { "buildDefaultIni" }, OfflineActions(iniFile));
@@ -175,6 +184,9 @@ namespace TachiFox.Tests
             Assert.Equal(IniSignature.CreatorOfSignature.Dashboard, creator);
             IniSignature signatureFile = new IniSignature(Path.Combine(_tempDir, IniSignature.FileName));
             Assert.Contains(IniHelper.GetReqParamsByIniSituation(creator, new Ini(iniFile), signatureFile), p => p.Id == RequestParameterValues.RP_2015);
+            // the next start, INI unchanged: ResponseController accepts it and the start goes on to the main window
+            Assert.True(ResponseController.ExecuteResponseForIni(OfflineResponses(iniFile)));
+            Assert.True(ActivationViewData.IsInstallationAuthorized(iniFile));
 
             ini.Installation.MaxUser = 5;
             ini.WriteToFile();
@@ -183,6 +195,10 @@ namespace TachiFox.Tests
             Assert.Contains(requests, p => p.Id == RequestParameterValues.RP_2045);
             Assert.DoesNotContain(requests, p => p.Id == RequestParameterValues.RP_2015);
             Assert.Equal(new[] { "validateIniSignReg" }, OfflineActions(iniFile));
+            // ResponseController refuses it: it gets to the message box with MsgIniFileSignatureInvalid, whose WPF Mono cannot load
+            Exception refused = Record.Exception(() => ResponseController.ExecuteResponseForIni(OfflineResponses(iniFile)));
+            Assert.Contains("PresentationFramework", Assert.IsType<FileNotFoundException>(refused).FileName);
+            Assert.Contains("at WPFControls.WPFMessageBox.Show", refused.StackTrace);
         }
 
         private static Activation ActivationOf(string installation, string serialNumber)
@@ -198,7 +214,7 @@ namespace TachiFox.Tests
 
             Assert.True(activation.IsValid);
             Assert.False(activation.IsActivationValid);
-            Assert.Equal(Resources.MsgValidationActivationInvalid, activation.ActivationResult);
+            Assert.Equal(string.Format(Resources.MsgValidationActivationInvalid, "10123-4567-890"), activation.ActivationResult);
             // without the licence key no activation code can be formed at all
             Assert.Equal(string.Empty, Activation.CreateActivationCode("10123-4567-890", "TachiFox", "20"));
         }
@@ -210,7 +226,7 @@ namespace TachiFox.Tests
 
             Assert.False(activation.IsValid);
             Assert.Equal(Resources.MsgValidationInstallationEmpty, activation["Installation"]);
-            Assert.Equal(Resources.MsgValidationActivationInvalid, activation.ActivationResult);
+            Assert.Equal(string.Format(Resources.MsgValidationActivationInvalid, ""), activation.ActivationResult);
             Assert.False(activation.IsActivationValid);
         }
 
@@ -230,7 +246,9 @@ namespace TachiFox.Tests
 
             using (PortalStandIn standIn = new PortalStandIn(url))
             {
-                // the first Portal of the process takes the setting's address (PortalWorker's field)
+                // the first Portal of the process takes the setting's address (PortalWorker's field);
+                // the one ResponseController made in the INI test is dropped first
+                typeof(Portal).GetField("_tFPortalInstance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
                 Portal portal = new Portal();
 
                 Assert.Equal(url, portal.WebServiceUrl);

@@ -167,7 +167,7 @@ namespace WelleRex.Models.Program {
 			if (Base.IsStringMissing(DatabaseFilePath) || !HasDbExtension(DatabaseFilePath, DatabaseFileName)) {
 				return Resources.MsgValidationFilePathInvalid;
 			} else if (!IsDatabaseFileExist) {
-				return Resources.MsgValidationFilePathNotExist;
+				return string.Format(Resources.MsgValidationFilePathNotExist, DatabaseFilePath);
 			} 
 
 			return null;
@@ -178,7 +178,7 @@ namespace WelleRex.Models.Program {
 			if (Base.IsStringMissing(SystemDatabaseFilePath) || !HasSysDbExtension(SystemDatabaseFilePath, SystemDatabaseFileName)) {
 				return Resources.MsgValidationFilePathInvalid;
 			} else if (!IsSystemDatabaseFileExist) {
-				return Resources.MsgValidationFilePathNotExist;
+				return string.Format(Resources.MsgValidationFilePathNotExist, SystemDatabaseFilePath);
 			} 
 
 			return null;

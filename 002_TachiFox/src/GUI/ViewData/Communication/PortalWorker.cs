@@ -444,7 +444,7 @@ namespace TachiFox.GUI.ViewData.Communication
             {
                 // Creator is set before saving so the registry entry records this value.
                 newIniSignature.Info.Creator = 2;
-                newIniSignature.SaveToRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", "<INI_SIGNATURE_KEY>", "Creator");
+                newIniSignature.SaveToRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", IniBuilder.PublicKeyXmlFilePath, "Creator");
 
                 // LEGACY
                 newIniSignature.FilePath = userIniSignature;

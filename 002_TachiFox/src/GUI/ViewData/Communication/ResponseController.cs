@@ -50,7 +50,7 @@ namespace TachiFox.GUI.ViewData.Communication
             //Prepare ini signature with file
             IniSignature iniSign = new IniSignature(iniSignFile);
             //Prepare ini signature with registry
-            IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", RegistrySignatureFixPart);
+            IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", IniBuilder.PublicKeyXmlFilePath);
 
             TachiFox.Models.Communication.Portal portal = new TachiFox.Models.Communication.Portal();            
 
@@ -232,7 +232,7 @@ namespace TachiFox.GUI.ViewData.Communication
             if (isActionOk)
             {
                 //Read INI Signature from registry
-                IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", RegistrySignatureFixPart);
+                IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", IniBuilder.PublicKeyXmlFilePath);
                 //Build INI Signature with ini file
                 IniSignature iniSignBld = IniBuilder.BuildIniSignature("TachiFox", ini.FilePath);
                 //Validate
