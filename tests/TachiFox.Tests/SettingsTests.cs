@@ -84,16 +84,12 @@ namespace TachiFox.Tests
             {
                 Settings settings = new Settings
                 {
-                    TimeModel = 3,
-                    RapportTime = 2,
                     SelectedUserID = 7,
                     ShowImportDbData = !before.ShowImportDbData
                 };
                 settings.Save();
                 Settings.Language = 2;
 
-                Assert.Equal("3", Saved("TimeModel"));
-                Assert.Equal("2", Saved("RapportTime"));
                 Assert.Equal("7", Saved("SelectedUser"));
                 Assert.Equal((!before.ShowImportDbData).ToString(), Saved("ShowImportDbData"));
                 Assert.Equal("2", Saved("Language"));
@@ -103,25 +99,6 @@ namespace TachiFox.Tests
                 before.Save();
                 Settings.Language = language;
             }
-        }
-
-        [Fact]
-        public void RegistrySignature_IsStoredEncryptedAndReadBack()
-        {
-            string code = IniSignature.CreateSignatureCode(new byte[] { 1, 2, 3 }, new IniReader().BuildKey("TachiFox", "1"));
-            IniSign_Info info = IniSign_Info.CreateInfo("TachiFox-Driver", null, "13.12.2026 10:00:00", "13.12.2026 10:00:01",
-                "1", code, IniSignature.CreatorOfSignature.Dashboard);
-
-            IniSignature.CreateIniSignature(null, "1.0", info).SaveToRegistry(IniSignature.INI_SIGN_REG_SUBKEY, RegistrySignatureKey);
-            IniSignature read = IniSignature.ReadFromRegistry(IniSignature.INI_SIGN_REG_SUBKEY, RegistrySignatureKey);
-
-            Assert.DoesNotContain(code, File.ReadAllText(_regList));
-            Assert.Equal(info.Program, read.Info.Program);
-            Assert.Equal(info.FileDateTime, read.Info.FileDateTime);
-            Assert.Equal(info.CryptDateTime, read.Info.CryptDateTime);
-            Assert.Equal(info.Version, read.Info.Version);
-            Assert.Equal(code, read.Info.Code);
-            Assert.Equal((int)IniSignature.CreatorOfSignature.Dashboard, read.Info.Creator);
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace TachiFox.GUI.ViewData.Communication
     {
         private static NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
-        private const string RegistrySignatureFixPart = "<REGISTRY_SIGNATURE_FIX_PART>";
+        private const string RegistrySignatureFixPart = IniBuilder.PublicKeyXmlFilePath;
 
         /// <summary>
         /// Returns false when an activation or file action failed, or when the last signature check
@@ -50,7 +50,7 @@ namespace TachiFox.GUI.ViewData.Communication
             //Prepare ini signature with file
             IniSignature iniSign = new IniSignature(iniSignFile);
             //Prepare ini signature with registry
-            IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", IniBuilder.PublicKeyXmlFilePath);
+            IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", RegistrySignatureFixPart);
 
             TachiFox.Models.Communication.Portal portal = new TachiFox.Models.Communication.Portal();            
 
@@ -232,7 +232,7 @@ namespace TachiFox.GUI.ViewData.Communication
             if (isActionOk)
             {
                 //Read INI Signature from registry
-                IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", IniBuilder.PublicKeyXmlFilePath);
+                IniSignature iniSignReg = IniSignature.ReadFromRegistry("SOFTWARE\\Solmenia\\TachiFox\\Driver\\Signature", RegistrySignatureFixPart);
                 //Build INI Signature with ini file
                 IniSignature iniSignBld = IniBuilder.BuildIniSignature("TachiFox", ini.FilePath);
                 //Validate
