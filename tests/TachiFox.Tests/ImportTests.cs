@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using Microsoft.Win32;
 using TachiFox.Builders.Update;
 using TachiFox.GUI.ViewData.UserControlData.Update;
@@ -22,15 +24,16 @@ namespace TachiFox.Tests
     /// DataBaseDetailViewData and DataBaseImportWorker join it: the previous installation found in
     /// the registry (InstallationFinder), its DriverCard_V101 database read
     /// (ImportDatabaseBuilder), the driver checked (ImportUser) and the rows written by the
-    /// worker's DoWork. The old database is made here from V101 below; the new one from the
-    /// shipped schema.
+    /// worker's DoWork. The old database is made here from V101 below, in a folder the user chooses
+    /// in the file step; the new one from the shipped schema.
     /// </summary>
     [Collection("Database")]
     public class ImportTests : IDisposable
     {
         // DriverCard_V101 as ImportDatabaseBuilder.BuildDatabaseImportContent reads it (the
         // program only reads it, it never makes one): the child tables name the import
-        // IDEinlesung; one driver, an installation and one card reading of two days.
+        // IDEinlesung; one driver, an installation and one card reading of two days, of which the
+        // activity at 11:00 on the first was corrected in TachiFox 1 (state 1, rest to work).
         private const string V101 = @"
 CREATE TABLE Inhaber      (KartenNummer VARCHAR(20), Name VARCHAR(50), Vorname VARCHAR(50), Geburtstag DATETIME, Sprache VARCHAR(20));
 CREATE TABLE Installation (Inst_Datum DATETIME, Inst_Version VARCHAR(20), Inst_VersionCode INT);
@@ -50,7 +53,7 @@ INSERT INTO Einlesung VALUES (1, '2024-03-05 18:00:00', '2024-03-04 00:00:00', '
 INSERT INTO Arbeitstage VALUES (1, '2024-03-04 00:00:00', 101, 350), (1, '2024-03-05 00:00:00', 102, 420);
 INSERT INTO Taetigkeit VALUES
  (1, '2024-03-04 06:00:00', 3, 0, 0, 0, 0, '2024-03-04 06:00:00', '2024-03-04 07:00:00', 3, 0, 0, 0),
- (1, '2024-03-04 11:00:00', 0, 0, 0, 0, 0, '2024-03-04 11:00:00', '2024-03-04 12:00:00', 0, 0, 0, 0),
+ (1, '2024-03-04 11:00:00', 0, 0, 0, 0, 1, '2024-03-04 11:00:00', '2024-03-04 12:00:00', 2, 0, 0, 0),
  (1, '2024-03-05 05:30:00', 3, 0, 0, 0, 0, '2024-03-05 05:30:00', '2024-03-05 06:30:00', 3, 0, 0, 0),
  (1, '2024-03-05 12:30:00', 0, 0, 0, 0, 0, '2024-03-05 12:30:00', '2024-03-05 13:30:00', 0, 0, 0, 0);
 INSERT INTO Fahrzeug VALUES
@@ -64,11 +67,12 @@ INSERT INTO Fahrzeug VALUES
         private readonly string _regListBefore;
         private readonly bool _regDirBefore;
         private readonly Settings _settingsBefore = new Settings();
+        private readonly CultureInfo _cultureBefore = Thread.CurrentThread.CurrentCulture;
 
         public ImportTests()
         {
             _dir = Path.Combine(Path.GetTempPath(), "imp" + Guid.NewGuid().ToString("N"));
-            string database = _dir + "/TachiFox/Data/Database/";
+            string database = _dir + "/TachiFox/Backup/";
             System.IO.Directory.CreateDirectory(database);
 
             // The new database, opened by the path the program builds (backslashes), with the
@@ -78,8 +82,8 @@ INSERT INTO Fahrzeug VALUES
             User.CreateUser("1000000012345601", "Muster", "Hans", "01.01.1970", "DE").Save();
             User.CreateUser("1000000099999901", "Beispiel", "Anna", "02.02.1980", "DE").Save();
 
-            // The previous installation: its program file (any file with version information)
-            // and its database beside it.
+            // The previous installation: its program file (any file with version information);
+            // its database was moved out of Data/Database.
             File.Copy(typeof(ImportDatabaseBuilder).Assembly.Location, _dir + "/TachiFox/TachiFox.exe");
             TestDatabase.Query(database + "DriverCard_V101.mdb", V101);
             File.WriteAllText(database + "DriverCard_V101.mdw", string.Empty);
@@ -102,6 +106,7 @@ INSERT INTO Fahrzeug VALUES
 
         public void Dispose()
         {
+            Thread.CurrentThread.CurrentCulture = _cultureBefore;
             _settingsBefore.Save();
             if (_regListBefore != null)
                 File.WriteAllText(_regDir + "/reglist", _regListBefore);
@@ -118,18 +123,23 @@ INSERT INTO Fahrzeug VALUES
         [Fact]
         public void PreviousDatabaseIsTakenOverUnderItsDriver()
         {
+            // Under French (Language 2) App.xaml.cs sets the culture fr-FR.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+
             // MainViewData.ValidateMain
             InstallationFinder finder = InstallationFinder.CreateInstance("01.01", "TachiFox", "DriverCard_V101.mdb", "DriverCard_V101.mdw");
             Assert.True(finder.IsRegistryEntry);
             PrevInstallation previous = finder.FindPrevInstallation();
             Assert.True(previous.IsProgramFileExist);
-            // DataBaseFileViewData: Yes follows IsValid
+            // DataBaseFileViewData: Yes follows IsValid; the files found are not there, the user
+            // chooses the moved ones
+            Assert.False(previous.IsValid);
+            previous.DatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdb";
+            previous.SystemDatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdw";
             Assert.True(previous.IsValid);
 
-            // DataBaseDetailViewData, then Store: the builder's content to the worker
-#pragma warning disable 618
-            OleDatabase previousDb = BaseModelData.GetDatabase(previous.DatabasePath, "DriverCard_V101.mdb", "DriverCard_V101.mdw");
-#pragma warning restore 618
+            // DataBaseDetailViewData opens the chosen files, then Store: the builder's content to the worker
+            OleDatabase previousDb = OleDatabase.CreateOleDatabase(previous.DatabaseFilePath, previous.SystemDatabaseFilePath, BaseModelData.DbUser, BaseModelData.DbUserPassword);
             ImportDatabaseBuilder builder = new ImportDatabaseBuilder(previousDb, BaseModelData.Database);
             List<BaseModelData> content = builder.BuildDatabaseImportContent();
 
@@ -153,6 +163,12 @@ INSERT INTO Fahrzeug VALUES
                 Vehicle.LoadVehicles(1, new DateTime(2024, 3, 4), new DateTime(2024, 3, 5), Base.ReportTime.UTC).Select(v => v.VuRegistrationNumber));
             Assert.Equal(new[] { new DateTime(2024, 3, 4, 6, 0, 0), new DateTime(2024, 3, 5, 5, 30, 0) },
                 Activity.LoadActivities(1, Base.ReportTime.UTC).Where(a => a.TatArt == Base.ActivityStatus.Lenken).Select(a => a.Zeit));
+            // The correction and the reading's dates are kept.
+            Activity corrected = Activity.LoadActivities(1, Base.ReportTime.UTC).Single(a => a.CopyState == 1);
+            Assert.Equal(new object[] { new DateTime(2024, 3, 4, 11, 0, 0), Base.ActivityStatus.Ruhe, Base.ActivityStatus.Arbeit },
+                new object[] { corrected.Zeit, corrected.TatArtOrgin, corrected.TatArt });
+            Assert.Equal(new[] { "2024-03-05 18:00:00|2024-03-04 00:00:00|2024-03-05 23:59:00" },
+                TestDatabase.Query(_dir + "/DriverCard_V201.mdb", "SELECT EinleseDZ, StartDZ, EndDZ FROM Einlesung;"));
             Assert.Equal(default(DateTime), WorkingDay.GetFirstDate(2));
             Assert.Empty(Vehicle.LoadVehicles(2, new DateTime(2024, 3, 4), new DateTime(2024, 3, 5), Base.ReportTime.UTC));
         }

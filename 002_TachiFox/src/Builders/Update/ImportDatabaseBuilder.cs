@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using TachiFox.Commons;
 using Settings = WelleRex.Settings;
@@ -251,7 +252,9 @@ namespace TachiFox.Builders.Update
                             // same key, and it links them to their import.
                             modelData.Add(
                                 Import.CreateImport( Convert.ToInt64( row["IDEinlesung"].ToString() ),
-                                    row["EinleseDZ"].ToString(), row["StartDZ"].ToString(), row["EndDZ"].ToString() ) );
+                                    string.Format( CultureInfo.InvariantCulture, "{0:dd.MM.yyyy HH:mm:ss}", row["EinleseDZ"] ),
+                                    string.Format( CultureInfo.InvariantCulture, "{0:dd.MM.yyyy HH:mm:ss}", row["StartDZ"] ),
+                                    string.Format( CultureInfo.InvariantCulture, "{0:dd.MM.yyyy HH:mm:ss}", row["EndDZ"] ) ) );
                         }
                         break;
                     case "Arbeitstage":

@@ -1169,6 +1169,8 @@ namespace TachiFox.GUI.ViewData
                         logger.Trace("Schritt {0} erfolgreich",2);
 
                         // Reached only after both steps returned Yes.
+                        // Read after the import, which saved the driver it took over as the selected one.
+                        setting = new Settings();
                         setting.ShowImportDbData = false;
                         setting.Save();
                         logger.Trace("Datenübernahme erfolgreich abgeschlossen");

@@ -37,12 +37,12 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update
             InfoTextBottom = TachiFox.Properties.Resources.ImportDbData_StartImport_Info + Environment.NewLine + TachiFox.Properties.Resources.Process_Continue_Quest;
             SetImageSource(WPFMessageBoxImage.Info);
             VisibilityOkBtn = System.Windows.Visibility.Hidden;
-            // The previous database is opened with fixed file names under that installation's
-            // path. The whole list is built in the constructor, so a failure there stops the
+            // The previous database is opened from the files chosen or typed in the file step.
+            // The whole list is built in the constructor, so a failure there stops the
             // dialog from being created.
-            _prevOleDb = BaseModelData.GetDatabase(_prevInstallation.DatabasePath, 
-                                    "DriverCard_V101.mdb", 
-                                    "DriverCard_V101.mdw");
+            _prevOleDb = OleDatabase.CreateOleDatabase(_prevInstallation.DatabaseFilePath, 
+                                    _prevInstallation.SystemDatabaseFilePath, 
+                                    BaseModelData.DbUser, BaseModelData.DbUserPassword);
             _newOleDb = BaseModelData.Database;
             SetDataBaseDetails();
             _importDbBuilder = new Builders.Update.ImportDatabaseBuilder(_prevOleDb, _newOleDb);
@@ -125,8 +125,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update
             // calling thread, and then passed to the worker.
             Close();
             List<WelleRex.Models.BaseModelData> dbContent = _importDbBuilder.BuildDatabaseImportContent();
-            _dbImportWorker.RunWorker(dbContent);
-            DialogResult = WPFMessageBoxResult.Yes;
+            if (_dbImportWorker.RunWorker(dbContent))
+                DialogResult = WPFMessageBoxResult.Yes;
         }
 
         protected override void Cancel()

@@ -56,7 +56,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
     }
     #endregion KonstruktorMethods
     #region Methods
-    public void RunWorker (List<BaseModelData> data) {
+    public bool RunWorker (List<BaseModelData> data) {
       // A second call while the import is still running only shows a message. It does not queue a
       // second run.
       if (!this._dbTableImportWorker.IsBusy) {
@@ -86,12 +86,13 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
         // When ImportUser returns null, nothing is imported and the progress window is never
         // shown.
         if (_importDbBuilder.ImportUser(data) == null) {
-          return;
+          return false;
         }
         // The worker is started before ShowDialog because ShowDialog blocks until the window is
         // closed through RequestClose.
         this._dbTableImportWorker.RunWorkerAsync(data);
         standWin.ShowDialog();
+        return true;
       } else {
         WPFMessageBox.Show(_dialogTitle,
           Properties.Resources.MsgProcessIsStillRunning,
@@ -99,6 +100,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
           WPFMessageBoxImage.Quest)
         ;
       }
+      return false;
     }
     /// <summary>
     /// Shows the stored counts in a modal window with only an OK button. The numbers are formatted
@@ -296,6 +298,12 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
             Thread.Sleep(sleepTimeout);
             // For small sets the wait happens twice, giving 500 ms per activity.
             Thread.Sleep(sleepTimeout);
+          }
+          // Save schreibt die Kartenaktivität auch in die Kopie: die Korrektur aus TachiFox 1 (Taetigkeit_Copy) nachtragen
+          foreach (var copy in Activity.LoadActivities(user.ID, ReportTime.UTC, new DateTime(), false).Where(s => s.ImportID == import.ImportID)
+            .Join(activities, s => s.Zeit, a => a.Zeit, (stored, imported) => new { stored, imported.TatArtID }).Where(c => c.stored.TatArtID != c.TatArtID)) {
+            copy.stored.TatArtID = copy.TatArtID;
+            copy.stored.Update();
           }
           saveResult.NbrActivityStored += importItemCounter;
           itemCounter++;
