@@ -134,6 +134,7 @@ INSERT INTO Fahrzeug VALUES
             // DataBaseFileViewData: Yes follows IsValid; the files found are not there, the user
             // chooses the moved ones
             Assert.False(previous.IsValid);
+            Assert.Equal(string.Format(WelleRex.Properties.Resources.MsgValidationFilePathNotExist, previous.DatabaseFilePath), previous["DatabaseFilePath"]);
             previous.DatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdb";
             previous.SystemDatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdw";
             Assert.True(previous.IsValid);
