@@ -225,11 +225,11 @@ namespace WelleRex.Models
         {
             if (Base.IsStringMissing(Parameter))
             {
-                return Properties.Resources.MsgValidationParamEmpty;
+                return string.Format(Properties.Resources.MsgValidationParamEmpty, Parameter);
             }
             else if (!IsStringNumeric(Parameter))
             {
-                return Properties.Resources.MsgValidationParamInvalid;
+                return string.Format(Properties.Resources.MsgValidationParamInvalid, Parameter);
             }
             return null;
         }

@@ -135,6 +135,8 @@ INSERT INTO Fahrzeug VALUES
             // chooses the moved ones
             Assert.False(previous.IsValid);
             Assert.Equal(string.Format(WelleRex.Properties.Resources.MsgValidationFilePathNotExist, previous.DatabaseFilePath), previous["DatabaseFilePath"]);
+            previous.DatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.txt";
+            Assert.Equal(string.Format(WelleRex.Properties.Resources.MsgValidationFilePathInvalid, previous.DatabaseFilePath), previous["DatabaseFilePath"]);
             previous.DatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdb";
             previous.SystemDatabaseFilePath = _dir + "/TachiFox/Backup/DriverCard_V101.mdw";
             Assert.True(previous.IsValid);

@@ -203,6 +203,8 @@ namespace TachiFox.Tests
 
             Assert.False(activation.IsValid);
             Assert.Equal(Resources.MsgValidationInstallationEmpty, activation["Installation"]);
+            activation.Parameter = "";
+            Assert.Equal(string.Format(Resources.MsgValidationParamEmpty, ""), activation["Parameter"]);
             Assert.Equal(string.Format(Resources.MsgValidationActivationInvalid, ""), activation.ActivationResult);
             Assert.False(activation.IsActivationValid);
         }

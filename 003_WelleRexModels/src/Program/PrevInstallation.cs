@@ -165,7 +165,7 @@ namespace WelleRex.Models.Program {
 			// The path has to contain the expected file name, compared without regard to case;
 			// existence is checked only after that.
 			if (Base.IsStringMissing(DatabaseFilePath) || !HasDbExtension(DatabaseFilePath, DatabaseFileName)) {
-				return Resources.MsgValidationFilePathInvalid;
+				return string.Format(Resources.MsgValidationFilePathInvalid, DatabaseFilePath);
 			} else if (!IsDatabaseFileExist) {
 				return string.Format(Resources.MsgValidationFilePathNotExist, DatabaseFilePath);
 			} 
@@ -176,7 +176,7 @@ namespace WelleRex.Models.Program {
 		private string ValidateSystemDatabaseFilePath()
 		{
 			if (Base.IsStringMissing(SystemDatabaseFilePath) || !HasSysDbExtension(SystemDatabaseFilePath, SystemDatabaseFileName)) {
-				return Resources.MsgValidationFilePathInvalid;
+				return string.Format(Resources.MsgValidationFilePathInvalid, SystemDatabaseFilePath);
 			} else if (!IsSystemDatabaseFileExist) {
 				return string.Format(Resources.MsgValidationFilePathNotExist, SystemDatabaseFilePath);
 			} 
