@@ -780,9 +780,9 @@ namespace TachiFox.GUI.ViewData
             string firstDateText = Resources.NoDataAvailable;
             string lastDateDateText = Resources.NoDataAvailable;
 
-            // The names and dates come from the user loaded by userId, but whether they are shown
-            // depends on _currentUser.
-            if (this._currentUser != null)
+            // The names and dates come from the user loaded by userId; they are shown only when
+            // _currentUser is set and that user exists.
+            if (this._currentUser != null && user != null)
             {
                 DateTime firstDate = WorkingDay.GetFirstDate(user.ID);
                 DateTime lastDate = WorkingDay.GetLastDate(user.ID);
