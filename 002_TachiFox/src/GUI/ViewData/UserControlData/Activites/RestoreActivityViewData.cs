@@ -312,9 +312,9 @@ namespace TachiFox.GUI.ViewData.UserControlData.Activites
                 var checkUsers = true;
                 foreach (var driverDataType in users)
                 {
-                    // Each loop pass overwrites checkUsers, so only the result for the last user
-                    // decides whether anything is stored; with no users it stays true.
-                    checkUsers = CheckUser(driverDataType);
+                    // Every user is checked; one failed check keeps anything from being stored.
+                    // With no users it stays true.
+                    checkUsers = CheckUser(driverDataType) && checkUsers;
                 }
                 if (checkUsers)
                 {
