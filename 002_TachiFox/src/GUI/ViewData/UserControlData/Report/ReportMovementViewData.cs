@@ -470,7 +470,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Report
 
         private void ReportMovementViewData_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "SelectedRadioButton")
+            if (e.PropertyName == "SelectedRadioButton" && SelectedRadioButton != null)
             {
                 // The radio button Tag string "1" to "3" is cast straight to ReportType.
                 SelectedReportType = (ReportType)Convert.ToByte(SelectedRadioButton.Tag);
