@@ -206,10 +206,10 @@ namespace WelleRex.Models.ARV
                         }
                         else if (startTime <= startTimeInterval && endTime > endTimeInterval) // over interval
                         {
-                            // delta24 + (endTimeInterval - endTime) equals endTimeInterval -
-                            // startTime, the part from the start up to the interval's end. For
-                            // start 20:00, length 6 h and interval end 22:00, this adds 2 h.
-                            time[wDayIdx] = time[wDayIdx] + delta24.Add(endTimeInterval - (startTime + delta24));
+                            // The activity covers the whole interval, so endTimeInterval -
+                            // startTimeInterval is booked. For interval 20:00 to 22:00 and an
+                            // activity from 19:00 to 23:00, this adds 2 h.
+                            time[wDayIdx] = time[wDayIdx] + (endTimeInterval - startTimeInterval);
                         }                                                                 // Start Before Interval AND endTime inside Interval
                         else if (startTime < startTimeInterval && endTime <= endTimeInterval && endTime >= startTimeInterval)
                         {
