@@ -202,10 +202,10 @@ namespace WelleRex.Models.ARV
                             else if ((elapsedTimeStart <= startTimeInterval) && (elapsedTimeEnd > endTimeInterval))
                             {
                                 // Case 2: the activity covers the start of the interval and runs
-                                // past its end. duration + (end - (start + duration)) reduces to
-                                // end - start. For example, with an interval ending at 22:00 and
-                                // an activity from 20:00 lasting 4 h, 2 h is counted.
-                                time[dow] = time[dow] + duration.Add(endTimeInterval - (elapsedTimeStart + duration));
+                                // past its end. Only the interval itself, its end minus its start,
+                                // is counted. For example, with an interval from 06:00 to 22:00
+                                // and an activity from 05:00 lasting 18 h, 16 h is counted.
+                                time[dow] = time[dow] + (endTimeInterval - startTimeInterval);
                             }
                             else if ((elapsedTimeStart < startTimeInterval) && (elapsedTimeEnd <= endTimeInterval) && (elapsedTimeEnd >= startTimeInterval))
                             {
@@ -491,7 +491,10 @@ namespace WelleRex.Models.ARV
 
                     // Hat der aktullle Tag 9 Stunden (ganzen Tag betrachtet)?
                     if (sumTageszeit < new TimeSpan(9, 0, 0))
-                        return;
+                    {
+                        i = currDayActivities.Count > 2 ? idxCurrentDay - 2 : idxCurrentDay - 1;
+                        continue;
+                    }
 
                     // secondShortestPause is reset for each day, but shortestPause is set in every
                     // branch below. Both are compared against the searched lengths at the end, so
@@ -1293,7 +1296,7 @@ namespace WelleRex.Models.ARV
                             if (foundError)
                             {
                                 // nur melden, wenn die vorherige Aktivität länger als die max. Arbeitszeit zurückliegt
-                                if (tatTab[i - 1].time + maxWorkTime < tatTab[i].time)
+                                if (i == 0 || tatTab[i - 1].time + maxWorkTime < tatTab[i].time)
                                 {
                                     result[resultIdx].testArt = testType;
                                     result[resultIdx].result = ResultType.testNotOk;
@@ -1539,8 +1542,8 @@ namespace WelleRex.Models.ARV
 
 
         /// <summary>
-        /// The order of the tests fixes the order of rows in result. The checks of result[arvIdx -
-        /// 1] below depend on which test ran last. Each test advances arvIdx by the rows it writes.
+        /// The order of the tests fixes the order of rows in result. The check of result[arvIdx -
+        /// 1] below depends on which test ran last. Each test advances arvIdx by the rows it writes.
         /// </summary>
         public override void TestARVTimes(int nbrOfTat)
         {
@@ -1554,10 +1557,11 @@ namespace WelleRex.Models.ARV
             TestLenkZeitTag2x9(7, ref arvIdx);  // 9h/Tag     
       
             TestLenkZeitPause3x15(nbrOfTat, 7, ref arvIdx); // Min Pause bei 4:30h Lenkzeit
+            index = arvIdx;
             TestArbeitsZeitPause15(nbrOfTat, 7, ref arvIdx); // Min Pause bei Arbeitszeit 6h
 
             //do a deeper testing of 45 break timespan with 9h Timespan selected if 45 not found ...
-            if (result[arvIdx - 1].result == ResultType.testOk)
+            if (arvIdx == index)
                 TestArbeitsZeitPause45(nbrOfTat, 7, ref arvIdx); // Min Pause bei Arbeitszeit 9h
 
             TestRuheZeitTag9(nbrOfTat, 7, ref arvIdx); //Tägliche Ruhezeit 9h
