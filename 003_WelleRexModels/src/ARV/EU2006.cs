@@ -170,13 +170,13 @@ namespace WelleRex.Models.ARV
                         }
                         else if (wStartTime <= startTimeInterval && wEndTime > endTimeInterval)
                         {
-                            time[pos] += wDeltaTime.Add(endTimeInterval - (wStartTime + wDeltaTime));
+                            time[pos] += endTimeInterval - startTimeInterval;
                         }
                         else if (wStartTime < startTimeInterval && wEndTime <= endTimeInterval && wEndTime >= startTimeInterval)
                         {
                             time[pos] += wEndTime - startTimeInterval;
                         }
-                        else if (wStartTime > startTimeInterval && wEndTime >= endTimeInterval && startTimeInterval + endTimeInterval > wStartTime)
+                        else if (wStartTime > startTimeInterval && wEndTime >= endTimeInterval && endTimeInterval > wStartTime)
                         {
                             time[pos] += endTimeInterval - wStartTime;
                         }
