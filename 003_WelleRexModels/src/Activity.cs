@@ -188,11 +188,9 @@ namespace WelleRex.Models
                         {
                             Zeit = Zeit - TimeZoneOffset;
                         }
-                        // Round-tripping through "dd.MM.yyyy HH:mm" drops seconds and
-                        // milliseconds, so 08:30:45 becomes 08:30. DateTime.Parse reads the string
-                        // with the current culture, so this relies on a culture that accepts
-                        // day-first dotted dates.
-                        DateTime dateForDwLokal = DateTime.Parse(Zeit.ToString("dd.MM.yyyy") + " " + Zeit.ToString("HH:mm"));
+                        // Only date, hour and minute are kept, which drops seconds and
+                        // milliseconds, so 08:30:45 becomes 08:30.
+                        DateTime dateForDwLokal = new DateTime(Zeit.Year, Zeit.Month, Zeit.Day, Zeit.Hour, Zeit.Minute, 0);
                         command.CommandText = "UPDATE Taetigkeit SET Taetigkeit.StateOfCopy = ?,Taetigkeit.Taetigkeit_Copy = ?";
                         if (Base.IsPro)
                         {
@@ -237,12 +235,13 @@ namespace WelleRex.Models
                         catch (OleDbException ex)
                         {
                             // This HRESULT is the provider's generic error (E_FAIL). It is logged
-                            // only as a warning meaning the data was already imported, and every
-                            // other OleDb error is logged without being rethrown.
+                            // as a warning meaning the data was already imported, and every
+                            // other OleDb error is logged as an error; both are then rethrown.
                             if (ex.ErrorCode == -2147467259)
                                 logger.Warn("Daten bereits eingelesen");
                             else
                                 logger.Error(ex);
+                            throw;
                         }
                         logger.Trace("Update completed");
                     }
@@ -400,15 +399,12 @@ namespace WelleRex.Models
             // either may be an empty string. The rows are sorted by the copy column that matches
             // the chosen report time.
             var sqlStatement = "SELECT Taetigkeit.* FROM Taetigkeit  LEFT JOIN  Einlesung ON  Taetigkeit.FK_IDEinlesung = Einlesung.IDEinlesung WHERE Einlesung.FK_IDBenutzer = " + userID + " {0} {1} ORDER BY Taetigkeit.DZ" + rapportTime + "_Copy";
-            // The UTC offset for startDate is appended as a time of day to the Lokal bounds.
-            // Example: 2016,10,10 with an offset of 02:00:00 becomes #2016,10,10 02:00:00#. The
-            // UTC branch instead uses DateSerial, which gives midnight.
-            var offsetUtcLocal = TimeZone.CurrentTimeZone.GetUtcOffset(startDate);
+            // Both the Lokal and the UTC bounds use DateSerial, which gives midnight.
 
             if (startDate != default(DateTime))
             {
                 if (rapportTime == Base.ReportTime.Lokal.ToString())
-                    reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=#" + startDate1 + " " + offsetUtcLocal + "#)";
+                    reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=DateSerial(" + startDate1 + "))";
                 else
                     reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=DateSerial(" + startDate1 + "))";
             }
@@ -420,7 +416,7 @@ namespace WelleRex.Models
 
                 if (rapportTime == Base.ReportTime.Lokal.ToString())
                 {
-                    endDate1 = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)< #" + endDate1Str + " " + offsetUtcLocal + "#)";
+                    endDate1 = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)< DateSerial(" + endDate1Str + "))";
                 }
                 else
                 {
@@ -584,16 +580,16 @@ namespace WelleRex.Models
 
             var addActivities = new List<Activity>();
 
-            if (lastTime.Equals(firstActivity.Zeit))
-                return collection;
-
-            var firstAct = new Activity()
+            if (!lastTime.Equals(firstActivity.Zeit))
             {
-                Zeit = firstActivity.Zeit.Date,
-                TatArtID = previousActivity,
-                TatArt = (Base.ActivityStatus)previousActivity,
-            };
-            addActivities.Add(firstAct);
+                var firstAct = new Activity()
+                {
+                    Zeit = firstActivity.Zeit.Date,
+                    TatArtID = previousActivity,
+                    TatArt = (Base.ActivityStatus)previousActivity,
+                };
+                addActivities.Add(firstAct);
+            }
 
 
             var i = 0;
@@ -601,16 +597,14 @@ namespace WelleRex.Models
             {
                 if(!lastTime.Equals(item.Zeit.Date))
                 {
-                    // lastTime still holds the previous day's date here, so this compares a date
-                    // against a later timestamp. It is true even when the item starts at midnight,
-                    // which means a duplicate midnight entry can be added.
-                    if (!lastTime.Equals(item.Zeit))
+                    // A midnight entry is added only when the day's first activity starts later.
+                    if (!item.Zeit.Date.Equals(item.Zeit))
                     {
                         addActivities.Add(new Activity
                         {
                             Zeit = item.Zeit.Date,
                             TatArt = (Base.ActivityStatus)collection.ElementAt(i-1).TatArtID,
-                            TatArtID = previousActivity,
+                            TatArtID = collection.ElementAt(i-1).TatArtID,
                         });
                     }
                     lastTime = item.Zeit.Date;
@@ -710,9 +704,9 @@ namespace WelleRex.Models
                             {
                                 activity = Convert.ToInt32(row["LastTat"]);
                                 bKartenStatus = Convert.ToByte(row["LastKartenStatus"]);
-                                // Convert.ToByte throws on DBNull. The catch below then turns that
-                                // failure into activity 0.
-                                var fStatus = Convert.ToByte(row["FuehrungsStatus_Copy"]);
+                                // A missing FuehrungsStatus is kept as null, so the rule below
+                                // does not apply to it.
+                                byte? fStatus = DBNull.Value.Equals(row["FuehrungsStatus_Copy"]) ? (byte?)null : Convert.ToByte(row["FuehrungsStatus_Copy"]);
 
                                 // Card status 1 with FuehrungsStatus 0 is treated as activity 0.
                                 if (bKartenStatus == 1 && fStatus == 0)
@@ -1010,7 +1004,7 @@ namespace WelleRex.Models
                     {
                         
                         sqlCmd =
-                            "DELETE * FROM Taetigkeit " +
+                            "DELETE Taetigkeit.* FROM Taetigkeit " +
                             " LEFT JOIN  Einlesung ON  Taetigkeit.FK_IDEinlesung = Einlesung.IDEinlesung " +
                             "WHERE Einlesung.FK_IDBenutzer = " + userID + " " +
                             "AND " + condition;
