@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data;
 using System.Data.OleDb;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
@@ -533,9 +534,9 @@ namespace WelleRex.Models.Content.HolidayModel
 		/// <returns>1...korrekt<br/>-1...fehlerhaft</returns>
 		public int Update(Int64 idFeiertagSchema)
 		{
-			// Round-trips through a "dd.MM.yyyy HH:mm" string to drop seconds. DateTime.Parse uses
-			// the current culture, so this relies on a culture that reads that format.
-			DateTime now = DateTime.Parse(DateTime.Now.ToString("dd.MM.yyyy") + " " + DateTime.Now.ToString("HH:mm"));
+			// Round-trips through a "dd.MM.yyyy HH:mm" string to drop seconds. Both directions use
+			// the invariant culture, so the result does not depend on the machine's culture.
+			DateTime now = DateTime.ParseExact(DateTime.Now.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm", CultureInfo.InvariantCulture), "dd.MM.yyyy HH:mm", CultureInfo.InvariantCulture);
 			using(OleDbCommand sqlCommand = new OleDbCommand())
 			{
 				String sqlUpdateString = @"UPDATE FeiertagSchema SET FeiertagSchema.Bezeichnung=?, FeiertagSchema.Version=?, FeiertagSchema.LandCode=?, FeiertagSchema.RegionCode=?, FeiertagSchema.GemeindeCode=?, FeiertagSchema.LandName=?, FeiertagSchema.RegionName=?, FeiertagSchema.GemeindeName=?, FeiertagSchema.ErfasstDatum=?, FeiertagSchema.Quelle=?, FeiertagSchema.ChangeDatum=?, FeiertagSchema.Change=?, FeiertagSchema.Bemerkung=? WHERE (FeiertagSchema.IDFeiertagschema=?)";
