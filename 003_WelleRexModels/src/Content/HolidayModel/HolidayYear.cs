@@ -64,7 +64,7 @@ namespace WelleRex.Models.Content.HolidayModel
     /// <returns></returns>
     public static long GetMaxID()
     {
-      // Throws when the table is empty, because MAX returns DBNull, which Convert.ToInt64 rejects.
+      // Returns -1 when the table is empty, because MAX returns DBNull there.
       // It only logs at Trace level.
       using (OleDbCommand cmd = new OleDbCommand())
       {
@@ -73,7 +73,7 @@ namespace WelleRex.Models.Content.HolidayModel
 
         using (OleDbDataReader rdr = cmd.ExecuteReader())
         {
-          if (rdr.Read())
+          if (rdr.Read() && !rdr.IsDBNull(0))
           {
             return Convert.ToInt64(rdr.GetValue(0));
           }
@@ -306,7 +306,7 @@ namespace WelleRex.Models.Content.HolidayModel
         // Binds by position; the key must stay last, to match the WHERE marker.
         cmd.Parameters.Add("@IDFeiertagSchema", OleDbType.BigInt).Value = idFeiertagSchema;
         cmd.Parameters.Add("@Jahr", OleDbType.Integer).Value = this.Year;
-        cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = this.Comment;
+        cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = this.Comment ?? "";
         cmd.Parameters.Add("@IDFeiertagJahr", OleDbType.BigInt).Value = idHolidayYear;
 
         try
