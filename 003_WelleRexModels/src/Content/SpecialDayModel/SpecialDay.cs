@@ -195,7 +195,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 // SeriesIndex is a long but is bound as Single, so very large indices lose
                 // precision.
                 cmd.Parameters.Add("@Serienelement", OleDbType.Single).Value = SeriesIndex;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
 
                 try
                 {
@@ -1230,7 +1230,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
         {
             // Accepts hours 00–23 and minutes 00–59 with two digits each. For example "7:30" does
             // not match, but "07:30" does.
-            string expr = @"([0-1]\d|2[0-3]):([0-5]\d)";
+            string expr = @"^([0-1]\d|2[0-3]):([0-5]\d)\z";
 
             // Missing text counts as a format error, so empty times are invalid in the UI even
             // though Save stores them as midnight.
