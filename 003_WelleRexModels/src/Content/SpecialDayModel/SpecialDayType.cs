@@ -75,14 +75,13 @@ namespace WelleRex.Models.Content.SpecialDayModel
 							foreach(DataRow row in dataTable.Rows)
 							{
 								// The ID goes through Int16, so an IDSondertagArt outside
-								// -32768..32767 throws an OverflowException. A DBNull flag is not
-								// null and becomes an empty string, which Convert.ToBoolean
-								// rejects.
+								// -32768..32767 throws an OverflowException. A DBNull flag
+								// defaults to false.
 								SpecialDayType specialDayType = SpecialDayType.CreateInstance(Convert.ToInt16(row["IDSondertagArt"].ToString().Trim()),
 																							  row["Bezeichnung1"].ToString().Trim(),
 																							  row["Bezeichnung2"].ToString().Trim(),
-																							  row["Arv26WoRelevant"] != null ? Convert.ToBoolean(row["Arv26WoRelevant"].ToString().Trim()) : false,
-																							  row["IstArbeit"] != null ? Convert.ToBoolean(row["IstArbeit"].ToString().Trim()) : false,
+																							  row["Arv26WoRelevant"] != DBNull.Value ? Convert.ToBoolean(row["Arv26WoRelevant"].ToString().Trim()) : false,
+																							  row["IstArbeit"] != DBNull.Value ? Convert.ToBoolean(row["IstArbeit"].ToString().Trim()) : false,
 																							  row["Bemerkung"].ToString().Trim()
 																							 );
 								if(specialDayType == null) continue;
