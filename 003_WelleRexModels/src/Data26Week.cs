@@ -270,8 +270,9 @@ namespace WelleRex.Models
                                         data26WeekCollection.Add(data26Week);
 
                                         data26Week = new Data26Week();
-                                        // The fresh week object has Zeit at MinValue, so the next
-                                        // row's interval is not measured from this row.
+                                        // The fresh week object takes this row's time, so the next
+                                        // row's interval is measured from the week boundary.
+                                        data26Week.Zeit = time;
                                         iCountEmpty++;
                                     }
 
@@ -485,9 +486,8 @@ namespace WelleRex.Models
                         // NaN comes from 0/0 when all 26 weeks have a divisor of 0; the clamps
                         // above do not catch it, so that week keeps its values.
                         if (Double.IsNaN(iRest)) { continue; }
-                        int iRestHour = (int)(iRest + 0.5);
-                        // Minutes are rounded separately from hours, so hour and minute rounding
-                        // can disagree by up to one hour.
+                        int iRestHour = (int)(iRest * 60 + 0.5) / 60;
+                        // Hours and minutes are both taken from the same rounded minute total.
                         int iRestMin = (int)(iRest * 60 + 0.5) % 60;
 
                         // Arbeit_Gesamt is overwritten with the hours still allowed, not the hours
