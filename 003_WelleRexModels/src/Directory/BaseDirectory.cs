@@ -582,6 +582,11 @@ namespace WelleRex.Models.Directory
                 logger.Warn("Fehler beim Löschen von {0}", filename);
                 logger.Error(e);
             }
+            catch (UnauthorizedAccessException e)
+            {
+                logger.Warn("Fehler beim Löschen von {0}", filename);
+                logger.Error(e);
+            }
         }
         public bool IsValid
         {
