@@ -253,13 +253,16 @@ namespace WelleRex.Models
                     cmd.Connection = db.Connection;
                     // OLE DB binds parameters by position, not by name, so the order of the Add
                     // calls must match the order of the question marks.
-                    cmdText = $"UPDATE Benutzer SET KartenNummer = ?, Name = ?, Vorname = ?, Geburtstag = ?, Sprache = ? WHERE IDBenutzer = ?";
+                    cmdText = $"UPDATE Benutzer SET KartenNummer = ?, Name = ?, Vorname = ?, Geburtstag = ?, Sprache = ?, BeginDate = ?, EndDate = ?, StateID = ? WHERE IDBenutzer = ?";
                     cmd.CommandText = cmdText;
                     cmd.Parameters.Add("@KartenNummer", OleDbType.VarChar, 20).Value = CardNumber;
                     cmd.Parameters.Add("@Name", OleDbType.VarChar, 50).Value = LastName;
                     cmd.Parameters.Add("@Vorname", OleDbType.VarChar, 50).Value = FirstName;
                     cmd.Parameters.Add("@Geburtstag", OleDbType.VarChar, 50).Value = DateOfBirth;
                     cmd.Parameters.Add("@Sprache", OleDbType.VarChar, 20).Value = Language;
+                    cmd.Parameters.Add("@BeginDate", OleDbType.Date).Value = BeginDate;
+                    cmd.Parameters.Add("@EndDate", OleDbType.Date).Value = EndDate;
+                    cmd.Parameters.Add("@StateID", OleDbType.Integer).Value = StateID;
                     cmd.Parameters.Add("@IDBenutzer", OleDbType.BigInt).Value = ID;
 
                     try
@@ -330,13 +333,16 @@ namespace WelleRex.Models
                 {
                     cmd.Connection = db.Connection;
                     Console.WriteLine("Reached Insert 1");
-                    cmdText = $"INSERT INTO Benutzer (KartenNummer, Name, Vorname, Geburtstag, Sprache) VALUES (?,?,?,?,?)";
+                    cmdText = $"INSERT INTO Benutzer (KartenNummer, Name, Vorname, Geburtstag, Sprache, BeginDate, EndDate, StateID) VALUES (?,?,?,?,?,?,?,?)";
                     cmd.CommandText = cmdText;
                     cmd.Parameters.Add("@KartenNummer", OleDbType.VarChar, 20).Value = CardNumber;
                     cmd.Parameters.Add("@Name", OleDbType.VarChar, 50).Value = LastName;
                     cmd.Parameters.Add("@Vorname", OleDbType.VarChar, 50).Value = FirstName;
                     cmd.Parameters.Add("@Geburtstag", OleDbType.VarChar, 50).Value = DateOfBirth;
                     cmd.Parameters.Add("@Sprache", OleDbType.VarChar, 20).Value = Language;
+                    cmd.Parameters.Add("@BeginDate", OleDbType.Date).Value = BeginDate;
+                    cmd.Parameters.Add("@EndDate", OleDbType.Date).Value = EndDate;
+                    cmd.Parameters.Add("@StateID", OleDbType.Integer).Value = StateID;
 
                     try
                     {
