@@ -308,6 +308,7 @@ namespace WelleRex.Models.INI
                     xws.Indent = true;
                     xws.IndentChars = "\t";
                     xws.OmitXmlDeclaration = false;
+                    xws.Encoding = new UTF8Encoding(false);
 
                     // Writes into a MemoryStream in UTF-8. The declaration therefore says utf-8,
                     // which matches the UTF8 decode below.
