@@ -61,7 +61,7 @@ namespace WelleRex.Models
         /// <summary>
         /// Dates are parsed from "dd.MM.yyyy HH:mm[:ss]". A value that is empty or cannot be parsed
         /// is stored as DateTime.MinValue, with a warning, rather than rejected. Returns false only
-        /// if there is no usable database or on an OLE DB error other than 0x80004005.
+        /// if there is no usable database or on an OLE DB error.
         /// </summary>
         public bool Save(int userID)
         {
@@ -150,10 +150,13 @@ namespace WelleRex.Models
                     }
                     catch(OleDbException oex)
                     {
-                        // When the error code is 0x80004005, the method does not return; it
-                        // carries on and still reads MAX(IDEinlesung).
+                        // When the error code is 0x80004005, the insert failed as well; the
+                        // method returns false without reading MAX(IDEinlesung).
                         if(oex.ErrorCode == unchecked((int)0x80004005))
                         {
+                            logger.Warn("SQL Query {0}", cmdText);
+                            logger.Error(oex);
+                            return false;
                         }
                         else
                         {
