@@ -150,17 +150,19 @@ namespace WelleRex.Models
                     //Connection ist offen aber wurde nie geschlossen
                     //deswegen der Flag auf offen setzen
                     _isDbConnectionOpened = true;
+                    _isDbConnectionAvailable = true;
+                    _isDbConnectionClosed = false;
                 }
             }
             catch (OleDbException oleExc)
             {
-                // Only this specific error code returns false here. Other OleDb errors fall
-                // through to the final return true.
+                // This specific error code and all other OleDb errors return false.
                 if (oleExc.ErrorCode == -2147217843)
                 {
                     string db = _sqlAppli.oleDbConn.DataSource;
                     return false;
                 }
+                return false;
             }
             catch (Exception)
             {
