@@ -213,7 +213,7 @@ namespace WelleRex.Models.Program {
 						if (dataAdapter.Fill (dataTable) > 0) {
 							if (dataTable.Rows.Count > 0) {
 								return CreateInstallation (DateTime.Parse (dataTable.Rows [0] ["Inst_Datum"].ToString ()),
-									dataTable.Rows [0] ["Inst_Version"] as string, Convert.ToInt16 (dataTable.Rows [0] ["Inst_VersionCode"]));
+									dataTable.Rows [0] ["Inst_Version"] as string, Convert.ToInt32 (dataTable.Rows [0] ["Inst_VersionCode"]));
 							}
 						}
 					}
