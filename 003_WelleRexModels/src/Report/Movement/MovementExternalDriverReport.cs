@@ -678,13 +678,29 @@ namespace WelleRex.Models.Report.Movement
                     {
                         if (counter == movementsCheck.Count - 1)
                         {
+                            if (checkMovement.iKmDistance != lastKmDistance && lastKmDistance > -1)
+                            {
+                                movementResult.dtDateStart = tempStart;
+                                movementResult.dtDateEnd = tempEnd;
+                                movementResult.dtActivityStart = new DateTime[] {tempStart};
+                                movementResult.dtActivityEnd = new[] {tempEnd};
+                                movementResult.tsDuration = new TimeSpan[] {tempEnd.Subtract(tempStart)};
+                                resultMovements.Add(movementResult);
+                                tempStart = checkMovement.dtDateStart;
+                            }
+                            else if (checkMovement.dtDateStart < tempStart || tempStart == tempBegin)
+                            {
+                                tempStart = checkMovement.dtDateStart;
+                            }
+
                             // For the last element its own end time closes the range, so the final
                             // group includes it.
                             tempEnd = checkMovement.dtDateEnd;
+                            movementResult = checkMovement;
                         }
 
-                        // movementResult still refers to the previous element, so its fields are
-                        // overwritten with the span of the group that just ended.
+                        // movementResult refers to the last element of the group that just ended,
+                        // so its fields are overwritten with the span of that group.
                         movementResult.dtDateStart = tempStart;
                         movementResult.dtDateEnd = tempEnd;
                         movementResult.dtActivityStart = new DateTime[] {tempStart};
@@ -953,6 +969,8 @@ namespace WelleRex.Models.Report.Movement
                     last = false;
                 }
 
+                if (tempMovement == null) { continue; }
+
                 // wenn der Fahrer am oldDateTime sein Fahrzeug wechselt, dann nehmen wir diese Wechseltag (oldDateTime)
                 // aus unseren Error-Prone Berechnungen raus
                 if (oldDateTime.Date.Equals(tempMovement.dtDateStart.Date))
@@ -1056,10 +1074,11 @@ namespace WelleRex.Models.Report.Movement
                         // Liste der Aktivitäten je VIN holen
                         activitiesComplete = PRDT_Activities.LoadActivities(unknownDriver.ID_VIN, -1, startDate, endDate, true, false, false);
                         lastVIN = unknownDriver.ID_VIN;
+                        activitiesDriving = null;
 
                         // If loading yields nothing or the vehicle is not in the list, lastVIN is
-                        // already set, so later cards on this VIN skip the load. They then reuse
-                        // activitiesDriving and _arv from the previous VIN.
+                        // already set, so later cards on this VIN skip the load. They are then
+                        // skipped as well, because activitiesDriving stays empty.
                         if (activitiesComplete.IsNullOrEmpty())
                         {
                             continue;
