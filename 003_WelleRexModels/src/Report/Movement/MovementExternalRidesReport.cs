@@ -434,7 +434,7 @@ namespace WelleRex.Models.Report.Movement
             {
                 unkownVehicles = this.GetUnknownDriverVehicles();
 
-                if (unkownVehicles == null)
+                if (unkownVehicles.IsNullOrEmpty())
                 {
                     return null;
                 }
@@ -709,6 +709,11 @@ namespace WelleRex.Models.Report.Movement
                     isEnd = false;
                 }
 
+                if (lastMovementType == null)
+                {
+                    continue;
+                }
+
                 // When two vehicle periods begin on the same day and both have a match, this
                 // movement is marked invalid with zero km. The check on the previous period
                 // changes only a new copy made by ToMovementType, so the stored previous entry is
@@ -827,8 +832,8 @@ namespace WelleRex.Models.Report.Movement
                     builtVehicleName += "{0} ((qryFahrzeug.Kennzeichen)=?)";
                     registrationNumbers.Add(vehicles.ElementAt(i).VuRegistrationNumber);
 
-                    // With exactly one vehicle the i > 0 branch never runs, so the closing ")" is
-                    // never appended and the group opened by " AND (" stays open.
+                    // With exactly one vehicle the i > 0 branch never runs, so the first branch
+                    // also closes the group opened by " AND (".
                     if (i > 0)
                     {
                         builtVehicleName = String.Format(builtVehicleName, " OR ");
@@ -840,6 +845,10 @@ namespace WelleRex.Models.Report.Movement
                     else if (i == 0)
                     {
                         builtVehicleName = String.Format(builtVehicleName, " AND (");
+                        if (i == vehicleCount - 1)
+                        {
+                            builtVehicleName += ")";
+                        }
                     }
                 }
             }
@@ -882,8 +891,7 @@ namespace WelleRex.Models.Report.Movement
                                 id++;
                                 // When inactive drivers are left out, rows of drivers whose Active
                                 // column is false are skipped. The row counter id still counts
-                                // them, so the check against Rows.Count further down also sees
-                                // skipped rows.
+                                // them.
                                 if (!includeInactive && !Convert.ToBoolean(items["Active"]))
                                 {
                                     continue;
@@ -925,14 +933,9 @@ namespace WelleRex.Models.Report.Movement
                                 activityFrom.Monat = activityFrom.Zeit.Month;
                                 activityFrom.Tag = activityFrom.Zeit.Day;
 
-                                operaations.Activities.Add(activityFrom);
-                                operaations.Activities.CountOfDbEntries = id;
-                                operaations.Vehicles.Add(vehicle);
-
-                                // The group is closed only after the current row has been added.
-                                // The first row of a new plate therefore stays in the previous
-                                // vehicle's item. On the last row, that row also closes the group.
-                                if (tempVehicle.VuRegistrationNumber != vehicle.VuRegistrationNumber || id == queriedActData.Rows.Count)
+                                // The group of the previous plate is closed before the current row
+                                // is added, so the first row of a new plate opens the new item.
+                                if (tempVehicle.VuRegistrationNumber != vehicle.VuRegistrationNumber)
                                 {
                                     if (!operaations.Activities.IsNullOrEmpty())
                                     {
@@ -951,6 +954,18 @@ namespace WelleRex.Models.Report.Movement
 
                                     tempVehicle = vehicle;
                                 }
+
+                                operaations.Activities.Add(activityFrom);
+                                operaations.Activities.CountOfDbEntries = id;
+                                operaations.Vehicles.Add(vehicle);
+                            }
+
+                            // The last vehicle's group is closed after all rows have been read.
+                            if (!operaations.Activities.IsNullOrEmpty())
+                            {
+                                operaations.ID = idx;
+                                operaations.Title = "(" + tempVehicle.VuRegistrationNationShort + ") " + tempVehicle.VuRegistrationNumber.Replace(" ", String.Empty);
+                                result.Add(operaations);
                             }
                         }
                     }
