@@ -571,7 +571,7 @@ namespace WelleRex.Models.Report.Movement
             // Movements
             foreach (var collection in list)            
             {
-
+                itemCounter++;
                 if ((collection.dtActivityStart != null) && (collection.dtActivityEnd != null))
                 {
                     // Loop for entries wich have more than one rest time
@@ -583,14 +583,14 @@ namespace WelleRex.Models.Report.Movement
                         driverCardNation = collection.sNationShort;
 
 
-                        if ((driverName != collection.dtDateStart.Date) && (tmpDate != new DateTime()))
+                        if ((driverName != tmpDate) && (tmpDate != new DateTime()))
                         {
                             driverCounter++;
 
 
                             // The subtotal date uses the fixed "dd.MM.yyyy" format, while entry
                             // rows use the culture's short date.
-                            fieldList.Add(ActionField.CreateInstance("1", driverName.ToString("dd.MM.yyyy")));
+                            fieldList.Add(ActionField.CreateInstance("1", tmpDate.ToString("dd.MM.yyyy")));
                             fieldList.AddRange(BaseReport.CreateBlankFields(2, 2));
                             fieldList.Add(ActionField.CreateInstance("4", sumTimeSpan.ToString24TimeFormat()));
                             fieldList.Add(ActionField.CreateInstance("5", sumKM.ToString()));
@@ -641,12 +641,12 @@ namespace WelleRex.Models.Report.Movement
                         field.Value = collection.iKmDistance.ToString();
                         // The grand distance counts every entry, whatever its validity.
                         totalKM += collection.iKmDistance;
+                        sumKM += collection.iKmDistance;
+                        sumTimeSpan += collection.tsDuration[dtCount];
 
                         if (collection.IsMovementValid == false)
                         {
                             field.Value = String.Empty;
-                            sumKM += collection.iKmDistance;
-                            sumTimeSpan += collection.tsDuration[dtCount];
                         }
                         fieldList.Add(field);
                         FieldCounter++;
