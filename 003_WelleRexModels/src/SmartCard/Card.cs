@@ -491,7 +491,7 @@ namespace WelleRex.Models.SmartCard
                                                               tat.Zeit.Hour,
                                                               tat.Zeit.Minute,
                                                               tat.Zeit.Second
-                                                              ) && t.TatArtOrgin == tat.TatArt && t.TatArtID == tat.TatArtID && t.KStat == tat.KStat);
+                                                              ) && t.TatArtOrgin == tat.TatArtOrgin && t.TatArtID == tat.TatArtOrginID && t.KStat == tat.KStat);
                                 //Test ob der Datensatz schon existiert
                                 if (activities.Any() == false)
                                 {
@@ -668,7 +668,7 @@ namespace WelleRex.Models.SmartCard
                                                               tat.Zeit.Hour,
                                                               tat.Zeit.Minute,
                                                               tat.Zeit.Second
-                                                              ) && t.TatArtOrgin == tat.TatArt && t.TatArtID == tat.TatArtID && t.KStat == tat.KStat);
+                                                              ) && t.TatArtOrgin == tat.TatArtOrgin && t.TatArtID == tat.TatArtOrginID && t.KStat == tat.KStat);
                                 //Test ob der Datensatz schon existiert
                                 if (activities.Any() == false)
                                 {
