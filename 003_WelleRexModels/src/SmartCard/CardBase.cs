@@ -77,7 +77,7 @@ namespace WelleRex.Models.SmartCard
                 // SW1 is the first status byte and SW2 the second, despite the variable names.
                 byte hibit = _rspCardLocal.SW2;
                 // Checks what ever it is error massege in case of "9F" for remaining bytes or "67 XX" is more or less
-                if ((_rspCardLocal.SW == 0x9F) && (_rspCardLocal.Lr == 0))
+                if ((lowbit == 0x9F) && (_rspCardLocal.Lr == 0))
                 {
                     // Ask for an OK status with remaining bytes in
                     cmdGetResponse = new CardCommandAPDU(0xA0, 0xC0, 0x00, 0x00, (int)_rspCardLocal.SW2);
