@@ -155,7 +155,7 @@ CREATE TABLE Cards (
 CREATE TABLE Imports (
   ID              INTEGER PRIMARY KEY AUTOINCREMENT,
   CardNumber      VARCHAR(20) COLLATE NOCASE,
-  TiStamp         DATETIME,                 -- LoadCardImports reads "TimeStamp" (never written; bug/unused)
+  TiStamp         DATETIME,
   NumberOfRecords INT,                      -- read with 'as int?' -> must be Int32
   FileName        VARCHAR(255) COLLATE NOCASE
 );

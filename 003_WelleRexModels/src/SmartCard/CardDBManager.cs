@@ -239,13 +239,12 @@ namespace WelleRex.Models.SmartCard
                             // match the VALUES list above.
                             cmd.Parameters.Add("@CardChipIC", OleDbType.VarChar).Value = card.CardChipIC;
                             cmd.Parameters.Add("@CardNumber", OleDbType.VarChar).Value = card.CardNumber;
-                            // A null nullable value is stored in the parameter as null, not
-                            // DBNull.Value.
-                            cmd.Parameters.Add("@CardIssuingMemberState", OleDbType.TinyInt).Value = card.CardIssuingMemberState;
+                            // A null nullable value is stored in the parameter as DBNull.Value.
+                            cmd.Parameters.Add("@CardIssuingMemberState", OleDbType.TinyInt).Value = (object)card.CardIssuingMemberState ?? DBNull.Value;
                             cmd.Parameters.Add("@CardIssuingAuthorityName", OleDbType.VarChar).Value = card.CardIssuingAuthorityName;
-                            cmd.Parameters.Add("@CardIssueDate", OleDbType.Date).Value = card.CardIssueDate;
-                            cmd.Parameters.Add("@CardValidityBegin", OleDbType.Date).Value = card.CardValidityBegin;
-                            cmd.Parameters.Add("@CardExpiryDate", OleDbType.Date).Value = card.CardExpiryDate;
+                            cmd.Parameters.Add("@CardIssueDate", OleDbType.Date).Value = (object)card.CardIssueDate ?? DBNull.Value;
+                            cmd.Parameters.Add("@CardValidityBegin", OleDbType.Date).Value = (object)card.CardValidityBegin ?? DBNull.Value;
+                            cmd.Parameters.Add("@CardExpiryDate", OleDbType.Date).Value = (object)card.CardExpiryDate ?? DBNull.Value;
                             cmd.Parameters.Add("@CompanyName", OleDbType.VarChar, 50).Value = card.CompanyName;
                             cmd.Parameters.Add("@CompanyAddress", OleDbType.VarChar, 50).Value = card.CompanyAddress;
                             cmd.Parameters.Add("@CardHolderPreferredLanguage", OleDbType.VarChar).Value = card.CardHolderPreferredLanguage;
@@ -399,7 +398,7 @@ namespace WelleRex.Models.SmartCard
                 return cards;
             }
 
-            _cmdText = "SELECT CardNumber, TimeStamp, NumberOfRecords, FileName FROM Imports";
+            _cmdText = "SELECT CardNumber, TiStamp, NumberOfRecords, FileName FROM Imports";
 
             try
             {
@@ -417,7 +416,7 @@ namespace WelleRex.Models.SmartCard
                                     CardImport card = new CardImport()
                                     {
                                         CardNumber = dr["CardNumber"] as string,
-                                        TimeStamp = dr["TimeStamp"] as DateTime?,
+                                        TimeStamp = dr["TiStamp"] as DateTime?,
                                         NumberOfRecords = dr["NumberOfRecords"] as int?,
                                         FileName = dr["FileName"] as string
                                     };
