@@ -100,7 +100,7 @@ namespace WelleRex.Models.SmartCard
 
         /// <summary>
         /// Reads the inserted card as an EnterpriseCard. It returns null when no insert event has
-        /// been seen, or when no slot is available.
+        /// been seen, or when the card cannot be activated.
         /// </summary>
         public CardBase LoadCard()
         {
@@ -111,17 +111,15 @@ namespace WelleRex.Models.SmartCard
             }
             else
             {
-                // The slot recorded by the insert event is replaced by the first slot the manager
-                // lists.
-                _cardTerminalSlot = CardTerminalManager.Singleton.GetSlots().FirstOrDefault();
-                if (_cardTerminalSlot == null) return null;
+                // The slot recorded by the insert event is read.
 
                 CardActivationResult cardActivationResult;
                 using (CardHandle cardHandle = _cardTerminalSlot.AcquireCard(CardTypes.ProcessorCards | CardTypes.MemoryCards, out cardActivationResult))
                 {
-                    // The card is read whatever the activation result was; the result is only
-                    // logged.
+                    // The activation result is logged; the card is read only when activation
+                    // succeeded.
                     logger.Info(ProcessActivationResult(cardActivationResult));
+                    if (cardActivationResult != CardActivationResult.Success || cardHandle == null) return null;
                     card = new EnterpriseCard(cardHandle);
                     card.ReadCard();
                 }
