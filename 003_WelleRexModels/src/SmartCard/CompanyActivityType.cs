@@ -55,10 +55,10 @@ namespace WelleRex.Models.SmartCard
             if (dailyRecord != null && dailyRecord.Length > 0)
             {
                 iClone.dailyRecord = new DailyRecordType[DailyRecordMax + 1];
-                // Every element is cloned, so every slot must hold a record; a null slot throws.
+                // Every filled slot is cloned; empty slots stay null in the clone.
                 for (int i = 0; i < dailyRecord.Length; i++)
                 {
-                    iClone.dailyRecord[i] = (DailyRecordType)dailyRecord[i].Clone();
+                    iClone.dailyRecord[i] = dailyRecord[i] == null ? null : (DailyRecordType)dailyRecord[i].Clone();
                 }
             }
             return iClone;
