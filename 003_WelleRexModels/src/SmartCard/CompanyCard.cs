@@ -95,6 +95,7 @@ namespace WelleRex.Models.SmartCard
                                           //	205    206    207    208    209    210    211   212    213    214   
                                         		"UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", //123
                                           //	215    216    217    218    219    220    221   222    223    224   
+                                        		"UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK", "UNK",
                                         		"EC", "EUR", "WLD"};
         public bool IsDDDRequest { get; set; }
         public string DDDArchivPath { get; set; }
@@ -375,6 +376,8 @@ namespace WelleRex.Models.SmartCard
                         catch (Exception ex)
                         {
                             logger.Error(ex);
+
+                            throw;
                         }
 
                         finally
@@ -484,6 +487,10 @@ namespace WelleRex.Models.SmartCard
 
                 foreach (string s in sFilenames)
                 {
+                    dInfo = new User();
+                    vUsed = new VehiclesUsed();
+                    actInfo = new CompanyActivityType();
+
                     if (File.Exists(s + fixFilesName[0].Trim()) && File.Exists(s + fixFilesName[1].Trim()) && File.Exists(s + fixFilesName[2].Trim()))
                     {
                         //Datei auslesen
@@ -1093,6 +1100,8 @@ namespace WelleRex.Models.SmartCard
                             {
                                 // Startet CallBack InsertedEvent()
 
+                                cardIsReading = false;
+
                                 runCompanyCard = true;
 
                                 if (InitCardTerminal() == false)
@@ -1159,6 +1168,10 @@ namespace WelleRex.Models.SmartCard
             }
             finally
             {
+                CardTerminalManager.Singleton.CardInsertedEvent -= new CardTerminalEventHandler(InsertedEvent);
+
+                CardTerminalManager.Singleton.CardRemovedEvent -= new CardTerminalEventHandler(RemovedEvent);
+
                 if (CardTerminalManager.Singleton.StartedUp)
                 {
                     CardTerminalManager.Singleton.Shutdown();
