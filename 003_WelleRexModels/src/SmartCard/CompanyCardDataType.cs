@@ -5,7 +5,7 @@ namespace WelleRex.Models.SmartCard
 {
     /// <summary>
     /// Clone shares companyInfo and vehiclesUsed with the source; only companyActivity gets its own
-    /// copy, so disposing a clone clears the shared vehicle collection too.
+    /// copy, so disposing a clone only drops its reference to the shared vehicles.
     /// </summary>
     public class CompanyCardDataType : ICloneable, IDisposable
     {
@@ -40,15 +40,15 @@ namespace WelleRex.Models.SmartCard
         {
             if (!this.disposed)
             {
-                component.Dispose();
-                companyInfo = null;
-                // Clears the collection in place rather than dropping the reference, so every
-                // holder of this VehiclesUsed sees it empty.
-                if (this.vehiclesUsed != null && this.vehiclesUsed.vehicleCollection != null)
+                if (disposing)
                 {
-                    this.vehiclesUsed.vehicleCollection.Clear();
+                    component.Dispose();
                 }
-                if (companyActivity != null)
+                companyInfo = null;
+                // Drops the reference rather than clearing the collection in place, so other
+                // holders of this VehiclesUsed keep their vehicles.
+                this.vehiclesUsed = null;
+                if (disposing && companyActivity != null)
                 {
                     companyActivity.Dispose();
                     companyActivity = null;
