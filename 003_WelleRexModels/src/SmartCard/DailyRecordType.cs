@@ -32,11 +32,11 @@ namespace WelleRex.Models.SmartCard
             // null slots.
             if (this.events == null || this.events.Length == 0) return m;
             m.events = new EventType[EventMax + 1];
-            // Every slot is cloned, so a null slot throws; a source longer than 1441 overruns the
-            // new array.
+            // Every non-null slot is cloned and null slots stay null; a source longer than 1441
+            // overruns the new array.
             for (int i = 0; i < this.events.Length; i++)
             {
-                m.events[i] = (EventType)this.events[i].Clone();
+                m.events[i] = (EventType)this.events[i]?.Clone();
             }
             return m;
         }
