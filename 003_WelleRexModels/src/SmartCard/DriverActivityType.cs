@@ -46,8 +46,8 @@ namespace WelleRex.Models.SmartCard
                 m.dailyRecord = new DailyRecordType[DailyRecordMax + 1];
                 for (int i = 0; i < this.dailyRecord.Length; i++)
                 {
-                    // Each slot must be non-null, so a partly filled array throws here.
-                    m.dailyRecord[i] = (DailyRecordType)this.dailyRecord[i].Clone();
+                    // Empty slots stay null in the clone, so a partly filled array is copied as is.
+                    m.dailyRecord[i] = (DailyRecordType)this.dailyRecord[i]?.Clone();
                 }
             }
 
