@@ -74,11 +74,11 @@ namespace WelleRex.Models.SmartCard
             user.CardNumber +=
                 Convert.ToString( driverData.Identification[0].CardIdentification[0].CardNumber[0].CardRenewalIndex );
 
-            user.CardIssuingMemberStateName = Convert.ToString( driverData.Identification[0].CardIdentification[0].CardIssuingAuthorityName );
+            user.CardIssuingAuthorityName = Convert.ToString( driverData.Identification[0].CardIdentification[0].CardIssuingAuthorityName );
             // Convert.ToByte throws OverflowException for a member state value above 255.
             NationNumeric nationNumeric = new NationNumeric( Convert.ToByte( driverData.Identification[0].CardIdentification[0].CardIssuingMemberState ) );
 
-            user.CardIssuingAuthorityName = nationNumeric.toString( );
+            user.CardIssuingMemberStateName = nationNumeric.toString( );
 
 
             // HolidaySchemeID is fixed to 1 because the card data offers no source for it.
