@@ -446,6 +446,12 @@ namespace WelleRex.Models.SmartCard
                         nAnswerLength = (Int32)nCurrentLenght;
                     }
 
+                    if (nAnswerLength == 0)
+                    {
+                        bSuccessful = false;
+                        break;
+                    }
+
                     for (Int32 i = 0; i < nAnswerLength; i++)
                     {
                         abData[nindex] = abAnswer[i];
