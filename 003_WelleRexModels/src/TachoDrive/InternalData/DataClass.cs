@@ -159,9 +159,8 @@ namespace WelleRex.Models.TachoDrive.InternalData
                 {
                     if (entry.Read())
                     {
-                        // MAX over an empty table returns a single DBNull row, and Convert.ToInt32
-                        // of DBNull throws, so an empty table ends in the exception below.
-                        idMax = Convert.ToInt32(entry.GetValue(0));
+                        // MAX over an empty table returns a single DBNull row, which is taken as 0.
+                        idMax = entry.IsDBNull(0) ? 0 : Convert.ToInt32(entry.GetValue(0));
                         success = true;
                     }
                     else
