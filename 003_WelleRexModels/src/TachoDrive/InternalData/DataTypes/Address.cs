@@ -52,8 +52,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             // setAddress change only the private fields, so codePage and address keep the values
             // from construction.
             this.codePage = value[0];
-            // Trim removes white space only. A zero-filled address stays 35 NUL characters here.
-            this.address = this.getAddressString().Trim();
+            // NUL characters are removed after trimming, so a zero-filled address becomes empty.
+            this.address = this.getAddressString().Trim().Replace("\0", "");
         }
 
         public Address(byte codePage, byte[] address)
