@@ -173,11 +173,11 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                         }
                         catch (OleDbException ex)
                         {
-                            // This code is treated as a unique or foreign-key violation: the row
-                            // is skipped and the loop continues.
-                            if (ex.ErrorCode == (-2147467259))
+                            // This generic code is treated as a unique violation only when the row
+                            // is already stored: the row is skipped and the loop continues.
+                            if (ex.ErrorCode == (-2147467259) && IsInsertedRowStored(cmdQuery))
                             {
-                                // Unique Record or Foreign key violation
+                                // Unique Record violation
                             }
                             else
                             {
@@ -204,6 +204,13 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             }
             // id is only ever set to -1, so the result is -1 whenever the method returns.
             return id;
+        }
+
+        // Looks up the row bound to an insert command, using its parameters in the INSERT order.
+        private bool IsInsertedRowStored(OleDbCommand insertCmd)
+        {
+            insertCmd.CommandText = "SELECT * FROM VuActivityDailyData WHERE IDPRDT_Activities = ? AND IDVuNumber = ? AND AciValue = ? AND Slot = ? AND DrivingStatus = ? AND CardStatus = ? AND Activity = ? AND TimeInMin = ?";
+            return IsEntryExist(insertCmd);
         }
 
         //
