@@ -95,6 +95,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                 using (OleDbCommand cmd = new OleDbCommand())
                 {
                     cmd.Connection = db.Connection;
+                    result = 0;
 
                     // The placeholders are positional. OLE DB binds parameters by the order they
                     // are added, not by their names, so the Add calls below must keep this column
@@ -161,18 +162,17 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             commandCheck.Parameters.Add("@ID_VIN", OleDbType.BigInt).Value = id_VIN;
                             commandCheck.Parameters.Add("@IDPRDT_Activities", OleDbType.BigInt).Value = id_IDPRDT_Activities;
                             commandCheck.Parameters.Add("@HolderSurname_codePage", OleDbType.UnsignedTinyInt).Value = HolderSurname_codePage;
-                            // In the check, text values pass through EscapedCharacters, which
-                            // doubles single quotes. In the insert, they pass through
-                            // RemoveNullCharacters instead.
-                            commandCheck.Parameters.Add("@HolderSurname_name", OleDbType.VarChar).Value = EscapedCharacters(HolderSurname_name);
+                            // In the check, text values pass through RemoveNullCharacters, the
+                            // same as in the insert, so they match the stored text.
+                            commandCheck.Parameters.Add("@HolderSurname_name", OleDbType.VarChar).Value = RemoveNullCharacters(HolderSurname_name);
                             commandCheck.Parameters.Add("@HolderFirstNames_codePage", OleDbType.UnsignedTinyInt).Value = HolderFirstNames_codePage;
-                            commandCheck.Parameters.Add("@HolderFirstNames_name", OleDbType.VarChar).Value = EscapedCharacters(HolderFirstNames_name);
+                            commandCheck.Parameters.Add("@HolderFirstNames_name", OleDbType.VarChar).Value = RemoveNullCharacters(HolderFirstNames_name);
                             commandCheck.Parameters.Add("@CardType", OleDbType.UnsignedTinyInt).Value = CardType;
                             commandCheck.Parameters.Add("@CardIssuingMemberState", OleDbType.UnsignedTinyInt).Value = CardIssuingMemberState;
-                            commandCheck.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = OwnerDriverIdentification;
-                            commandCheck.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = EscapedCharacters(CardConsecutiveIndex);
-                            commandCheck.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = EscapedCharacters(CardReplacementIndex);
-                            commandCheck.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = EscapedCharacters(CardRenewalIndex);
+                            commandCheck.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = RemoveNullCharacters(OwnerDriverIdentification);
+                            commandCheck.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = RemoveNullCharacters(CardConsecutiveIndex.ToString());
+                            commandCheck.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = RemoveNullCharacters(CardReplacementIndex.ToString());
+                            commandCheck.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = RemoveNullCharacters(CardRenewalIndex.ToString());
                             commandCheck.Parameters.Add("@CardExpiryDate", OleDbType.DBTimeStamp).Value = CardExpiryDate;
                             commandCheck.Parameters.Add("@CardInsertionTime", OleDbType.DBTimeStamp).Value = CardInsertionTime;
                             commandCheck.Parameters.Add("@VehicleOdometerValueAtInsertion", OleDbType.BigInt).Value = VehicleOdometerValueAtInsertion;
@@ -181,7 +181,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             commandCheck.Parameters.Add("@VehicleOdometerValueAtWithdrawal", OleDbType.BigInt).Value = VehicleOdometerValueAtWithdrawal;
                             commandCheck.Parameters.Add("@PVI_VehicleRegistrationNation", OleDbType.UnsignedTinyInt).Value = PVI_VehicleRegistrationNation;
                             commandCheck.Parameters.Add("@PVI_VehicleRegNumber_codePage", OleDbType.UnsignedTinyInt).Value = PVI_VehicleRegNumber_codePage;
-                            commandCheck.Parameters.Add("@PVI_VehicleRegNumber", OleDbType.VarChar).Value = EscapedCharacters(PVI_VehicleRegNumber);
+                            commandCheck.Parameters.Add("@PVI_VehicleRegNumber", OleDbType.VarChar).Value = RemoveNullCharacters(PVI_VehicleRegNumber);
                             commandCheck.Parameters.Add("@PVI_CardWithdrawalTime", OleDbType.DBTimeStamp).Value = PVI_CardWithdrawalTime;
                             commandCheck.Parameters.Add("@ManualInputFlag", OleDbType.Boolean).Value = ManualInputFlag;
                             // A matching row means this record is already stored, so the insert is
@@ -331,6 +331,17 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
         {
             // Null becomes an empty string, and every embedded "\0" character is removed.
             return text == null ? string.Empty : text.Replace("\0", "");
+        }
+
+        /// <summary>
+        /// Converts stored index text to the ASCII byte of its first character
+        /// </summary>
+        /// <param name="value">Stored index value</param>
+        /// <returns>ASCII byte of the first character; 48 for empty text</returns>
+        private static byte IndexTextToByte(object value)
+        {
+            string text = Convert.ToString(value);
+            return string.IsNullOrEmpty(text) ? (byte)48 : Encoding.ASCII.GetBytes(text)[0];
         }
 
         /// <summary>
@@ -755,14 +766,13 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                                     cardNumber.setOwnerIdentification(row["OwnerDriverIdentification"].ToString());
                                     cardNumber.setDriverIdentification(row["OwnerDriverIdentification"].ToString());
 
-                                    // The stored index text is converted straight to a byte with
-                                    // Convert.ToByte. The WithVIN variant instead takes the first
-                                    // ASCII byte of the text.
-                                    cardReplacementIndex = Convert.ToByte(row["CardReplacementIndex"]);
+                                    // The stored index text is converted to the ASCII byte of its
+                                    // first character, the same as in the WithVIN variant.
+                                    cardReplacementIndex = IndexTextToByte(row["CardReplacementIndex"]);
                                     cRix = new CardReplacementIndex(cardReplacementIndex);
                                     cardNumber.setCardReplacementIndex(cRix);
                                     // The same byte variable is reused here for the renewal index.
-                                    cardReplacementIndex = Convert.ToByte(row["CardRenewalIndex"]);
+                                    cardReplacementIndex = IndexTextToByte(row["CardRenewalIndex"]);
                                     cRenIn = new CardRenewalIndex(cardReplacementIndex);
                                     cardNumber.setCardRenewalIndex(cRenIn);
 
@@ -878,13 +888,13 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                                     cardNumber.setOwnerIdentification(row["OwnerDriverIdentification"].ToString());
                                     cardNumber.setDriverIdentification(row["OwnerDriverIdentification"].ToString());
 
-                                    // The index columns are converted with Convert.ToByte from
-                                    // their stored text.
-                                    cardIdx = Convert.ToByte(row["CardReplacementIndex"]);
+                                    // The index columns are converted to the ASCII byte of the
+                                    // first character of their stored text.
+                                    cardIdx = IndexTextToByte(row["CardReplacementIndex"]);
                                     cIdxRep = new CardReplacementIndex(cardIdx);
                                     cardNumber.setCardReplacementIndex(cIdxRep);
 
-                                    cardIdx = Convert.ToByte(row["CardRenewalIndex"]);
+                                    cardIdx = IndexTextToByte(row["CardRenewalIndex"]);
                                     cIdxRenewal = new CardRenewalIndex(cardIdx);
                                     cardNumber.setCardRenewalIndex(cIdxRenewal);
 
