@@ -22,8 +22,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
         private short noOfControls;
         private List<VuControlActivityRecord> vuControlActivityRecords = new List<VuControlActivityRecord>(20);
         /// <summary>
-        /// Fixed 20-slot array; more than 20 controls throws IndexOutOfRange, and this constructor
-        /// has no catch, so the exception reaches the caller.
+        /// 20-slot array by default; the byte constructor resizes it to noOfControls before filling it,
+        /// and it has no catch, so any exception reaches the caller.
         /// </summary>
         private VuControlActivityRecord[] vuControlActivityRecordField = new VuControlActivityRecord[20];
         
@@ -40,6 +40,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             _size = 1 + noOfControls * VuControlActivityRecord.size;
             if (noOfControls != 0)
             {
+                vuControlActivityRecordField = new VuControlActivityRecord[noOfControls];
                 for (int i = 0; i < noOfControls; i++)
                 {
                     // Record i starts at 1 + i * 31.
