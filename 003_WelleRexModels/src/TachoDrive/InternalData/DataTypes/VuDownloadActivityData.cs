@@ -13,7 +13,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
         /// Fields are read from offsets 0, 4 and 22. The name spans bytes 22..57, so the input must
         /// hold at least 58 bytes.
         /// </summary>
-        public static int size = 40;       // 4 + 18 + 18
+        public static int size = 58;       // 4 + 18 + 36
 
         private TimeReal _downloadingTime;           // Pos = 0, size = 4 - The date and time the data were downloaded
         private FullCardNumber _fullCardNumber;      // Pos = 4, size = 18 - Full card number of the workshop card used for downloading ...
