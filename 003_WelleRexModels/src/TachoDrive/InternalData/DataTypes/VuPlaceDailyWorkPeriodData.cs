@@ -117,10 +117,10 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             chkParamCmd.Parameters.Add("@IDPRDT_Activities", OleDbType.BigInt).Value = id_PRDT_Activities;
                             chkParamCmd.Parameters.Add("@CardType", OleDbType.UnsignedTinyInt).Value = cardType;
                             chkParamCmd.Parameters.Add("@CardIssuingMemberState", OleDbType.UnsignedTinyInt).Value = cardIssuingMemberState;
-                            chkParamCmd.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = ownerDriverIdentification;
-                            chkParamCmd.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = cardConsecutiveIndex;
-                            chkParamCmd.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = cardReplacementIndex;
-                            chkParamCmd.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = cardRenewalIndex;
+                            chkParamCmd.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = (ownerDriverIdentification ?? string.Empty).Replace("\0", "");
+                            chkParamCmd.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = cardConsecutiveIndex.ToString().Replace("\0", "");
+                            chkParamCmd.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = cardReplacementIndex.ToString().Replace("\0", "");
+                            chkParamCmd.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = cardRenewalIndex.ToString().Replace("\0", "");
                             chkParamCmd.Parameters.Add("@EntryTime", OleDbType.DBTimeStamp).Value = entryTime;
                             chkParamCmd.Parameters.Add("@EntryTypeDailyWorkPeriod", OleDbType.UnsignedTinyInt).Value = entryTypeDailyWorkPeriod;
                             chkParamCmd.Parameters.Add("@DailyWorkPeriodCountry", OleDbType.UnsignedTinyInt).Value = dailyWorkPeriodCountry;
