@@ -110,7 +110,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.Security
 
         public bool isValidData()
         {
-            if (getDataSHAHashHexString().CompareTo(getDecipheredSignatureHexString().Substring(216, 256)) == 0) {
+            if (getDataSHAHashHexString().CompareTo(getDecipheredSignatureHexString().Substring(216, 40)) == 0) {
 				return true;
 			} else {
 				return false;
