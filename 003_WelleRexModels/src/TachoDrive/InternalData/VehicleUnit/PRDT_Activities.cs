@@ -233,17 +233,27 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     try
                     {
                         myCommand.ExecuteNonQuery();
-                        //Get Max-ID PRDT_Activities.
-                        GetMaxID(myCommand, out idPRDTActitivies, "IDPRDT_Activities", "PRDT_Activities");
+                        if (bUpdateEntry)
+                        {
+                            idPRDTActitivies = Convert.ToInt32(idPRDT_Activities);
+                        }
+                        else
+                        {
+                            //Get Max-ID PRDT_Activities.
+                            GetMaxID(myCommand, out idPRDTActitivies, "IDPRDT_Activities", "PRDT_Activities");
+                        }
                     }
                     catch (OleDbException oceOleDbException)
                     {
-                        // This single error code is swallowed: nothing is logged, nothing is
-                        // thrown, and the method returns -1. Every other OLE DB error is logged
-                        // and rethrown wrapped with its code and message.
+                        // Every OLE DB error is logged and rethrown wrapped with its code and
+                        // message.
                         if (oceOleDbException.ErrorCode == -2147467259)
                         {
                             //Eintrag in DB nicht möglich!!
+                            logger.Error(oceOleDbException);
+                            throw new Exception("PRDT_Activities.SaveToPRDT_Activities",
+                                                    new Exception(oceOleDbException.ErrorCode + " - " +
+                                                                    oceOleDbException.Message));
                         }
                         else
                         {
@@ -1159,7 +1169,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                                             myNewRow["Slot"] = lastActivity.Platz;
                                             myNewRow["OdoMeterValueMidnight"] = lastActivity.OdoMeterValueMidnight;
                                             myNewRow["IDvuActivityDailyData"] = lastActivity.RecID;
-                                            myNewRow["TimeInMin"] = lastActivity.Jahr;
+                                            myNewRow["TimeInMin"] = 0;
                                             myNewRow["DrivingStatus"] = lastActivity.FStat;
 
                                             dt.Rows.Add(myNewRow);
@@ -1519,7 +1529,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     return lastDownloadedDayDate;
                 }
 
-                strSQL = "SELECT Last(PRDT_Activities.DownloadedDayDate) AS LastDownloadedDayDate FROM PRDT_Activities WHERE ID_VIN = ? ORDER BY Last(PRDT_Activities.DownloadedDayDate) DESC;";
+                strSQL = "SELECT Max(PRDT_Activities.DownloadedDayDate) AS LastDownloadedDayDate FROM PRDT_Activities WHERE ID_VIN = ? ORDER BY Max(PRDT_Activities.DownloadedDayDate) DESC;";
 
                 using (OleDbDataAdapter myDataAdapter = new OleDbDataAdapter(strSQL, db.Connection))
                 {
