@@ -325,27 +325,27 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit {
 
                     using (OleDbCommand cmdSearch = new OleDbCommand(sqlSearch, oleDB.Connection)) {
                         cmdSearch.Parameters.Add("@ID_VIN", OleDbType.BigInt).Value = id_VIN;
-                        cmdSearch.Parameters.Add("@MemberStateCertificate1", OleDbType.VarChar).Value = memberStateCertificate1;
-                        cmdSearch.Parameters.Add("@MemberStateCertificate2", OleDbType.VarChar).Value = memberStateCertificate2;
-                        cmdSearch.Parameters.Add("@VuCertificate1", OleDbType.VarChar).Value = vuCertificate1;
-                        cmdSearch.Parameters.Add("@VuCertificate2", OleDbType.VarChar).Value = vuCertificate2;
-                        cmdSearch.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = vehicleIdentificationNumber;
+                        cmdSearch.Parameters.Add("@MemberStateCertificate1", OleDbType.VarChar).Value = ToInsertValue(memberStateCertificate1);
+                        cmdSearch.Parameters.Add("@MemberStateCertificate2", OleDbType.VarChar).Value = ToInsertValue(memberStateCertificate2);
+                        cmdSearch.Parameters.Add("@VuCertificate1", OleDbType.VarChar).Value = ToInsertValue(vuCertificate1);
+                        cmdSearch.Parameters.Add("@VuCertificate2", OleDbType.VarChar).Value = ToInsertValue(vuCertificate2);
+                        cmdSearch.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = ToInsertValue(vehicleIdentificationNumber);
                         cmdSearch.Parameters.Add("@VehicleRegistrationNation", OleDbType.UnsignedTinyInt).Value = vehicleRegNat;
                         cmdSearch.Parameters.Add("@VehicleRegNumber_codePage", OleDbType.UnsignedTinyInt).Value = vehicleRegNum_codePage;
-                        cmdSearch.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = vehicleRegNum;
+                        cmdSearch.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = ToInsertValue(vehicleRegNum);
                         cmdSearch.Parameters.Add("@CurrentDateTime", OleDbType.DBTimeStamp).Value = currentDate;
                         cmdSearch.Parameters.Add("@MinDownloadableTime", OleDbType.DBTimeStamp).Value = minCardDL;
                         cmdSearch.Parameters.Add("@MaxDownloadableTime", OleDbType.DBTimeStamp).Value = maxCardDL;
-                        cmdSearch.Parameters.Add("@CardSlotsStatus", OleDbType.VarChar).Value = cardSlotStatus;
+                        cmdSearch.Parameters.Add("@CardSlotsStatus", OleDbType.VarChar).Value = ToInsertValue(cardSlotStatus);
                         cmdSearch.Parameters.Add("@DownloadingTime", OleDbType.DBTimeStamp).Value = dlTime;
                         cmdSearch.Parameters.Add("@CardType", OleDbType.UnsignedTinyInt).Value = cardType;
                         cmdSearch.Parameters.Add("@CardIssuingMemberState", OleDbType.UnsignedTinyInt).Value = cardIssuer;
-                        cmdSearch.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = cardOwner;
-                        cmdSearch.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = cardConsecIdx;
-                        cmdSearch.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = cardReplIdx;
-                        cmdSearch.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = cardRenewIdx;
+                        cmdSearch.Parameters.Add("@OwnerDriverIdentification", OleDbType.VarChar).Value = ToInsertValue(cardOwner);
+                        cmdSearch.Parameters.Add("@CardConsecutiveIndex", OleDbType.VarChar).Value = cardConsecIdx.ToString().Replace("\0", "");
+                        cmdSearch.Parameters.Add("@CardReplacementIndex", OleDbType.VarChar).Value = cardReplIdx.ToString().Replace("\0", "");
+                        cmdSearch.Parameters.Add("@CardRenewalIndex", OleDbType.VarChar).Value = cardRenewIdx.ToString().Replace("\0", "");
                         cmdSearch.Parameters.Add("@CompanyWorkshop_codePage", OleDbType.UnsignedTinyInt).Value = companyWorkshop_codePage;
-                        cmdSearch.Parameters.Add("@CompanyWorkshop_name", OleDbType.VarChar).Value = companyWorkshop_name;
+                        cmdSearch.Parameters.Add("@CompanyWorkshop_name", OleDbType.VarChar).Value = ToInsertValue(companyWorkshop_name);
 
                         if (IsEntryExist(cmdSearch))
                             return -1;
