@@ -178,27 +178,25 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                         commandQuery.Parameters.Add("@ID_VIN", OleDbType.BigInt).Value = id_VIN;
                         commandQuery.Parameters.Add("@ManufacturerName_codePage", OleDbType.UnsignedTinyInt).Value = ManufacturerName_codePage;
-                        // The lookup passes the values through EscapedString, while the insert
-                        // strips NUL characters instead. A value that contains a quote or a NUL
-                        // can therefore fail to match its own stored row, and it would be inserted
-                        // again.
-                        commandQuery.Parameters.Add("@ManufacturerName_name", OleDbType.VarChar).Value = EscapedString(ManufacturerName_name);
+                        // The lookup passes the values through WithoutNullChars, the same as the
+                        // insert, so a stored row matches the values it was saved from.
+                        commandQuery.Parameters.Add("@ManufacturerName_name", OleDbType.VarChar).Value = WithoutNullChars(ManufacturerName_name);
                         commandQuery.Parameters.Add("@ManufacturerAdr_codePage", OleDbType.UnsignedTinyInt).Value = ManufacturerAdr_codePage;
-                        commandQuery.Parameters.Add("@ManufacturerAdr_address", OleDbType.VarChar).Value = EscapedString(ManufacturerAdr_address);
-                        commandQuery.Parameters.Add("@VuPartNumber", OleDbType.VarChar).Value = EscapedString(VuPartNumber);
+                        commandQuery.Parameters.Add("@ManufacturerAdr_address", OleDbType.VarChar).Value = WithoutNullChars(ManufacturerAdr_address);
+                        commandQuery.Parameters.Add("@VuPartNumber", OleDbType.VarChar).Value = WithoutNullChars(VuPartNumber);
                         commandQuery.Parameters.Add("@SerialNumber_VU", OleDbType.BigInt).Value = SerialNumber_VU;
-                        commandQuery.Parameters.Add("@MonthYear_VU", OleDbType.VarChar).Value = EscapedString(MonthYear_VU);
+                        commandQuery.Parameters.Add("@MonthYear_VU", OleDbType.VarChar).Value = WithoutNullChars(MonthYear_VU);
                         commandQuery.Parameters.Add("@Type_VU", OleDbType.UnsignedTinyInt).Value = Type_VU;
                         commandQuery.Parameters.Add("@ManufacturerCode_VU", OleDbType.UnsignedTinyInt).Value = ManufacturerCode_VU;
-                        commandQuery.Parameters.Add("@VuSoftwareVersion", OleDbType.VarChar).Value = EscapedString(VuSoftwareVersion);
+                        commandQuery.Parameters.Add("@VuSoftwareVersion", OleDbType.VarChar).Value = WithoutNullChars(VuSoftwareVersion);
                         commandQuery.Parameters.Add("@VuSoftInstallationDate", OleDbType.DBTimeStamp).Value = VuSoftInstallationDate;
                         commandQuery.Parameters.Add("@VuManufacturingDate", OleDbType.DBTimeStamp).Value = VuManufacturingDate;
-                        commandQuery.Parameters.Add("@VuApprovalNumber", OleDbType.VarChar).Value = EscapedString(VuApprovalNumber);
+                        commandQuery.Parameters.Add("@VuApprovalNumber", OleDbType.VarChar).Value = WithoutNullChars(VuApprovalNumber);
                         commandQuery.Parameters.Add("@SerialNumber_Sensor", OleDbType.BigInt).Value = SerialNumber_Sensor;
-                        commandQuery.Parameters.Add("@MonthYear_Sensor", OleDbType.VarChar).Value = EscapedString(MonthYear_Sensor);
+                        commandQuery.Parameters.Add("@MonthYear_Sensor", OleDbType.VarChar).Value = WithoutNullChars(MonthYear_Sensor);
                         commandQuery.Parameters.Add("@Type_Sensor", OleDbType.UnsignedTinyInt).Value = Type_Sensor;
                         commandQuery.Parameters.Add("@ManufacturerCode_Sensor", OleDbType.UnsignedTinyInt).Value = ManufacturerCode_Sensor;
-                        commandQuery.Parameters.Add("@SensorApprovalNumber", OleDbType.VarChar).Value = EscapedString(SensorApprovalNumber);
+                        commandQuery.Parameters.Add("@SensorApprovalNumber", OleDbType.VarChar).Value = WithoutNullChars(SensorApprovalNumber);
                         commandQuery.Parameters.Add("@SensorPairingDateFirst", OleDbType.DBTimeStamp).Value = SensorPairingDateFirst;
 
                         // If a row with every one of these identification and sensor values
