@@ -289,9 +289,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                     #region Inserting data into dBase
 
-                    strQuery = "INSERT INTO VIN (VehicleIdentificationNumber, VehicleRegNumber, Description, Alias, BeginDate, EndDate, Active, StateID) VALUES (?, ?, ?, ?, '"
-                        + BeginDate + "', '"
-                        + EndDate + "', "
+                    strQuery = "INSERT INTO VIN (VehicleIdentificationNumber, VehicleRegNumber, Description, Alias, BeginDate, EndDate, Active, StateID) VALUES (?, ?, ?, ?, ?, ?, "
                         + Convert.ToByte(IsActive) + ", "
                         + (int)State
                         + ")"
@@ -306,6 +304,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = (vehicleRegNumber ?? string.Empty).Replace("\0", "");
                     cmd.Parameters.Add("@Description", OleDbType.VarChar).Value = (Description ?? string.Empty).Replace("\0", "");
                     cmd.Parameters.Add("@Alias", OleDbType.VarChar).Value = (Alias ?? string.Empty).Replace("\0", "");
+                    cmd.Parameters.Add("@BeginDate", OleDbType.Date).Value = BeginDate;
+                    cmd.Parameters.Add("@EndDate", OleDbType.Date).Value = EndDate;
                     try
                     {
                         cmd.ExecuteNonQuery();
