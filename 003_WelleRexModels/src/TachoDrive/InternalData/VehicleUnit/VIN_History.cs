@@ -250,10 +250,12 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
             if (dbConnection == null)
             {
                 logger.Warn("OleDB is null");
+                return id;
             }
             else if (!dbConnection.IsValid)
             {
                 logger.Warn("OleDB is not valid.");
+                return id;
             }
             #endregion
             try
@@ -264,15 +266,15 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                     #region Inserting data into dBase
 
-                    strQuery = "INSERT INTO VIN_History (CreationDate, BeginDate, EndDate, StateID, ID_VIN) VALUES ('"
-                        + CreationDate + "', '"
-                        + BeginDate + "', '"
-                        + EndDate + "', '"
+                    strQuery = "INSERT INTO VIN_History (CreationDate, BeginDate, EndDate, StateID, ID_VIN) VALUES (?, ?, ?, '"
                         + (int)State + "', '"
                         + VIN_ID +
                         "')";
 
                     strQuery = strQuery.Replace("\0", "");
+                    cmd.Parameters.Add("@CreationDate", OleDbType.Date).Value = CreationDate;
+                    cmd.Parameters.Add("@BeginDate", OleDbType.Date).Value = BeginDate;
+                    cmd.Parameters.Add("@EndDate", OleDbType.Date).Value = EndDate;
                     #endregion
 
                     cmd.CommandText = strQuery;
