@@ -313,7 +313,7 @@ namespace WelleRex.Models.TachoDrive
                 }
 
                 if (driverFileVINList != null && driverFileVINList.Count>0) {
-                    driverFileVINList = driverFileVINList.OrderBy(f => f.ToString()).ToList();
+                    driverFileVINList = driverFileVINList.Distinct().OrderBy(f => f.ToString()).ToList();
 
                 }
                 // Vehicle already added
