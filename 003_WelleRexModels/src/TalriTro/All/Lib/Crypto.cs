@@ -116,7 +116,7 @@ namespace TalriTro.All.Lib
                     else if (encType == EncodingType.Default)
                     {
                         Array.Clear(bytInput, 0, bytInput.Length);
-                        sBuf = sBuf.PadRight(16, '0');
+                        sBuf = sBuf.PadRight(16, '\0');
                         for (int i = 0; i < sBuf.Length; i++)
                         {
                             bytInput[i] = Convert.ToByte(Convert.ToChar(sBuf.Substring(i, 1)));
@@ -181,7 +181,7 @@ namespace TalriTro.All.Lib
             }
             else if (encType == EncodingType.Default)
             {
-                strInvOutput = Encoding.Default.GetString(bytCiphenOutput, 0, bytCiphenOutput.Length);
+                strInvOutput = Encoding.Default.GetString(bytCiphenOutput, 0, bytCiphenOutput.Length).TrimEnd('\0');
             }
             else
             {
