@@ -195,7 +195,7 @@ namespace TalriTro.Win.Lib
         /// <returns></returns>
         public string HashFile(string strFilepath, int iAlgorithm)
         {
-            FileStream fst = new FileStream(strFilepath, FileMode.Open);
+            FileStream fst = new FileStream(strFilepath, FileMode.Open, FileAccess.Read);
             byte[] bytInput = new Byte[fst.Length];
             fst.Read(bytInput, 0, Convert.ToInt32(fst.Length.ToString()));
 
