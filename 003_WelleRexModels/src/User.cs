@@ -558,7 +558,7 @@ namespace WelleRex.Models
 
                             // IDBenutzer is parsed as Int16, so ids above 32767 throw an
                             // OverflowException and abort the whole collection. Users start
-                            // inactive here and are activated only from the Active column below.
+                            // active here and the Active column below, when present, sets the state.
                             User user = CreateUser(
                               Convert.ToInt16(((DataRow)row)["IDBenutzer"].ToString().Trim()),
                               tmpHolidaySchemaId,
@@ -576,7 +576,7 @@ namespace WelleRex.Models
                               tmpBeginDate,
                               tmpEndDate,
                               tmpStateID,
-                              false);
+                              true);
 
                             if (user == null)
                             {
@@ -588,8 +588,8 @@ namespace WelleRex.Models
                             {
                                 continue;
                             }
-                            // Without the extended columns, IsActive stays false for every row.
-                            // ignoreInactive then drops all rows.
+                            // Without the extended columns, IsActive stays true for every row,
+                            // as in LoadUserById.
                             if (haveProfessional)
                                 user.IsActive = Convert.ToBoolean(((DataRow)row)["Active"].ToString().Trim());
                             if (ignoreInactive && !user.IsActive)
