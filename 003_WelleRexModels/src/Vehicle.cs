@@ -233,6 +233,7 @@ namespace WelleRex.Models
                         // 0x80004005 (-2147467259) --> Die [ACE ISAM]-Engine (Indexed Sequential Access Method) kann keinen Säzatz finden, der der Beschreibung des Benutzers entspricht
                         if (ex.ErrorCode == unchecked((int)0x80004005))
                         {
+                            logger.Error(ex);
                             _dbState = 0;
                             return _dbState;
                         }
@@ -341,7 +342,7 @@ namespace WelleRex.Models
                 {
                     using (var mdbCommand = new OleDbCommand())
                     {
-                        query = "DELETE * FROM Fahrzeug  LEFT JOIN  Einlesung ON "
+                        query = "DELETE Fahrzeug.* FROM Fahrzeug  LEFT JOIN  Einlesung ON "
                                 + " Fahrzeug.FK_IDEinlesung = Einlesung.IDEinlesung WHERE Einlesung.FK_IDBenutzer = " + userID + " AND " + strWhere;
 
                         mdbCommand.Connection = Database.Connection;
