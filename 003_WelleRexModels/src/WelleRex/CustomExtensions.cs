@@ -166,10 +166,9 @@ namespace WelleRex
         public static List<DateTime> GetWeeks(this DateTime month, DayOfWeek startOfWeek)
         {
             DateTime firtstDay = new DateTime(month.Year, month.Month, 1);
-            // The offset uses the weekday of the passed date, not of the first of the month, and
-            // C# % keeps the sign, so delta lies in -6..6 and a negative value steps back into the
-            // previous month, where the loop below stops at once.
-            int delta = (startOfWeek - month.DayOfWeek) % 7;
+            // The offset uses the weekday of the first of the month and is kept in 0..6, so start
+            // is the first week start on or after the first of the month.
+            int delta = ((startOfWeek - firtstDay.DayOfWeek) % 7 + 7) % 7;
             DateTime start = firtstDay.AddDays(delta);
 
             DateTime current = start;
@@ -191,9 +190,9 @@ namespace WelleRex
             BitmapSource bitmapSource;
             MemoryStream stream = new MemoryStream();
 
-            // Icon.Save leaves the stream position at its end; the decoder is handed the stream as
-            // written.
+            // Icon.Save leaves the stream position at its end; it is rewound before decoding.
             icon.Save(stream);
+            stream.Position = 0;
 
             if (stream != null)
             {
