@@ -89,7 +89,7 @@ namespace WelleRex
 
             try
             {
-                Registry.CurrentUser.DeleteSubKeyTree(subKey);
+                Registry.CurrentUser.DeleteSubKeyTree(subKey, false);
             }
             catch (Exception)
             {
