@@ -334,7 +334,7 @@ namespace WelleRex.Models
                     // The same WorkinDay could be loaded more then one time.
                     // For example - on one day, but two transponder have been used.
                     // In such case, we are modifying Distance in Arbeitstage table only, by using UPDATE statement.
-                    if (isZeroDistanceDay(Date, FK_UserID) && Distance > 0)
+                    if (userIDExists && Distance > 0 && isZeroDistanceDay(Date, FK_UserID))
                     {
                         updateZeroDistanceDay(Date, FK_UserID, Distance, importID);
                         logger.Info("Updated Distance at Day:" + Date + " with " + Distance + "Km.");
@@ -368,7 +368,7 @@ namespace WelleRex.Models
             {
                 // The date literal is built in month/day/year order because Access #...# literals
                 // read that order. With day first, 03/04 would match the wrong day. When no row
-                // exists, ExecuteScalar returns null and the ToString call throws.
+                // exists, ExecuteScalar returns null and the day does not count as zero-distance.
                 string strSql = "SELECT Arbeitstage.Distanz FROM Arbeitstage WHERE Datum = #" + date.Month + "/" + date.Day + "/" + date.Year + "# AND FK_IDBenutzer = " + UserID;
 
                 using (OleDbCommand command = new OleDbCommand())
@@ -380,6 +380,9 @@ namespace WelleRex.Models
                         command.Connection.Open();
 
                     object iDistance = command.ExecuteScalar();
+
+                    if (iDistance == null)
+                        return false;
 
                     // Zero or a negative distance counts as a zero-distance day.
                     if (System.Convert.ToInt32(iDistance.ToString()) > 0)
@@ -497,7 +500,7 @@ namespace WelleRex.Models
                 {
                     using (OleDbCommand cmd = new OleDbCommand())
                     {
-                        strSql = " DELETE * FROM Arbeitstage " +
+                        strSql = " DELETE Arbeitstage.* FROM Arbeitstage " +
                                     " LEFT JOIN " +
                                     " Einlesung ON " +
                                     " Arbeitstage.FK_IDEinlesung = Einlesung.IDEinlesung " +
