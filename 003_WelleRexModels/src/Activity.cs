@@ -209,7 +209,7 @@ namespace WelleRex.Models
                         {
                             command.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
                             command.Parameters.Add("@LastModified", OleDbType.Date).Value =
-                                DateTime.Parse(LastModified.ToString("dd.MM.yyyy HH:mm"));
+                                new DateTime(LastModified.Year, LastModified.Month, LastModified.Day, LastModified.Hour, LastModified.Minute, 0);
                             command.Parameters.Add("@FK_SondertagArtID", OleDbType.Integer).Value = FK_SondertagArtID;
 
                             command.Parameters.Add("@DZUTC_Copy", OleDbType.Date).Value = dateForDwLokal;
@@ -1073,14 +1073,10 @@ namespace WelleRex.Models
                 break;
             }
 
-            var dateTimeForDwUTC = DateTime.Parse((Datum.ToString("dd.MM.yyyy"))
-                                                    + " "
-                                                    + Zeit.ToString("HH:mm"));
+            var dateTimeForDwUTC = new DateTime(Datum.Year, Datum.Month, Datum.Day, Zeit.Hour, Zeit.Minute, 0);
             // LastModified is reduced to minute precision in the same way. The "Lokal" in the name
             // does not mean any conversion takes place.
-            var dateTimeForDwLokal = DateTime.Parse((LastModified.ToString("dd.MM.yyyy"))
-                                                    + " "
-                                                    + LastModified.ToString("HH:mm"));
+            var dateTimeForDwLokal = new DateTime(LastModified.Year, LastModified.Month, LastModified.Day, LastModified.Hour, LastModified.Minute, 0);
 
 
             using (var command = new OleDbCommand())
@@ -1184,14 +1180,14 @@ namespace WelleRex.Models
                 hasUserID = true;
                 break;
             }
-            var dateTimeForDwUTC = DateTime.Parse(Datum.ToString("dd.MM.yyyy") + " " + Zeit.ToString("HH:mm"));
+            var dateTimeForDwUTC = new DateTime(Datum.Year, Datum.Month, Datum.Day, Zeit.Hour, Zeit.Minute, 0);
             // In Lokal mode the entered local time is turned back into UTC using the activity's
             // TimeZoneOffset. With the default offset of zero it is stored unchanged.
             if (TimeFormat == Base.ReportTime.Lokal)
             {
                 dateTimeForDwUTC = dateTimeForDwUTC - TimeZoneOffset;
             }
-            var dateTimeForDwLokal = DateTime.Parse(LastModified.ToString("dd.MM.yyyy") + " " + LastModified.ToString("HH:mm"));
+            var dateTimeForDwLokal = new DateTime(LastModified.Year, LastModified.Month, LastModified.Day, LastModified.Hour, LastModified.Minute, 0);
 
             using (var command = new OleDbCommand())
             {
