@@ -521,8 +521,8 @@ namespace WelleRex.Models.Content.HolidayModel
     /// <returns></returns>
     public static long GetMaxID()
     {
-      // Throws if the table cannot be read, and returns -1 only when no row comes back. MAX over
-      // an empty table yields DBNull, which makes Convert.ToInt64 throw.
+      // Throws if the table cannot be read, and returns -1 when no row comes back or, as MAX over
+      // an empty table yields DBNull, when the table is empty.
       using (OleDbCommand cmd = new OleDbCommand())
       {
         cmd.Connection = BaseModelData.Database.Connection;
@@ -530,7 +530,7 @@ namespace WelleRex.Models.Content.HolidayModel
 
         using (OleDbDataReader rdr = cmd.ExecuteReader())
         {
-          if (rdr.Read())
+          if (rdr.Read() && !rdr.IsDBNull(0))
           {
             return Convert.ToInt64(rdr.GetValue(0));
           }

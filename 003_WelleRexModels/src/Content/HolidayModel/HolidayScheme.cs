@@ -269,8 +269,8 @@ namespace WelleRex.Models.Content.HolidayModel
 		}
 
 		/// <summary>
-		/// Returns -1 when no row is read. An empty table yields a row holding DBNull, which
-		/// Convert.ToInt64 rejects with an exception.
+		/// Returns -1 when no row is read, and when the table is empty, which yields a row holding
+		/// DBNull.
 		/// </summary>
 		public static Int64 GetMaxID()
 		{
@@ -281,7 +281,7 @@ namespace WelleRex.Models.Content.HolidayModel
 
 				using(OleDbDataReader myReader = myComand.ExecuteReader())
 				{
-					if(myReader.Read())
+					if(myReader.Read() && !myReader.IsDBNull(0))
 					{
 						return Convert.ToInt64(myReader.GetValue(0));
 					}

@@ -101,10 +101,9 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 cmd.CommandText = @"SELECT MAX (IDSondertag) FROM Sondertag";
                 using (OleDbDataReader dataReader = cmd.ExecuteReader())
                 {
-                    if (dataReader.Read())
+                    // On an empty table MAX returns a database null, and -1 is returned.
+                    if (dataReader.Read() && !dataReader.IsDBNull(0))
                     {
-                        // On an empty table MAX returns a database null, and Convert.ToInt64 of
-                        // DBNull throws rather than returning -1.
                         return Convert.ToInt64(dataReader.GetValue(0));
                     }
                     else
@@ -113,7 +112,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                     }
                 }
             }
-            // Reached only when the reader yields no row at all.
+            // Reached when the reader yields no row or a database null.
             return -1;
         }
 
