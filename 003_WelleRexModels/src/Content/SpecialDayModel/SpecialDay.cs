@@ -634,7 +634,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 cmd.Parameters.Add("@Dauer", OleDbType.DBTime).Value = dura;
                 cmd.Parameters.Add("@GanzerTag", OleDbType.Boolean).Value = IsFullDay;
                 cmd.Parameters.Add("@Serienelement", OleDbType.Single).Value = SeriesIndex;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
 
                 // Must stay the last Add to match the positional WHERE marker.
                 cmd.Parameters.Add("@IDSondertag", OleDbType.BigInt).Value = ID;
@@ -689,7 +689,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 // Uses the Duration property. When DurationString is not valid "HH:mm" text, it
                 // falls back to the stored field.
                 cmd.Parameters.Add("@Dauer", OleDbType.DBTime).Value = Duration;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
                 // The holiday id parameter is bound last because its marker sits in the WHERE
                 // clause.
                 cmd.Parameters.Add("@IDFeiertag", OleDbType.BigInt).Value = HolidayID;
