@@ -243,7 +243,7 @@ namespace TachiFox.Builders.Update
                             modelData.Add(
                                 Program.Installation.CreateInstallation( Convert.ToDateTime( row["Inst_Datum"] ),
                                     row["Inst_Version"].ToString(),
-                                    Convert.ToInt16( row["Inst_VersionCode"].ToString() ) ) );
+                                    Convert.ToInt32( row["Inst_VersionCode"].ToString() ) ) );
                         }
                         break;
                     case "Einlesung":
