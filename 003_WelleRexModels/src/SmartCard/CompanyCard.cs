@@ -1467,7 +1467,7 @@ namespace WelleRex.Models.SmartCard
 
                     FileStream inputStream = null;
 
-                    using (inputStream = new FileStream(inputFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    using (inputStream = new FileStream(inputFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         using (BinaryReader reader = new BinaryReader(inputStream, Encoding.ASCII))
                         {

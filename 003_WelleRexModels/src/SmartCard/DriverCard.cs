@@ -1282,7 +1282,7 @@ namespace WelleRex.Models.SmartCard
 
                     System.IO.FileStream fileStream = null;
 
-                    using (fileStream = new System.IO.FileStream(inputFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite))
+                    using (fileStream = new System.IO.FileStream(inputFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         System.IO.BinaryReader binReader = null;
 

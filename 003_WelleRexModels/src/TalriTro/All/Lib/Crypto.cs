@@ -280,7 +280,7 @@ namespace TalriTro.All.Lib
             Encoding uniEnc = Encoding.Unicode;
 
             //暗号対象Fileを開く
-            fst = File.Open(inputFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
+            fst = File.Open(inputFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
             //暗号化結果の出力Fileを作成する
             wfst = new FileStream(outputFileName, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.Write);
             //暗号対象Fileを読み込む
@@ -318,7 +318,7 @@ namespace TalriTro.All.Lib
             Encoding uniEnc = Encoding.Unicode;
 
             //復号対象Fileを開く
-            fst = File.Open(inputFileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
+            fst = File.Open(inputFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
             //復号化結果の出力Fileを作成する
             wfst = new FileStream(outputFileName, FileMode.CreateNew, FileAccess.ReadWrite, FileShare.Write);
             //復号対象Fileを読み込む
