@@ -159,7 +159,6 @@ namespace WelleRex.Models.ARV
             TimeSpan Gueltig1;	// startzeit der tat
             TimeSpan Gueltig2;	// endzeit der tat
             TimeSpan Gueltig3;	// dauer der tat gültig
-            TimeSpan Timespan;
 
             // The inclusive bound clears index 0 to maxDays, so the array needs at least maxDays +
             // 1 slots.
@@ -197,11 +196,9 @@ namespace WelleRex.Models.ARV
                         }
                         else if ((Gueltig1 <= startTimeInterval) && (Gueltig2 > endTimeInterval))
                         {
-                            // This branch adds Gueltig3 + (end - (start + Gueltig3)), which equals
-                            // end - Gueltig1. For example, 05:00 for 20 h with a 06:00-22:00
-                            // window adds 17 h.
-                            Timespan = Gueltig1 + Gueltig3;
-                            time[weekDay] = time[weekDay] + Gueltig3.Add(endTimeInterval - Timespan);
+                            // The activity covers the whole window, so only the window counts. For
+                            // example, 05:00 for 20 h with a 06:00-22:00 window adds 16 h.
+                            time[weekDay] = time[weekDay] + (endTimeInterval - startTimeInterval);
                         }
                         else if ((Gueltig1 < startTimeInterval) && (Gueltig2 <= endTimeInterval) && (Gueltig2 >= startTimeInterval))
                         {
@@ -211,10 +208,7 @@ namespace WelleRex.Models.ARV
                         }
                         else if ((Gueltig1 > startTimeInterval) && (Gueltig2 >= endTimeInterval))
                         {
-                            // This compares Gueltig1 with the sum of both window bounds, not with
-                            // the window end alone.
-                            Timespan = startTimeInterval + endTimeInterval;
-                            if (Timespan > Gueltig1)
+                            if (endTimeInterval > Gueltig1)
                                 time[weekDay] = time[weekDay] + (endTimeInterval - Gueltig1);
                         }
                     }
