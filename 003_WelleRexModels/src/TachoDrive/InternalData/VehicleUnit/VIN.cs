@@ -223,8 +223,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                 using (OleDbCommand cmd = new OleDbCommand(strQuery, dbConnection.Connection))
                 {
-                    cmd.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = vehicleIdentificationNumber ?? string.Empty;
-                    cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = vehicleRegNumber ?? string.Empty;
+                    cmd.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = (vehicleIdentificationNumber ?? string.Empty).Replace("\0", "");
+                    cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = (vehicleRegNumber ?? string.Empty).Replace("\0", "");
 
                     using (OleDbDataAdapter da = new OleDbDataAdapter(cmd))
                     {
