@@ -269,6 +269,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             //HResult key exist
                             if (ex.ErrorCode == -2147467259)
                             {
+                                logger.Warn(ex, "Insert into VuCardIWData not executed (" + ex.ErrorCode + ")");
                             }
                             else
                             {

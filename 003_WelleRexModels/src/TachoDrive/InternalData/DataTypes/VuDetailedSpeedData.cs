@@ -149,6 +149,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             }
 
                             // insert is not executed, is already exists
+                            logger.Warn(ex, "Insert into VuDetailedSpeedData not executed (" + ex.ErrorCode + ")");
                             insertExecuted = -1;
                         }
                         catch (Exception ex)
@@ -242,6 +243,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             }
 
                             // move to next db entry
+                            logger.Warn(ex, "Insert into VuDetailedSpeedData not executed (" + ex.ErrorCode + ")");
                             continue;
                         }
                         catch (Exception ex)

@@ -152,7 +152,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes {
 							// message.
 							if (oleDbEx.ErrorCode == -2147467259)
 							{
-
+								logger.Warn(oleDbEx, "Insert into VuFaultData not executed (" + oleDbEx.ErrorCode + ")");
 							}
 							else
 							{

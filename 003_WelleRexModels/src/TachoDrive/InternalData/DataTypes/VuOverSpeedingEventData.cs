@@ -153,6 +153,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             if (oleExc.ErrorCode == -2147467259)
                             {
                                 // ignore if this alert already exists in the database 
+                                logger.Warn(oleExc, "Insert into VuOverSpeedingEventData not executed (" + oleExc.ErrorCode + ")");
                             }
                             else
                             {

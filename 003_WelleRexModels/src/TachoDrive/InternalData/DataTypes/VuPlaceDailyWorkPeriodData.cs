@@ -184,6 +184,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             // and rethrown.
                             if (ex.ErrorCode == -2147467259) // record already exists
                             {
+                                logger.Warn(ex, "Insert into VuPlaceDailyWorkPeriodData not executed (" + ex.ErrorCode + ")");
                             }
                             else
                             {

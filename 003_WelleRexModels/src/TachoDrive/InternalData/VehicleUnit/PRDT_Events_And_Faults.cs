@@ -136,7 +136,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     }
                     catch (OleDbException exOleDb)
                     {
-                        if (exOleDb.ErrorCode == -2147467259) { }
+                        if (exOleDb.ErrorCode == -2147467259) { logger.Warn(exOleDb, "Insert into PRDT_Events_And_Faults not executed (" + exOleDb.ErrorCode + ")"); }
                         else
                         {
                             logger.Error(exOleDb);

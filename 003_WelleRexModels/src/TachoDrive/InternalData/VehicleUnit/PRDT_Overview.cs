@@ -408,6 +408,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit {
                     } catch (System.Data.OleDb.OleDbException ex) {
                         if (ex.ErrorCode == -2147467259) {
                             //Dataset value already exist in DB
+                            logger.Warn(ex, "Insert into PRDT_Overview not executed (" + ex.ErrorCode + ")");
                         } else {
                             logger.Error(ex);
                             throw new Exception("OleIO.Save", new Exception(ex.ErrorCode.ToString() + " - " + ex.Message));

@@ -247,11 +247,12 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     }
                     catch (OleDbException ex)
                     {
-                        // This error code is swallowed without logging. The method then returns
-                        // -1, the same value as for "already saved", so the caller cannot tell
-                        // these two cases apart.
+                        // This error code is logged as a warning. The method then returns -1, the
+                        // same value as for "already saved", so the caller cannot tell these two
+                        // cases apart.
                         if (ex.ErrorCode == -2147467259)
                         {
+                            logger.Warn(ex, "Insert into PRDT_Technical_Data not executed (" + ex.ErrorCode + ")");
                         }
                         else
                         {
