@@ -592,10 +592,8 @@ namespace WelleRex.Models
                                 {
                                     double FullWorkHoursTmp = 0;
                                     FullWorkHoursTmp = double.Parse(FullTimeWorkHoursStrConfig, System.Globalization.CultureInfo.InvariantCulture);
-                                    // Whole hours are rounded rather than truncated by
-                                    // Convert.ToInt32. Example: 8.5 gives 8 h 30 min, but 8.75
-                                    // would give 9 h 45 min.
-                                    timeFullDay = new System.TimeSpan(Convert.ToInt32(FullWorkHoursTmp), Convert.ToInt32(FullWorkHoursTmp * 60) % 60, 0);
+                                    // Hours and minutes both come from the same rounded minute total.
+                                    timeFullDay = new System.TimeSpan(0, Convert.ToInt32(FullWorkHoursTmp * 60), 0);
                                 }
                                 else {
                                     timeFullDay = new TimeSpan(8, 30, 0);
