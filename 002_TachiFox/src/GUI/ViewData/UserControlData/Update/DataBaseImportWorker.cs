@@ -219,7 +219,7 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
         lastImportID = import.ImportID;
         importCounter++;
 
-        import.Save(user.ID);
+        if (!import.Save(user.ID)) continue;
         saveResult.NbrImportStored = importCounter;
 
         // Arbeitstageinträge nach Import
