@@ -62,7 +62,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             this._codePage = codePage;
             this.setAddress(address);
             this.codePage = codePage;
-            this.address = this.getAddressString().Trim();
+            this.address = this.getAddressString().Trim().Replace("\0", "");
         }
 
         public short getCodePage()

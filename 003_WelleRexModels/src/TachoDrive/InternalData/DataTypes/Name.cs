@@ -27,7 +27,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
             {
                 nameChar[i] = (char)value[1 + i];
             }
-            name = new string(nameChar).Trim();
+            name = new string(nameChar).Trim().Replace("\0", "");
         }
 
         public short getCodePage()
