@@ -556,7 +556,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                                     VehicleRegistrationNumber = new DataTypes.VehicleRegistrationNumber { vehicleRegNumber = row["VehicleRegNumber"].ToString().Trim() },
                                     Alias = row["Alias"].ToString().Trim(),
                                     Description = row["Description"].ToString().Trim(),
-                                    IsActive = (row["Active"] != null ? Convert.ToBoolean(row["Active"].ToString().Trim()) : false),
+                                    IsActive = (row["Active"] != DBNull.Value ? Convert.ToBoolean(row["Active"].ToString().Trim()) : false),
                                     BeginDate = Convert.ToDateTime(row["BeginDate"].ToString().Trim()),
                                     EndDate = Convert.ToDateTime(row["EndDate"].ToString().Trim()),
                                     State = (StateOfVehicle)(Convert.ToInt16(row["StateID"]))
