@@ -77,6 +77,17 @@ namespace TachiFox.Tests
         }
 
         [Fact]
+        public void ReadCardStoresAVehicleRegisteredUnderTheLastNationCode()
+        {
+            // nation code 0xFF (WLD, rest of the world), the last entry of the nation table
+            DddMaker.Write(_root + "card.ddd", 0xFF);
+            Base.SaveResult stored = Store(ReadCard());
+
+            Assert.Equal(3, stored.NbrWorkingDayStored);
+            Assert.Equal(new[] { "CH|ZH 123456", "WLD|M AB 1234" }, Query("SELECT NationShort, Kennzeichen FROM Fahrzeug ORDER BY KmBeginn"));
+        }
+
+        [Fact]
         public void TestReportsNoReaderAndReaderWithoutCard()
         {
             Environment.SetEnvironmentVariable(CardTerminalManager.ImageVariable, null);
@@ -172,7 +183,8 @@ namespace TachiFox.Tests
 
         public static int ActivityCount { get { return DayData.Sum(d => d.Length - 2); } }
 
-        public static void Write(string path)
+        /// <summary>secondNation: the nation code the second vehicle is registered under (0x0D D by default).</summary>
+        public static void Write(string path, byte secondNation = 0x0D)
         {
             List<byte> ddd = new List<byte>();
             Block(ddd, 0x0002, new byte[25], false);
@@ -183,7 +195,7 @@ namespace TachiFox.Tests
             Block(ddd, 0xC108, new byte[194], false);
             Block(ddd, 0x0520, Identification(), true);
             Block(ddd, 0x0504, Activities(), true);
-            Block(ddd, 0x0505, Vehicles(), true);
+            Block(ddd, 0x0505, Vehicles(secondNation), true);
             File.WriteAllBytes(path, ddd.ToArray());
         }
 
@@ -265,13 +277,13 @@ namespace TachiFox.Tests
             return b;
         }
 
-        private static byte[] Vehicles()
+        private static byte[] Vehicles(byte secondNation)
         {
             // the third record is empty (zero-filled), as on a card used in two vehicles only
             byte[] b = new byte[2 + 3 * 31];
             Put(b, 0, 1, 2);
             Vehicle(b, 2, 100000, 100350, Days[0].AddHours(6), Days[0].AddHours(15), 0x0A, "ZH 123456");
-            Vehicle(b, 33, 100350, 100950, Days[1].AddHours(5.5), Days[2].AddHours(11), 0x0D, "M AB 1234");
+            Vehicle(b, 33, 100350, 100950, Days[1].AddHours(5.5), Days[2].AddHours(11), secondNation, "M AB 1234");
             return b;
         }
 

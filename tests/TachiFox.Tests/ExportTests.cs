@@ -20,6 +20,8 @@ namespace TachiFox.Tests
     public class ExportTests : IDisposable
     {
         private const int TimeModelArv2008 = 1;
+        private const int TimeModelEu2006 = 2;
+        private const int TimeModelArv1995 = 3;
         private readonly string _dir;
         private readonly User _user;
 
@@ -128,10 +130,14 @@ namespace TachiFox.Tests
             return days;
         }
 
-        [Fact]
-        public void WeekExport_WritesTheStoredDayTimes()
+        // the same times under ARV 2008, EU 2006 and ARV 1995
+        [Theory]
+        [InlineData(TimeModelArv2008)]
+        [InlineData(TimeModelEu2006)]
+        [InlineData(TimeModelArv1995)]
+        public void WeekExport_WritesTheStoredDayTimes(int timeModel)
         {
-            WeekExport export = new WeekExport(_user, new DateTime(2021, 3, 15), new DateTime(2021, 3, 21), TimeModelArv2008, ReportTime.UTC);
+            WeekExport export = new WeekExport(_user, new DateTime(2021, 3, 15), new DateTime(2021, 3, 21), timeModel, ReportTime.UTC);
             string path = Write(export.Table);
 
             Assert.Equal(Range(new DateTime(2021, 3, 15), new DateTime(2021, 3, 21)), ReadDays(path, export.Header.Headers));

@@ -151,6 +151,28 @@ namespace TachiFox.Tests
         }
 
         [Fact]
+        public void ReportActivitiesStartEachDayAtMidnightWithTheActivityThenRunning()
+        {
+            User.CreateUser("1000000000000001", "Muster", "Hans", "01.01.1970", "de").Save();
+            User user = User.LoadCollection().Single();
+            Import import = Import.CreateImport("04.03.2021 00:00", "01.03.2021 00:00", "03.03.2021 23:59");
+            Assert.True(import.Save(user.ID));
+            // 1.3. rest, 22:00 drive; 2.3. 06:00 work; 3.3. rest, 05:00 drive; no FStat stored
+            foreach (string change in new[] { "01 00:00 0", "01 22:00 3", "02 06:00 2", "03 00:00 0", "03 05:00 3" })
+            {
+                DateTime day = new DateTime(2021, 3, int.Parse(change.Substring(0, 2)));
+                Activity activity = new Activity { Datum = day, Zeit = day + TimeSpan.Parse(change.Substring(3, 5)), TatArtOrginID = change[9] - '0', KStat = 1, FK_UserID = user.ID };
+                Assert.Equal(1, activity.Save((int)import.ImportID));
+            }
+
+            // WeekReport / MonthReport: the activities loaded for the report, each day from 00:00
+            Func<DateTime, DateTime, string[]> load = (start, end) => Activity.LoadActivities(user.ID, ReportTime.UTC, start, end, true, false, true)
+                .Select(a => a.Zeit.ToString("dd HH:mm") + " " + a.TatArtID).ToArray();
+            Assert.Equal(new[] { "01 00:00 0", "01 22:00 3", "02 00:00 3", "02 06:00 2", "03 00:00 0", "03 05:00 3" }, load(new DateTime(2021, 3, 1), new DateTime(2021, 3, 3)));
+            Assert.Equal("02 00:00 3", load(new DateTime(2021, 3, 2), new DateTime(2021, 3, 2)).First());
+        }
+
+        [Fact]
         public void J11_RuleSetAndTimeTypeChosenInTheMenuAreMarkedAtTheNextStart()
         {
             string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;

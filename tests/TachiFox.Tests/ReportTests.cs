@@ -31,6 +31,12 @@ namespace TachiFox.Tests
         private static readonly DateTime EmptyWeek = new DateTime(2024, 3, 18);
         // a day with a vehicle change: AG77120 06:00-14:45, then KN-RB512 15:30-19:00
         private static readonly DateTime ChangeDay = new DateTime(2024, 4, 1);
+        // a day with a vehicle put in but no driving: work 08:00-12:00, ZH12345 07:50-12:10
+        private static readonly DateTime NoDriveDay = new DateTime(2024, 4, 2);
+        // a week that starts with 7 h driving from 00:00, without a break after 6 h
+        private static readonly DateTime DriveFirstWeek = new DateTime(2024, 4, 8);
+        // a week with a 1 h day on Monday and 6 h rest from Wednesday 22:00 to Thursday 04:00
+        private static readonly DateTime ShortRestWeek = new DateTime(2024, 4, 15);
 
         private readonly string _dir;
         private readonly User _user;
@@ -49,10 +55,23 @@ namespace TachiFox.Tests
             int importId = (int)import.ImportID;
 
             List<Activity> activities = Week(BreachWeek, 11).Concat(Week(GoodWeek, 7)).ToList();
-            foreach (string change in new[] { "0 00:00", "3 06:00", "0 10:00", "3 10:45", "0 14:45", "3 15:30", "0 19:00" })
+            // per day: changes "activity HH:mm" (0 rest, 2 work, 3 driving)
+            Dictionary<DateTime, string[]> days = new Dictionary<DateTime, string[]>
             {
-                Base.ActivityStatus status = change[0] == '3' ? Base.ActivityStatus.Lenken : Base.ActivityStatus.Ruhe;
-                activities.Add(new Activity { Zeit = ChangeDay.Add(TimeSpan.Parse(change.Substring(2))), TatArt = status, TatArtOrgin = status, KStat = 1 });
+                { ChangeDay, new[] { "0 00:00", "3 06:00", "0 10:00", "3 10:45", "0 14:45", "3 15:30", "0 19:00" } },
+                { NoDriveDay, new[] { "0 00:00", "2 08:00", "0 12:00" } },
+                { DriveFirstWeek, new[] { "3 00:00", "0 07:00" } },
+                { ShortRestWeek, new[] { "3 16:00", "0 17:00" } },
+                { ShortRestWeek.AddDays(2), new[] { "3 06:00", "0 11:00", "3 17:00", "0 22:00" } },
+                { ShortRestWeek.AddDays(3), new[] { "3 04:00", "0 08:00" } },
+            };
+            foreach (KeyValuePair<DateTime, string[]> day in days)
+            {
+                foreach (string change in day.Value)
+                {
+                    Base.ActivityStatus status = (Base.ActivityStatus)(change[0] - '0');
+                    activities.Add(new Activity { Zeit = day.Key.Add(TimeSpan.Parse(change.Substring(2))), TatArt = status, TatArtOrgin = status, KStat = 1 });
+                }
             }
             foreach (DateTime day in activities.Select(a => a.Zeit.Date).Distinct())
             {
@@ -76,6 +95,7 @@ namespace TachiFox.Tests
             // the later vehicle first
             SaveVehicle(importId, "KN-RB512", ChangeDay.AddHours(15).AddMinutes(20), ChangeDay.AddHours(19).AddMinutes(5));
             SaveVehicle(importId, "AG77120", ChangeDay.AddHours(5).AddMinutes(25), ChangeDay.AddHours(14).AddMinutes(50));
+            SaveVehicle(importId, "ZH12345", NoDriveDay.AddHours(7).AddMinutes(50), NoDriveDay.AddHours(12).AddMinutes(10));
         }
 
         /// <summary>
@@ -164,6 +184,22 @@ namespace TachiFox.Tests
         }
 
         [Fact]
+        public void WeekReportShowsBreachesOfTheFirstActivityAndOfDaysAfterAShortDay()
+        {
+            // the breach is the week's first activity: there is none before it to look back to
+            List<string> driveFirst = Pdf(new WeekReport(_user, DriveFirstWeek, DriveFirstWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            int row = driveFirst.IndexOf(Res.ARV2011_WorkTimeRest);
+            Assert.True(row >= 0, Res.ARV2011_WorkTimeRest);
+            Assert.Equal(new[] { Res.ARV2011_WorkTimeRest, Res.ARV_TestResult_NotOK, "08.04.2024" }, driveFirst.Skip(row).Take(3));
+
+            // Monday's day lasts 1 h; the rest check goes on to Wednesday's 6 h rest
+            List<string> shortRest = Pdf(new WeekReport(_user, ShortRestWeek, ShortRestWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            row = shortRest.IndexOf(Res.ARV2011_RestTimeDay9);
+            Assert.True(row >= 0, Res.ARV2011_RestTimeDay9);
+            Assert.Equal(new[] { Res.ARV2011_RestTimeDay9, Res.ARV_TestResult_NotOK, "17.04.2024" }, shortRest.Skip(row).Take(3));
+        }
+
+        [Fact]
         public void MonthReportShowsTheMonthAndWeekTotals()
         {
             List<string> text = Pdf(new MonthReport(_user, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 1, Base.ReportTime.UTC).XmlStore, "MonatsRapport");
@@ -189,6 +225,8 @@ namespace TachiFox.Tests
                 Assert.All(Enumerable.Range(0, 5), d => Assert.Contains(BreachWeek.AddDays(d).ToString("dd.MM.yyyy"), text));
             }
             Assert.Contains(Res.Total + " ZH12345", byVehicle);
+            // a subtotal for each day, 4.-8.3.
+            Assert.Equal(5, byDay.Count(t => t == Res.Report_TotalDay));
 
             List<string> oneVehicle = Pdf(new MovementVehicleReport(_user, BreachWeek, end, 1, Base.ReportTime.UTC, "BE999").XmlStore, "FahrtenRapport");
             Assert.DoesNotContain("ZH12345", oneVehicle);
@@ -201,6 +239,9 @@ namespace TachiFox.Tests
                 Assert.Contains("01.04.2024|15:30|19:00|03:30", string.Join("|", text));
                 Assert.Contains("12:15", text);
             }
+
+            // a vehicle put in on a day without driving: no ride is listed
+            Assert.DoesNotContain("ZH12345", Pdf(new MovementDayReport(_user, NoDriveDay, NoDriveDay, 1, Base.ReportTime.UTC).XmlStore, "FahrtenRapport"));
         }
 
         [Fact]
