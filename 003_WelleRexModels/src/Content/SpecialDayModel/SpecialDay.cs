@@ -101,10 +101,9 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 cmd.CommandText = @"SELECT MAX (IDSondertag) FROM Sondertag";
                 using (OleDbDataReader dataReader = cmd.ExecuteReader())
                 {
-                    if (dataReader.Read())
+                    // On an empty table MAX returns a database null, and -1 is returned.
+                    if (dataReader.Read() && !dataReader.IsDBNull(0))
                     {
-                        // On an empty table MAX returns a database null, and Convert.ToInt64 of
-                        // DBNull throws rather than returning -1.
                         return Convert.ToInt64(dataReader.GetValue(0));
                     }
                     else
@@ -113,7 +112,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                     }
                 }
             }
-            // Reached only when the reader yields no row at all.
+            // Reached when the reader yields no row or a database null.
             return -1;
         }
 
@@ -195,7 +194,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 // SeriesIndex is a long but is bound as Single, so very large indices lose
                 // precision.
                 cmd.Parameters.Add("@Serienelement", OleDbType.Single).Value = SeriesIndex;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
 
                 try
                 {
@@ -635,7 +634,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 cmd.Parameters.Add("@Dauer", OleDbType.DBTime).Value = dura;
                 cmd.Parameters.Add("@GanzerTag", OleDbType.Boolean).Value = IsFullDay;
                 cmd.Parameters.Add("@Serienelement", OleDbType.Single).Value = SeriesIndex;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
 
                 // Must stay the last Add to match the positional WHERE marker.
                 cmd.Parameters.Add("@IDSondertag", OleDbType.BigInt).Value = ID;
@@ -690,7 +689,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
                 // Uses the Duration property. When DurationString is not valid "HH:mm" text, it
                 // falls back to the stored field.
                 cmd.Parameters.Add("@Dauer", OleDbType.DBTime).Value = Duration;
-                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = Comment;
+                cmd.Parameters.Add("@Bemerkung", OleDbType.VarChar).Value = (object)Comment ?? System.DBNull.Value;
                 // The holiday id parameter is bound last because its marker sits in the WHERE
                 // clause.
                 cmd.Parameters.Add("@IDFeiertag", OleDbType.BigInt).Value = HolidayID;
@@ -1230,7 +1229,7 @@ namespace WelleRex.Models.Content.SpecialDayModel
         {
             // Accepts hours 00–23 and minutes 00–59 with two digits each. For example "7:30" does
             // not match, but "07:30" does.
-            string expr = @"([0-1]\d|2[0-3]):([0-5]\d)";
+            string expr = @"^([0-1]\d|2[0-3]):([0-5]\d)\z";
 
             // Missing text counts as a format error, so empty times are invalid in the UI even
             // though Save stores them as midnight.

@@ -223,8 +223,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                 using (OleDbCommand cmd = new OleDbCommand(strQuery, dbConnection.Connection))
                 {
-                    cmd.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = vehicleIdentificationNumber ?? string.Empty;
-                    cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = vehicleRegNumber ?? string.Empty;
+                    cmd.Parameters.Add("@VehicleIdentificationNumber", OleDbType.VarChar).Value = (vehicleIdentificationNumber ?? string.Empty).Replace("\0", "");
+                    cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = (vehicleRegNumber ?? string.Empty).Replace("\0", "");
 
                     using (OleDbDataAdapter da = new OleDbDataAdapter(cmd))
                     {
@@ -289,9 +289,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
 
                     #region Inserting data into dBase
 
-                    strQuery = "INSERT INTO VIN (VehicleIdentificationNumber, VehicleRegNumber, Description, Alias, BeginDate, EndDate, Active, StateID) VALUES (?, ?, ?, ?, '"
-                        + BeginDate + "', '"
-                        + EndDate + "', "
+                    strQuery = "INSERT INTO VIN (VehicleIdentificationNumber, VehicleRegNumber, Description, Alias, BeginDate, EndDate, Active, StateID) VALUES (?, ?, ?, ?, ?, ?, "
                         + Convert.ToByte(IsActive) + ", "
                         + (int)State
                         + ")"
@@ -306,6 +304,8 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                     cmd.Parameters.Add("@VehicleRegNumber", OleDbType.VarChar).Value = (vehicleRegNumber ?? string.Empty).Replace("\0", "");
                     cmd.Parameters.Add("@Description", OleDbType.VarChar).Value = (Description ?? string.Empty).Replace("\0", "");
                     cmd.Parameters.Add("@Alias", OleDbType.VarChar).Value = (Alias ?? string.Empty).Replace("\0", "");
+                    cmd.Parameters.Add("@BeginDate", OleDbType.Date).Value = BeginDate;
+                    cmd.Parameters.Add("@EndDate", OleDbType.Date).Value = EndDate;
                     try
                     {
                         cmd.ExecuteNonQuery();
@@ -556,7 +556,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                                     VehicleRegistrationNumber = new DataTypes.VehicleRegistrationNumber { vehicleRegNumber = row["VehicleRegNumber"].ToString().Trim() },
                                     Alias = row["Alias"].ToString().Trim(),
                                     Description = row["Description"].ToString().Trim(),
-                                    IsActive = (row["Active"] != null ? Convert.ToBoolean(row["Active"].ToString().Trim()) : false),
+                                    IsActive = (row["Active"] != DBNull.Value ? Convert.ToBoolean(row["Active"].ToString().Trim()) : false),
                                     BeginDate = Convert.ToDateTime(row["BeginDate"].ToString().Trim()),
                                     EndDate = Convert.ToDateTime(row["EndDate"].ToString().Trim()),
                                     State = (StateOfVehicle)(Convert.ToInt16(row["StateID"]))
