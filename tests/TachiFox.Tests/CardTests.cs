@@ -14,7 +14,7 @@ using Res = WelleRex.Properties.Resources;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// J3 read the driver card, J4 test reader and card, J13 re-import from the card archive, as
+    /// Reading the driver card, testing reader and card, re-importing from the card archive, as
     /// CardWorker, BinaryFileWorker and RestoreActivityViewData join the models: the card comes from
     /// a .ddd the test makes (DddMaker), served by the reader stand-in; the database is made from the
     /// shipped schema, its owner row (Inhaber) set up as an activated installation.

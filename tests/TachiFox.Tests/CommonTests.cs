@@ -8,8 +8,8 @@ using Xunit;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// J0 start-up, step 3 of Prolog_Startup: Paths.CreatePaths and Common.InitCommon lay out the
-    /// data folder the later jobs use; the trace goes where the support job (J15) looks for it.
+    /// The start-up's Paths.CreatePaths and Common.InitCommon step lays out the data folder the
+    /// later jobs use; the trace goes where the support package looks for it.
     /// </summary>
     public class CommonTests : IDisposable
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// C2 / C3: Rollback and Uninstall of the custom action, driven as the example host
+    /// Rollback and Uninstall of the custom action, driven as the example host
     /// (001_CustomAction/host) drives Installer1 (Install stops at GetAccessControl on Linux).
     /// Both certificates are put into the machine's root store from the DLL's own resources first;
     /// each test leaves the store as it found it.

@@ -9,7 +9,7 @@ using Xunit;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// The database steps of Prolog_Startup and the compaction (J20), through the model code, on a
+    /// The database steps of Prolog_Startup and the compaction, through the model code, on a
     /// DriverCard_V201.mdb made from the shipped schema as the README says.
     /// </summary>
     [Collection("Database")]

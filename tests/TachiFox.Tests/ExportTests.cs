@@ -13,7 +13,7 @@ using static WelleRex.Models.Base;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// J10: activities stored for a driver, exported by WeekExport / MonthExport / YearExport as
+    /// Activities stored for a driver, exported by WeekExport / MonthExport / YearExport as
     /// MainViewData does, written by ExportBuilder to an .xlsx and read back.
     /// </summary>
     [Collection("Database")]

@@ -20,7 +20,7 @@ using Xunit;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// J18 take over the previous version's database, as MainViewData.ValidateMain,
+    /// Taking over the previous version's database, as MainViewData.ValidateMain,
     /// DataBaseDetailViewData and DataBaseImportWorker join it: the previous installation found in
     /// the registry (InstallationFinder), its DriverCard_V101 database read
     /// (ImportDatabaseBuilder), the driver checked (ImportUser) and the rows written by the

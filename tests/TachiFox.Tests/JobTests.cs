@@ -20,8 +20,8 @@ using TachiFoxResources = TachiFox.Properties.Resources;
 namespace TachiFox.Tests
 {
     /// <summary>
-    /// J5 home, J6 activities, J11 rule set and time type, J12 delete old data, J14 rest / break
-    /// correction, J15 support package, and the export period's first day (J10): the view data
+    /// Home, activities, rule set and time type, deleting old data, rest / break correction,
+    /// support package, and the export period's first day: the view data
     /// where it runs without WPF, else the model calls it makes, on a data folder laid out as Paths
     /// names it and a database made from the shipped schema.
     /// </summary>
@@ -98,7 +98,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J5_HomeShowsTheFirstAndLastWorkingDayOfTheDriverChosenInTheMenu()
+        public void HomeShowsTheFirstAndLastWorkingDayOfTheDriverChosenInTheMenu()
         {
             StoreDriver("1000000000000001", "Erster", new DateTime(2021, 3, 1), new DateTime(2021, 3, 2));
             User second = StoreDriver("1000000000000002", "Zweiter", new DateTime(2022, 3, 15), new DateTime(2022, 3, 10), new DateTime(2022, 3, 20));
@@ -113,7 +113,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J6_ActivitiesViewTotalsDriveWorkStandbyAndRestPerDay()
+        public void ActivitiesViewTotalsDriveWorkStandbyAndRestPerDay()
         {
             User user = StoreDriver("1000000000000001", "Muster", new DateTime(2021, 3, 1), new DateTime(2021, 3, 2), new DateTime(2022, 1, 5));
 
@@ -173,7 +173,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J11_RuleSetAndTimeTypeChosenInTheMenuAreMarkedAtTheNextStart()
+        public void RuleSetAndTimeTypeChosenInTheMenuAreMarkedAtTheNextStart()
         {
             string config = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
             string before = File.ReadAllText(config);
@@ -232,7 +232,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J12_DeleteOldDataRemovesRowsAndFilesOlderThanFiveYears()
+        public void DeleteOldDataRemovesRowsAndFilesOlderThanFiveYears()
         {
             // MainViewData, ExtraCommand "DeleteOldFiles": today five years back, moved to the 1st.
             DateTime cutOff = DateTime.Today.AddYears(-5);
@@ -275,7 +275,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J14_ARestChangedToABreakIsSaved()
+        public void ARestChangedToABreakIsSaved()
         {
             DateTime day = new DateTime(2021, 3, 1);
             User user = StoreDriver("1000000000000001", "Muster", day);
@@ -295,7 +295,7 @@ namespace TachiFox.Tests
         }
 
         [Fact]
-        public void J15_SupportPackageTakesTheFilesOfTheChosenPeriodAndTheDatabase()
+        public void SupportPackageTakesTheFilesOfTheChosenPeriodAndTheDatabase()
         {
             DateTime start = new DateTime(2024, 3, 4), end = new DateTime(2024, 3, 6);
             string before = Touch(_paths.FromCardPath, "20240303235959DriverCardData.bin");
