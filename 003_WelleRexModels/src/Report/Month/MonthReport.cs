@@ -267,8 +267,8 @@ namespace WelleRex.Models.Report.Month
 
                 actDate = actStartDate;
             }
-            // The fields of the last day are never added to graphics after the loop, so that day
-            // gets no row of its own.
+            // The unused slot at maxNbr holds the default date, so the day change it makes in the
+            // loop has already added the last day's row.
             return graphics;
         }
 
