@@ -49,7 +49,7 @@ namespace WelleRex.Models
         /// Holds a {0} placeholder until a constructor formats it. ValidateUserStoragePath compares
         /// against the formatted value.
         /// </summary>
-        private string _defaultUserStoragePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData).ToString() + "\\AlriVio\\{0}\\";
+        private string _defaultUserStoragePath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\AlriVio\\{0}\\";
         public string UserStoragePath
         {
             get { return _userStoragePath; }

@@ -25,8 +25,7 @@ namespace SetupTachiFox_CustomAction {
 		private void UpdateFolderPermissions(String folder)
 		{
 			
-			var fileRights = new FileSystemRights();
-			fileRights = FileSystemRights.FullControl;
+			var fileRights = FileSystemRights.FullControl;
 			var sid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
 			var rule = new FileSystemAccessRule(sid, fileRights,
 				InheritanceFlags.None,

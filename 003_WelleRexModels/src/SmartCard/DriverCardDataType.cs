@@ -99,8 +99,7 @@ namespace WelleRex.Models.SmartCard
 
             dtCard.driverInfo = user;
 
-            VehiclesUsed vehicleInfo = new VehiclesUsed( );
-            vehicleInfo = convertToVehicleUsed( driverData );
+            VehiclesUsed vehicleInfo = convertToVehicleUsed( driverData );
             dtCard.vehiclesUsed = vehicleInfo;
 
 

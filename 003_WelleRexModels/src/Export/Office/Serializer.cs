@@ -14,9 +14,7 @@ namespace WelleRex.Models.Export.Office
     public static string SerializeObject(object obj, System.Type type)
     {
       string result;
-      MemoryStream memoryStream = new MemoryStream();
-
-      memoryStream = SerializeObjectToStream(obj, type);
+      MemoryStream memoryStream = SerializeObjectToStream(obj, type);
 
       // ToArray copies the whole buffer no matter where the stream position is.
       result = TypeConvert.UTF8ByteArrayToString(memoryStream.ToArray());

@@ -1014,9 +1014,7 @@ namespace WelleRex.Models.Report.Week
                     };
                     activityDateRange.To = activity.Zeit.Add(activity.Delta);
                     
-                    var resultRange = new DateRange();
-
-                    resultRange = this.GetIntersectionRange(specialDayDateRange, activityDateRange);
+                    var resultRange = this.GetIntersectionRange(specialDayDateRange, activityDateRange);
                     // No overlap, or one that only touches at a boundary, yields null and produces
                     // no conflict.
                     if (resultRange == null)

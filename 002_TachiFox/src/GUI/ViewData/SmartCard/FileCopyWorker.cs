@@ -109,7 +109,7 @@ namespace TachiFox.GUI.ViewData.SmartCard
 			{
 				// The worker thread does not take the UI culture, so the resource strings it
 				// formats would otherwise be in the default language.
-				if (Settings.Language == (short)(WelleRex.Models.Base.Language.FR))
+				if (Settings.Language == (int)WelleRex.Models.Base.Language.FR)
 					Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
 
 				List<FileCopyInfo> lstFiles = e.Argument as List<FileCopyInfo>;

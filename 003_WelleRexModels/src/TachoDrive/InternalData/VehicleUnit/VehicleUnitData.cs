@@ -186,9 +186,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                         xml.Items.Add(prdtDetailedSpeed);
                         if (_id_VIN > 0)
                         {
-                            Int32 one = new Int32();
-                            one = 1;
-                            prdtDetailedSpeed.SaveToDB(_id_VIN, one);
+                            prdtDetailedSpeed.SaveToDB(_id_VIN, 1);
                         }
                         else
                         {
