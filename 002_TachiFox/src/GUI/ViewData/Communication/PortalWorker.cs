@@ -284,7 +284,7 @@ namespace TachiFox.GUI.ViewData.Communication
             url += ".asmx";
 
             // Sprache setzen
-            if (WelleRex.Settings.Language == 2)
+            if (WelleRex.Settings.Language == (int)WelleRex.Models.Base.Language.FR)
                 System.Threading.Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
 
             // Portal initialisieren

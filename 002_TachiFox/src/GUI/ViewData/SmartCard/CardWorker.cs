@@ -221,8 +221,8 @@ namespace TachiFox.GUI.ViewData.SmartCard
             if (worker != null)
             {
                 // A worker thread does not take the UI culture. Setting it here makes the status
-                // texts come from the French resources when language setting 2 is chosen.
-                if (WelleRex.Settings.Language == 2)
+                // texts come from the French resources when French is the chosen language.
+                if (WelleRex.Settings.Language == (int)WelleRex.Models.Base.Language.FR)
                 {
                     Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("fr");
                 }
@@ -494,7 +494,7 @@ namespace TachiFox.GUI.ViewData.SmartCard
             BackgroundWorker worker = sender as BackgroundWorker;
             if (worker != null)
             {
-                if (WelleRex.Settings.Language == 2)
+                if (WelleRex.Settings.Language == (int)WelleRex.Models.Base.Language.FR)
                 {
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
                 }

@@ -152,8 +152,8 @@ namespace TachiFox.GUI.ViewData.UserControlData.Update {
         return;
       }
       // The worker thread does not inherit the UI culture, so French resources are set here when
-      // the language is 2.
-      if (Settings.Language == 2) {
+      // the language is French.
+      if (Settings.Language == (int)WelleRex.Models.Base.Language.FR) {
         Thread.CurrentThread.CurrentUICulture = new CultureInfo("fr");
       }
 
