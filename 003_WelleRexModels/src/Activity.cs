@@ -649,14 +649,13 @@ namespace WelleRex.Models
                 return -1;
             }
 
-            // This mapping assumes the enum values UTC = 1 and Lokal = 2. Any other value falls
-            // back to UTC.
+            // Any value other than the two report times falls back to UTC.
             switch (iRapportTimeValue)
             {
-                case 1:
+                case (int)Base.ReportTime.UTC:
                     timeCategory = "UTC";
                     break;
-                case 2:
+                case (int)Base.ReportTime.Lokal:
                     timeCategory = "Lokal";
                     break;
                 default:
