@@ -403,10 +403,7 @@ namespace WelleRex.Models
 
             if (startDate != default(DateTime))
             {
-                if (rapportTime == Base.ReportTime.Lokal.ToString())
-                    reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=DateSerial(" + startDate1 + "))";
-                else
-                    reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=DateSerial(" + startDate1 + "))";
+                reportStartDate = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)>=DateSerial(" + startDate1 + "))";
             }
 
             if (endDate != default(DateTime))
@@ -414,14 +411,7 @@ namespace WelleRex.Models
                 endDate = endDate.AddDays(1);
                 var endDate1Str = endDate.ToString("yyyy,MM,dd");
 
-                if (rapportTime == Base.ReportTime.Lokal.ToString())
-                {
-                    endDate1 = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)< DateSerial(" + endDate1Str + "))";
-                }
-                else
-                {
-                    endDate1 = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)< DateSerial(" + endDate1Str + "))";
-                }
+                endDate1 = "AND ((Taetigkeit.DZ" + rapportTime + "_Copy)< DateSerial(" + endDate1Str + "))";
             }
 
             sqlStatement = string.Format(sqlStatement, reportStartDate, endDate1);

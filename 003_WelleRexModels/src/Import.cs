@@ -150,20 +150,11 @@ namespace WelleRex.Models
                     }
                     catch(OleDbException oex)
                     {
-                        // When the error code is 0x80004005, the insert failed as well; the
+                        // Any OleDb error, 0x80004005 included, means the insert failed; the
                         // method returns false without reading MAX(IDEinlesung).
-                        if(oex.ErrorCode == unchecked((int)0x80004005))
-                        {
-                            logger.Warn("SQL Query {0}", cmdText);
-                            logger.Error(oex);
-                            return false;
-                        }
-                        else
-                        {
-                            logger.Warn("SQL Query {0}", cmdText);
-                            logger.Error(oex);
-                            return false;
-                        }
+                        logger.Warn("SQL Query {0}", cmdText);
+                        logger.Error(oex);
+                        return false;
                     }
                     catch(Exception ex)
                     {
