@@ -148,7 +148,11 @@ namespace TachiFox.Tests
             Card check = Card.CreateCard(_dataPath);
             Assert.True(check.IsCardAvailable);
             Assert.Equal(Res.MsgCardValidCard, Card.GetResponseMessage(check.CardResponse));
-            return Card.CreateCard(_dataPath).ReadCard();
+            DriverCardDataType data = Card.CreateCard(_dataPath).ReadCard();
+            // the reader object is gone by the time CardWorker stores the data
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            return data;
         }
 
         /// <summary>CardWorker.StoreData</summary>

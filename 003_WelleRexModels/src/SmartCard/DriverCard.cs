@@ -59,8 +59,6 @@ namespace WelleRex.Models.SmartCard
 
         ~DriverCard()
         {
-            this.driverCardData.driverActivity = null;
-            this.driverCardData.driverInfo = null;
             this.driverCardData = null;
         }
 
