@@ -36,7 +36,7 @@ namespace TachiFox.Tests
                 Directory.CreateDirectory(_root + "Data/" + folder);
             }
             _mdb = _root + "DriverCard_V201.mdb";
-            TestDatabase.Open(_root, "UPDATE Inhaber SET Installation = '1234-51234-012', UserName = 'TachiFox', Parameter = '20', SerialNumber = 'test' WHERE IDInhaber = 1;");
+            TestDatabase.Open(_root, "UPDATE Inhaber SET Installation = '1234-59876-512', UserName = 'TachiFox', Parameter = '20', SerialNumber = 'test' WHERE IDInhaber = 1;");
             DddMaker.Write(_root + "card.ddd");
             Environment.SetEnvironmentVariable(CardTerminalManager.ImageVariable, _root + "card.ddd");
         }

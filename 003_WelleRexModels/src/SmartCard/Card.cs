@@ -254,7 +254,7 @@ namespace WelleRex.Models.SmartCard
                 if (!string.IsNullOrEmpty(sInstalation) && sInstalation.Length == 12)
                 {
                     sInstalation = sInstalation.Substring(5, 5);
-                    response = oCard.GetData(ref path, CardAccessType.getCardInfo, ref destFile, ref sHeader, ref data, Convert.ToInt16(sInstalation));
+                    response = oCard.GetData(ref path, CardAccessType.getCardInfo, ref destFile, ref sHeader, ref data, Convert.ToInt32(sInstalation));
                     CardResponse = response;
                 }
             }

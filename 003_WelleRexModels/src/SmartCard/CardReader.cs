@@ -41,10 +41,10 @@ namespace WelleRex.Models.SmartCard
                 //Schlüssel zu den Kartslots
                 if (!string.IsNullOrEmpty(installationId) && installationId.Length == 12)
                 {
-                    // Characters 5 to 9 of the id are passed to GetData as a short. If they are
+                    // Characters 5 to 9 of the id are passed to GetData as an int. If they are
                     // not numeric, Convert throws, and the exception is logged and rethrown.
                     installationId = installationId.Substring(5, 5) ;
-                    cardResponse = driverCard.GetData(ref card1, CardAccessType.getCardReader, ref card2, ref card3, ref card4, Convert.ToInt16(installationId));
+                    cardResponse = driverCard.GetData(ref card1, CardAccessType.getCardReader, ref card2, ref card3, ref card4, Convert.ToInt32(installationId));
                     CardReaderResponse = cardResponse;
                 }
 
