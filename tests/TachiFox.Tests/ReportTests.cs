@@ -37,6 +37,8 @@ namespace TachiFox.Tests
         private static readonly DateTime DriveFirstWeek = new DateTime(2024, 4, 8);
         // a week with a 1 h day on Monday and 6 h rest from Wednesday 22:00 to Thursday 04:00
         private static readonly DateTime ShortRestWeek = new DateTime(2024, 4, 15);
+        // a week with 11 h rest on Monday, then work and driving from Monday 21:00 to Tuesday 22:00
+        private static readonly DateTime NoRestWeek = new DateTime(2024, 4, 22);
 
         private readonly string _dir;
         private readonly User _user;
@@ -64,6 +66,8 @@ namespace TachiFox.Tests
                 { ShortRestWeek, new[] { "3 16:00", "0 17:00" } },
                 { ShortRestWeek.AddDays(2), new[] { "3 06:00", "0 11:00", "3 17:00", "0 22:00" } },
                 { ShortRestWeek.AddDays(3), new[] { "3 04:00", "0 08:00" } },
+                { NoRestWeek, new[] { "0 00:00", "3 06:00", "0 10:00", "2 21:00" } },
+                { NoRestWeek.AddDays(1), new[] { "3 02:00", "2 06:00", "0 22:00" } },
             };
             foreach (KeyValuePair<DateTime, string[]> day in days)
             {
@@ -197,6 +201,19 @@ namespace TachiFox.Tests
             row = shortRest.IndexOf(Res.ARV2011_RestTimeDay9);
             Assert.True(row >= 0, Res.ARV2011_RestTimeDay9);
             Assert.Equal(new[] { Res.ARV2011_RestTimeDay9, Res.ARV_TestResult_NotOK, "17.04.2024" }, shortRest.Skip(row).Take(3));
+        }
+
+        [Theory]
+        [InlineData(2)]
+        [InlineData(3)]
+        public void WeekReportShowsAMissingDailyRestAfterADayThatHadOne(int timeModel)
+        {
+            // the work from Monday 21:00 has no rest at all in the 24 h that follow
+            string rule = timeModel == 2 ? Res.EU2006_RestTimeDay9 : Res.ARV1995_RestTimeDay9;
+            List<string> text = Pdf(new WeekReport(_user, NoRestWeek, NoRestWeek.AddDays(6), timeModel, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+            int row = text.IndexOf(rule);
+            Assert.True(row >= 0, rule);
+            Assert.Equal(new[] { rule, Res.ARV_TestResult_NotOK, "22.04.2024" }, text.Skip(row).Take(3));
         }
 
         [Fact]

@@ -430,8 +430,8 @@ namespace WelleRex.Models.ARV
 						{
 							if (tatTab[j].time <= NextDateTime)
 							{
-								// Assigning here copies a reference to the tatTab entry, so
-								// changing delta below also changes that entry in tatTab.
+								// tatType is a struct: assigning here copies the tatTab entry, so
+								// changing delta below leaves that entry in tatTab as it is.
 								tatSet1[setElements] = tatTab[j];
 								// Activitäten, die den Tag (00:00 bis 24:00 überlappen, muss die Testzeit angepasst werden
 								if (tatTab[j].time + tatTab[j].delta > NextDateTime)
@@ -453,11 +453,9 @@ namespace WelleRex.Models.ARV
 							}
 						}
 					}
+					RiteTime = false;
 					if (setElements > 0)
 					{
-						// RiteTime is reset only when rest entries are found. With no rest in the
-						// window it keeps its value from the entry before.
-						RiteTime = false;
 						for (k = 0; k < setElements; k++)
 						{
 							if (tatSet1[k].delta >= TestTime)

@@ -687,8 +687,6 @@ namespace WelleRex.Models.ARV
 
 			for (i = 0; i < nbrOfTat; i++)
 			{
-				// found is not reset when k1 is 0, so a work entry with no later rest keeps the
-				// previous outcome.
 				if (tatTab[i].wTat == ActivityStatus.Lenken || tatTab[i].wTat == ActivityStatus.Arbeit)
 				{
 					k1 = 0;
@@ -718,9 +716,9 @@ namespace WelleRex.Models.ARV
 							}
 						}
 					}
+					found = false;
 					if (k1 > 0)
 					{
-						found = false;
 						for (k = 0; k < k1; k++)
 						{
 							if (tatTime[k].delta >= maxRuheZeitPeriode)
