@@ -217,6 +217,23 @@ namespace TachiFox.Tests
         }
 
         [Fact]
+        public void WeekReportIsMadeUnderACultureWithOneDigitHours()
+        {
+            // in German the program keeps the culture of Windows, here one whose 06:00 reads "6:00"
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("es-ES");
+            try
+            {
+                List<string> text = Pdf(new WeekReport(_user, GoodWeek, GoodWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+                Assert.Equal("35:00", text[text.IndexOf(Res.CaptionDrive) + 1]);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void MonthReportShowsTheMonthAndWeekTotals()
         {
             List<string> text = Pdf(new MonthReport(_user, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 1, Base.ReportTime.UTC).XmlStore, "MonatsRapport");

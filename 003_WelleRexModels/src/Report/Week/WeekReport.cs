@@ -422,7 +422,6 @@ namespace WelleRex.Models.Report.Week
                     // delta24 is used because we dont want to consider TimeNone between days 00:00 and 24:00
                     DateTime endDateTime = activities[i].time.Add(activities[i].delta24);
                     endTime = endDateTime.ToShortTimeString();
-                    endTime = endTime.Substring(0, 5);
                     endTime = endDateTime.ToString("HH:mm");
                     // An end that lands exactly on the next midnight is shown as "24:00", so the
                     // bar does not wrap back to 00:00. Example: 22:30 + 1:30 gives "24:00".
