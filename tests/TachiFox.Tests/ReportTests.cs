@@ -234,6 +234,26 @@ namespace TachiFox.Tests
         }
 
         [Fact]
+        public void WeekReportOfTheProEditionListsTheSpecialDaysThatClashWithActivities()
+        {
+            // a holiday on Tuesday of the good week, a day with 7 h driving
+            Assert.Equal(1, WelleRex.Models.Content.SpecialDayModel.SpecialDay.CreateInstance(0, _user.ID, 0, 20, GoodWeek.AddDays(1), TimeSpan.Zero, GoodWeek.AddDays(1), TimeSpan.Zero, TimeSpan.FromHours(8.5), true, 0, "Feiertag").Save());
+            Assert.DoesNotContain(Res.Conflicts, Pdf(new WeekReport(_user, GoodWeek, GoodWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport"));
+
+            Base.IsPro = true;
+            try
+            {
+                List<string> text = Pdf(new WeekReport(_user, GoodWeek, GoodWeek.AddDays(6), 1, Base.ReportTime.UTC).XmlStore, "WochenRapport");
+                Assert.Contains(Res.Conflicts, text);
+                Assert.Contains("12.03.2024", text);
+            }
+            finally
+            {
+                Base.IsPro = false;
+            }
+        }
+
+        [Fact]
         public void MonthReportShowsTheMonthAndWeekTotals()
         {
             List<string> text = Pdf(new MonthReport(_user, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31), 1, Base.ReportTime.UTC).XmlStore, "MonatsRapport");

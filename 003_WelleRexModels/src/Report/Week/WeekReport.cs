@@ -118,7 +118,7 @@ namespace WelleRex.Models.Report.Week
         #endregion
 
         #region Properties
-        public Boolean IsPro { get; set; }
+        public Boolean IsPro { get { return Base.IsPro; } }
         /// <summary>
         /// Upper bound on rows per weekday in the raw data grid. _weekTat2Tab has maxDItems + 1
         /// slots, indexed 0..maxDItems.
@@ -943,7 +943,7 @@ namespace WelleRex.Models.Report.Week
         }
 
         /// <summary>
-        /// Returns with no conflicts unless IsPro is true when this is called. Activities are
+        /// Returns with no conflicts unless Base.IsPro is true. Activities are
         /// sorted by time because each one's duration is taken from the gap to the next.
         /// </summary>
         public void CheckForConflicts(Boolean isDetailedReport)
