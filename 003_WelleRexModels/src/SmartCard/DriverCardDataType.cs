@@ -44,8 +44,8 @@ namespace WelleRex.Models.SmartCard
 
         /// <summary>
         /// Every path into driverData.Identification assumes index 0 exists. A missing or empty
-        /// array throws out of this method. The activity and vehicle conversions catch their own
-        /// exceptions instead.
+        /// array throws out of this method, as does a day record that cannot be converted. The
+        /// vehicle conversion catches its own exceptions instead.
         /// </summary>
         public static DriverCardDataType ConvertFrom( DriverData driverData )
         {
@@ -222,7 +222,7 @@ namespace WelleRex.Models.SmartCard
 
                         DateTime ac;
                         // DateTime.Parse uses the current culture, so the date string format must
-                        // match it. A parse failure skips all remaining days.
+                        // match it. A parse failure is passed on to the caller.
                         d = DateTime.Parse( driverData.DriverActivityData[0].ActivityDailyData[i].DateTime );
                         dailyRecord.recordDate = d;
                         dailyRecord.dailyPresenceCounter = Convert.ToInt32( driverData.DriverActivityData[0].ActivityDailyData[i].DailyPresenceCounter );
@@ -255,7 +255,7 @@ namespace WelleRex.Models.SmartCard
 
                             string taetigkeit = driverData.DriverActivityData[0].ActivityDailyData[i].ActivityChangeInfo[j].Activity;
                             // Enum.Parse throws for a name that is not in ActivityStatus. The
-                            // outer catch then leaves the remaining days unconverted.
+                            // outer catch passes the exception on to the caller.
                             eventTypeActivityChangeInfo.taetigkeit = Convert.ToByte( Enum.Parse( typeof( Base.ActivityStatus ), taetigkeit ) );
 
                             ac = DateTime.Parse( driverData.DriverActivityData[0].ActivityDailyData[i].ActivityChangeInfo[j].Time );
@@ -304,9 +304,8 @@ namespace WelleRex.Models.SmartCard
             }
             catch ( Exception exc )
             {
-                // On an exception the caller still gets the partly filled object, with no error
-                // signalled.
                 System.Diagnostics.Debug.Print( Convert.ToString( exc ) );
+                throw;
             }
 
             return driverActivity;
