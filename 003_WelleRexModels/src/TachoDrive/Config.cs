@@ -52,13 +52,8 @@ namespace WelleRex.Models.TachoDrive
             eurPKPath = pEURPKPath;
         }
 
-        /// <summary>
-        /// This always returns false and resets the stored flag, whatever SetNoDetailedSpeedData
-        /// set.
-        /// </summary>
         public static bool GetNoDetailedSpeedData()
         {
-            noDetailedSpeedData = false;
             return noDetailedSpeedData;
         }
 
