@@ -153,7 +153,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             // This error code is treated as a duplicate row and skipped; any other
                             // OleDb error is logged and rethrown wrapped, ending the loop.
                             if (ex.ErrorCode == -2147467259)
-                                logger.Trace(@"Entry already existent");
+                                logger.Warn(ex, "Insert into VuCompanyLocksData not executed (" + ex.ErrorCode + ")");
                             else
                             {
                                 logger.Error(ex);

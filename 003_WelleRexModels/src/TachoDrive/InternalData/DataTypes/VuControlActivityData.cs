@@ -141,7 +141,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             // This code is treated as a duplicate and skipped; other OleDb errors
                             // are rethrown wrapped and stop the remaining inserts.
                             if (ex.ErrorCode == -2147467259)
-                                logger.Trace(@"Entry already existent");
+                                logger.Warn(ex, "Insert into VuControlActivityData not executed (" + ex.ErrorCode + ")");
                             else
                             {
                                 logger.Error(ex);

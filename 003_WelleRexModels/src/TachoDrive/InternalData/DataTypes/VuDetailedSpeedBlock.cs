@@ -119,6 +119,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.DataTypes
                             }
 
                             // insert is not executed, is already exists
+                            logger.Warn(ex, "Insert into VuDetailedSpeedBlock not executed (" + ex.ErrorCode + ")");
                             insertExecuted = 0;
                         }
                         catch (Exception ex)

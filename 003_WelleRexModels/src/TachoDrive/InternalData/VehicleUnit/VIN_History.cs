@@ -290,6 +290,7 @@ namespace WelleRex.Models.TachoDrive.InternalData.VehicleUnit
                         // For example:  violation of UNIQUE KEY constraint 'UQ__tmp_ms_x__656873775CF8201C'. Cannot insert duplicate key
                         if (ex.ErrorCode == -2147467259)
                         {
+                            logger.Warn(ex, "Insert into VIN_History not executed (" + ex.ErrorCode + ")");
                         }
                         else
                         {
